@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class UIInit : MonoBehaviour {
+
+    public GameObject UIPrefab;
+    public GameObject NewUI;
+    public GameObject Player;
+
+    public bool InitUI;
+
+    public static UIInit Instance { get; private set; }
+
+    // Use this for initialization
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    public void AddUIItself()
+    {
+        Debug.Log("Found Player");
+
+        GameObject[] GO = GameObject.FindGameObjectsWithTag("Player");
+        foreach (GameObject Go in GO)
+        {
+        }
+    }
+}
