@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Dalranex.BossFightGame.Services;
 
 /// <summary>
 /// One award entry. State is derived from GetPrize and the PlayerPrefs counter named by
@@ -82,7 +81,7 @@ public class Award : MonoBehaviour {
     }
 
     void FillTextAlreadyGetAward() {
-        if (Lang.Selected == LanguageEnum.RU)
+        if (Lang.Selected == Language.RU)
         {
             NameAwardField.text = NameAwardRU;
         }
@@ -93,7 +92,7 @@ public class Award : MonoBehaviour {
     }
     void FillTextNoGetAward()
     {
-        if (Lang.Selected == LanguageEnum.RU)
+        if (Lang.Selected == Language.RU)
         {
             NameAwardField.text = NameAwardRU + " - " + DescriptionAwardRU; 
         }
@@ -104,7 +103,7 @@ public class Award : MonoBehaviour {
     }
 
     void FillTextGetAward() {
-        if (Lang.Selected == LanguageEnum.RU)
+        if (Lang.Selected == Language.RU)
         {
             NameAwardField.text = NameAwardRU + " - ЗАБРАТЬ!"; 
         }

@@ -1,13 +1,11 @@
 using UnityEngine;
 using System.Collections;
-using Soomla.Store;
 using UnityEngine.UI;
 using ExitGames.Client.Photon;
 using System.Collections.Generic;
 using PlayFab;
 using PlayFab.ClientModels;
 using PlayFab.Json;
-using GooglePlayGames;
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ExitGames.Client.Photon;
-using Soomla.Store;
 using UnityEngine.UI;
 using PlayFab;
 using PlayFab.ClientModels;

@@ -48,7 +48,7 @@ public class PFab : MonoBehaviour
                 {
                     ConnState = InetConnectionState.Error;
 
-                    if (Lang.Selected == LANG.RUS && Lobby.Instance)
+                    if (Lang.Selected == Language.RU && Lobby.Instance)
                     {
                         Lobby.Instance.ShowErrorWindow("Ошибка интернет соединения. Проверьте подключение!", 2, PlayFabErrorCode.Success);
                     }

@@ -148,7 +148,7 @@ public class PlayerGUI : MonoBehaviour
 
     public void CheckRepairCarBtn(NetworkCar car)
     {
-        if (car.RepairCurrency == ShopItem.CurrencyType.Cash)
+        if (car.RepairCurrency == Currency.Bucks)
         {
             if (car.RepairCost <= PlayerPrefs.GetInt("cash") + PlayerPrefs.GetInt("addcash"))
             {
@@ -293,7 +293,7 @@ public class PlayerGUI : MonoBehaviour
             Color curCol2 = Color.white;
             curCol2.a = fragTime;
 			GUI.color = curCol2;
-			if (Lang.Selected == Language.Russian)
+			if (Lang.Selected == Language.RU)
 			{
 				GUI.Label(new Rect(Screen.width / 2 - 375, Screen.height - 50, 750, 50), Lang.FraggedRU + "  +" + rew + " XP +$" + cashReward, style);
 			}
@@ -316,7 +316,7 @@ public class PlayerGUI : MonoBehaviour
             Color curCol2 = Color.white;
             curCol2.a = promoTime;
             GUI.color = curCol2;
-            if (Lang.Selected == Language.Russian)
+            if (Lang.Selected == Language.RU)
 			{
 				GUI.Label(new Rect(Screen.width / 2 - 100, 50, 200, 50), Lang.PromotedRU, style);
 			}
@@ -336,7 +336,7 @@ public class PlayerGUI : MonoBehaviour
             GUILayout.BeginArea(new Rect(Screen.width / 2 - Screen.width * 0.25f, Screen.height / 2 - Screen.height * 0.40f, Screen.width * 0.50f, Screen.height * 0.80f));
             {
                 GUILayout.BeginVertical("Box");
-				if (Lang.Selected == Language.Russian)
+				if (Lang.Selected == Language.RU)
                 {
                     GUILayout.Label(Lang.PauseRU);
                 }
@@ -354,7 +354,7 @@ public class PlayerGUI : MonoBehaviour
                             GUILayout.Label(" | " + player.GetScore());
                             if (PhotonNetwork.isMasterClient)
                             {
-                                if (Lang.Selected == Language.Russian)
+                                if (Lang.Selected == Language.RU)
                                 {
                                     if (GUILayout.Button(Lang.KickRU))
                                     {
@@ -374,7 +374,7 @@ public class PlayerGUI : MonoBehaviour
                     }
                 }
                 GUILayout.EndScrollView();
-                if (Lang.Selected == Language.Russian)
+                if (Lang.Selected == Language.RU)
                 {
                     GUILayout.BeginHorizontal();
                     if (PhotonNetwork.isMasterClient)
@@ -571,7 +571,7 @@ public class PlayerGUI : MonoBehaviour
         PlayerPrefs.SetInt("xp", PlayerPrefs.GetInt("xp") + 10); //дадим нашему бойцу XP
         PlayerPrefs.SetInt("addcash", PlayerPrefs.GetInt("addcash") + 5); //дадим нашему бойцу кэша
         PlayerPrefs.SetInt("headshots", PlayerPrefs.GetInt("headshots") + 1);
-        if (Lang.Selected == Language.Russian)
+        if (Lang.Selected == Language.RU)
         {
             msg = Lang.HeadshotRU + " +10 XP +$5";
         }

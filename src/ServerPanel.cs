@@ -60,7 +60,7 @@ public class ServerPanel : UIElement
 
     public override void InitPanel()
     {
-        if (Lang.Selected == LangValue.RU)
+        if (Lang.Selected == Language.RU)
         {
             CreateServerTXT.text = Lang.CreateRU;
             ModeTXT.text = Lang.ModeRU;
@@ -145,7 +145,7 @@ public class ServerPanel : UIElement
         string[] gmodes = Enum.GetNames(typeof(GameModes));
         for (int i = 0; i <= gmodes.Length - 1; i++)
         {
-            if (Lang.Selected == LangValue.RU)
+            if (Lang.Selected == Language.RU)
             {
                 Dropdown.OptionData dataGM12 = new Dropdown.OptionData()
                 {
@@ -219,7 +219,7 @@ public class ServerPanel : UIElement
     {
         if (PhotonNetwork.connectedAndReady == false)
         {
-            if (Lang.Selected == LangValue.RU)
+            if (Lang.Selected == Language.RU)
             {
                 Lobby.Instance.ShowErrorWindow(Lang.BadInternetCoccnectionRU, 1, PlayFabErrorCode.Success);
             }

@@ -42,7 +42,7 @@ public class ShopCarItem : UIElement
             {
                 ByButton.SetActive(false);
                 SelectButton.SetActive(false);
-                if (Lang.Selected == Lang.Language.RU) {
+                if (Lang.Selected == Language.RU) {
                     Description.text = Lang.EquipedBTNRU;
                 } else {
                     Description.text = "Equiped";
@@ -52,7 +52,7 @@ public class ShopCarItem : UIElement
             {
                 ByButton.SetActive(false);
                 SelectButton.SetActive(true);
-                if (Lang.Selected == Lang.Language.RU) {
+                if (Lang.Selected == Language.RU) {
                     SelectButton.GetComponentInChildren<Text>().text = Lang.EquipBTNRU;
                 } else {
                     SelectButton.GetComponentInChildren<Text>().text = "Equip";
@@ -79,7 +79,7 @@ public class ShopCarItem : UIElement
             {
                 CrystalIMG.gameObject.SetActive(true);
             }
-            else if (car.CostCurrency == Currency.Coins)
+            else if (car.CostCurrency == Currency.Bucks)
             {
                 CoinsIMG.gameObject.SetActive(true);
             }
@@ -94,7 +94,7 @@ public class ShopCarItem : UIElement
             {
                 CrystalIMG.gameObject.SetActive(true);
             }
-            else if (Upgrade.cur == Currency.Coins)
+            else if (Upgrade.cur == Currency.Bucks)
             {
                 CoinsIMG.gameObject.SetActive(true);
             }
@@ -102,7 +102,7 @@ public class ShopCarItem : UIElement
         else
         {
             NameField.text = Name;
-            if (Lang.Selected == Lang.Language.RU) {
+            if (Lang.Selected == Language.RU) {
                 Description.text = Lang.NoneRU;
             } else {
                 Description.text = "None";

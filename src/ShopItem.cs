@@ -26,7 +26,7 @@ public class ShopItem : UIElement
             {
                 ByButton.SetActive(false);
                 SelectButton.SetActive(false);
-                if (Lang.Selected == LangValue.RU)
+                if (Lang.Selected == Language.RU)
                 {
                     Description.text = Lang.EquipedBTNRU;
                 }
@@ -39,7 +39,7 @@ public class ShopItem : UIElement
             {
                 ByButton.SetActive(false);
                 SelectButton.SetActive(true);
-                if (Lang.Selected == LangValue.RU)
+                if (Lang.Selected == Language.RU)
                 {
                     SelectButton.GetComponentInChildren<Text>().text = Lang.EquipBTNRU;
                 }
@@ -66,7 +66,7 @@ public class ShopItem : UIElement
             }
             else
             {
-                if (Wep.cur == Currency.Cash)
+                if (Wep.cur == Currency.Bucks)
                 {
                     CoinsIMG.gameObject.SetActive(true);
                 }
@@ -75,7 +75,7 @@ public class ShopItem : UIElement
         else if (Upgrade == null)
         {
             NameField.text = Name;
-            if (Lang.Selected == LangValue.RU)
+            if (Lang.Selected == Language.RU)
             {
                 Description.text = Lang.NoneRU;
             }
@@ -98,7 +98,7 @@ public class ShopItem : UIElement
             }
             else
             {
-                if (Upgrade.cur == Currency.Cash)
+                if (Upgrade.cur == Currency.Bucks)
                 {
                     CoinsIMG.gameObject.SetActive(true);
                 }

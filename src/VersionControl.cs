@@ -38,7 +38,7 @@ public class VersionControl : MonoBehaviour
 
     public void WrongVersion()
     {
-        if (Lang.Selected == Language.Russian)
+        if (Lang.Selected == Language.RU)
         {
             Lobby.Instance.ShowErrorWindow(Lang.VersionOutdateRU, 3);
         }

@@ -1,0 +1,1 @@
+public enum Currency { Bucks, Crystals }

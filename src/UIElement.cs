@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIElement : MonoBehaviour
+{
+    public string Name = string.Empty;
+    public RawImage icon;
+    // A panel's script sits on an active object (so Awake sets Instance); InitPanel/ClosePanel show/hide `panel` when set, else the script's own object.
+    public GameObject panel;
+
+    public virtual void InitPanel()
+    {
+        (panel != null ? panel : gameObject).SetActive(true);
+    }
+
+    public virtual void ClosePanel()
+    {
+        (panel != null ? panel : gameObject).SetActive(false);
+    }
+
+    public virtual void UpdateInfo()
+    {
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+// A fired shell: flies along its forward; a NetDamage on the same prefab deals the damage.
+public class projectile : MonoBehaviour
+{
+	public string Owner = string.Empty;
+	public float lifeTime = 5f;
+
+	void Start()
+	{
+		Invoke("Expire", lifeTime);
+	}
+
+	[PunRPC]
+	public void moveFwd(float speed, string owner)
+	{
+		Owner = owner;
+		GetComponent<Rigidbody>().velocity = transform.forward * speed;
+	}
+
+	void Expire()
+	{
+		if (GetComponent<PhotonView>().isMine) PhotonNetwork.Destroy(gameObject);
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// Third-person weapon effects: where tracers start.
+public class tpEffect : MonoBehaviour
+{
+	public Transform muzzle;
+}

@@ -1,0 +1,172 @@
+// Stand-in for Photon PUN classic's PhotonNetwork: this process is the only client of a room server held in
+// memory. Connecting enters the lobby at once; a room exists while this client is in it.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public enum ConnectionState { Disconnected, Connecting, Connected, Disconnecting, InitializingApplication }
+
+public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+
+public class TypedLobby
+{
+	public static readonly TypedLobby Default = new TypedLobby();
+}
+
+public static class PhotonNetwork
+{
+	static bool online;
+	static Room current;
+	static int lastViewId;
+	static readonly List<GameObject> instantiated = new List<GameObject>();
+
+	static PhotonNetwork()
+	{
+		EngineHost.Resetting += () =>
+		{
+			online = false;
+			current = null;
+			lastViewId = 0;
+			instantiated.Clear();
+			player = new PhotonPlayer();
+		};
+	}
+
+	public static PhotonPlayer player { get; private set; } = new PhotonPlayer();
+	public static string playerName { get { return player.NickName; } set { player.NickName = value; } }
+	public static bool connected => online;
+	public static bool connecting => false;
+	public static bool connectedAndReady => online;
+	public static ConnectionState connectionState => online ? ConnectionState.Connected : ConnectionState.Disconnected;
+	public static bool insideLobby => online && current == null;
+	public static bool inRoom => current != null;
+	public static Room room => current;
+	public static bool isMasterClient => current != null;
+	public static PhotonPlayer[] playerList => current != null ? new[] { player } : new PhotonPlayer[0];
+
+	public static bool ConnectUsingSettings(string gameVersion)
+	{
+		if (online)
+		{
+			Debug.Log("ConnectUsingSettings() failed. Can only connect while in state 'Disconnected'. Current state: Connected");
+			return false;
+		}
+		online = true;
+		return true;
+	}
+
+	public static RoomInfo[] GetRoomList() => current != null ? new[] { current.ForLobby() } : new RoomInfo[0];
+
+	public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
+	{
+		if (!CanMatch("JoinOrCreateRoom"))
+			return false;
+		// No room exists outside this client, so the room is created and this client is its master client.
+		current = new Room(roomName, roomOptions ?? new RoomOptions());
+		player.ID = 1;
+		SendMonoMessage("OnJoinedRoom");
+		return true;
+	}
+
+	public static bool JoinRoom(string roomName)
+	{
+		if (!CanMatch("JoinRoom"))
+			return false;
+		// A room lives only while a client is in it, and this process is the only client.
+		SendMonoMessage("OnPhotonJoinRoomFailed", new object[] { (short)32758, "Game does not exist" });
+		return true;
+	}
+
+	static bool CanMatch(string operation)
+	{
+		if (online && current == null)
+			return true;
+		Debug.LogError(operation + " failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
+		return false;
+	}
+
+	public static bool LeaveRoom()
+	{
+		if (current == null)
+		{
+			Debug.Log("PhotonNetwork.LeaveRoom() failed. Client is not in a room.");
+			return false;
+		}
+		current = null;
+		player.ID = -1;
+		foreach (GameObject go in instantiated)
+			if (go)
+				Object.Destroy(go);
+		instantiated.Clear();
+		SendMonoMessage("OnLeftRoom");
+		return true;
+	}
+
+	// The kicked client (here always this one) leaves the room and disconnects.
+	public static bool CloseConnection(PhotonPlayer kickPlayer)
+	{
+		if (!isMasterClient)
+		{
+			Debug.LogError("CloseConnection: Only the masterclient can kick another player.");
+			return false;
+		}
+		if (kickPlayer != player)
+			return false;
+		LeaveRoom();
+		online = false;
+		SendMonoMessage("OnDisconnectedFromPhoton");
+		return true;
+	}
+
+	public static void LoadLevel(string levelName) => Application.LoadLevel(levelName);
+
+	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)
+	{
+		if (current == null)
+		{
+			Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room.");
+			return null;
+		}
+		GameObject prefab = Resources.Load<GameObject>(prefabName);
+		PhotonView[] views = prefab ? prefab.GetComponentsInChildren<PhotonView>() : new PhotonView[0];
+		if (views.Length == 0)
+		{
+			Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder and has a PhotonView.");
+			return null;
+		}
+		// As PUN, the ids are set on the prefab before the copy is made, so that Awake sees them.
+		foreach (PhotonView v in views)
+		{
+			v.viewID = player.ID * 1000 + ++lastViewId;
+			v.ownerId = player.ID;
+		}
+		GameObject go = Object.Instantiate(prefab, position, rotation);
+		foreach (PhotonView v in views)
+			v.viewID = v.ownerId = 0;
+		instantiated.RemoveAll(g => !g);
+		instantiated.Add(go);
+		return go;
+	}
+
+	public static void Destroy(GameObject targetGo)
+	{
+		PhotonView view = targetGo.GetComponent<PhotonView>();
+		if (view == null)
+			Debug.LogError("Failed to 'network-remove' GameObject because has no PhotonView components: " + targetGo);
+		else if (current != null && !view.isMine)
+			Debug.LogError("Failed to 'network-remove' GameObject. Client is neither owner nor masterClient taking over for owner who left: " + view);
+		else
+			Object.Destroy(targetGo);
+	}
+
+	// As PUN's SendMonoMessage: every MonoBehaviour of the scene that has a method of that name gets the call.
+	static void SendMonoMessage(string methodName, object parameter = null)
+	{
+		foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>())
+		{
+			MethodInfo m = mb.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (m != null)
+				PhotonView.Invoke(m, mb, m.GetParameters().Length == 0 ? null : new[] { parameter });
+		}
+	}
+}
