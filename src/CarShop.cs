@@ -64,28 +64,6 @@ public class CarShop : UIElement
     void Preview(NetworkCar car, attachCarItem shown)
     {
         Dialog.SetActive(false);
-        Clear(previewItems);
-        AddItem(previewItems, PreviewContent, car, null, CarAttachType.Weapoon, true);
-        foreach (CarAttachType type in System.Enum.GetValues(typeof(CarAttachType)))
-        {
-            attachCarItem slot = null;
-            bool any = false;
-            foreach (attachCarItem upgrade in car.AllAwalAttachments)
-            {
-                if (upgrade.type != type)
-                    continue;
-                any = true;
-                if (shown == null && car.CheckCarUpgradeEqiped(car, upgrade))
-                    slot = upgrade;
-            }
-            if (shown != null && shown.type == type)
-                slot = shown;
-            if (!any)
-                continue;
-            ShopCarItem item = AddItem(previewItems, PreviewContent, car, slot, type, true);
-            if (slot == null)
-                item.Name = type.ToString();
-        }
         if (previewCar == null || previewCar.prefabName != car.prefabName)
         {
             if (previewCar != null)
@@ -95,6 +73,18 @@ public class CarShop : UIElement
         previewCar.ApplyUpgrades(previewCar);
         if (shown != null)
             previewCar.GetComponent<attachCarMan>().setAttach(shown.name);
+        Clear(previewItems);
+        AddItem(previewItems, PreviewContent, car, null, CarAttachType.Weapoon, true);
+        foreach (CarAttachType type in System.Enum.GetValues(typeof(CarAttachType)))
+        {
+            attachCarItem[] all = System.Array.FindAll(car.AllAwalAttachments, u => u.type == type);
+            if (all.Length == 0)
+                continue;
+            attachCarItem slot = shown != null && shown.type == type ? shown : System.Array.Find(all, u => car.CheckCarUpgradeEqiped(car, u));
+            ShopCarItem item = AddItem(previewItems, PreviewContent, car, slot, type, true);
+            if (slot == null)
+                item.Name = type.ToString();
+        }
         Debug.Log("Car shop shows " + car.displayName + (shown != null ? " with " + shown.displayName : string.Empty));
     }
 

@@ -12,6 +12,7 @@ public class roomManager : Photon.PunBehaviour
 	[HideInInspector] public string playerName = string.Empty;
 	public GameObject camFollow;
 	public Transform[] spawnPoints = {};
+	public Transform[] botSpawnPoints = {};
 	public GameObject[] botAi = {};
 	public GameObject[] classPrefabs = {};
 	public wepItem[] guns = {};
@@ -30,8 +31,6 @@ public class roomManager : Photon.PunBehaviour
 	void Awake()
 	{
 		Instance = this;
-		playerName = PlayerPrefs.GetString("name");
-		updateRank();
 	}
 
 	void Start()
@@ -49,6 +48,8 @@ public class roomManager : Photon.PunBehaviour
 	{
 		if (started) return;
 		started = true;
+		playerName = PlayerPrefs.GetString("name");
+		updateRank();
 		SpawnCar();
 
 		int mode = RoomInt("Mode"), zombies = RoomInt("ZombieC"), bots = RoomInt("BotC");
@@ -68,15 +69,15 @@ public class roomManager : Photon.PunBehaviour
 		return v is int ? (int)v : 0;
 	}
 
-	Transform SpawnPoint()
+	Transform SpawnPoint(Transform[] points)
 	{
-		return spawnPoints.Length > 0 ? spawnPoints[Random.Range(0, spawnPoints.Length)] : transform;
+		return points.Length > 0 ? points[Random.Range(0, points.Length)] : transform;
 	}
 
 	void SpawnCar()
 	{
 		string carName = PlayerPrefs.GetString("Infantrycar");
-		Transform sp = SpawnPoint();
+		Transform sp = SpawnPoint(spawnPoints);
 		GameObject go = PhotonNetwork.Instantiate(carName, sp.position, sp.rotation, 0);
 		myCar = go.GetComponent<NetworkCar>();
 		int life = PlayerPrefs.GetInt(carName + "owns");
@@ -94,7 +95,7 @@ public class roomManager : Photon.PunBehaviour
 
 	public void spawnBot(string botName)
 	{
-		Transform sp = SpawnPoint();
+		Transform sp = SpawnPoint(botSpawnPoints.Length > 0 ? botSpawnPoints : spawnPoints);
 		GameObject go = PhotonNetwork.Instantiate(botName, sp.position, sp.rotation, 0);
 		go.name = botName + " " + (++botCount);
 		if (botName == "Zombie") AllZombies.Add(go);

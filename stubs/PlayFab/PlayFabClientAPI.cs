@@ -43,19 +43,20 @@ namespace PlayFab
 
 		static PlayFabError Fail(PlayFabErrorCode code, string message) => new PlayFabError(code, message);
 		static PlayFabError InvalidParams() => Fail(PlayFabErrorCode.InvalidParams, "Invalid input parameters");
-		static bool NameTaken(string displayName) => accounts.Any(a => a != session && a.DisplayName == displayName);
 		static bool BadDisplayName(string displayName) => displayName == null || displayName.Length < 3 || displayName.Length > 25;
 
 		public static void RegisterPlayFabUser(RegisterPlayFabUserRequest request, Action<RegisterPlayFabUserResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
 		{
 			Call(resultCallback, errorCallback, false, () =>
 			{
-				if (string.IsNullOrEmpty(request.Username) || string.IsNullOrEmpty(request.Password) || request.DisplayName != null && BadDisplayName(request.DisplayName))
+				if (string.IsNullOrEmpty(request.Username) || string.IsNullOrEmpty(request.Password))
 					return InvalidParams();
 				if (request.Username.Length < 3 || request.Username.Length > 20)
 					return Fail(PlayFabErrorCode.InvalidUsername, "Invalid username");
 				if (request.Password.Length < 6 || request.Password.Length > 100)
 					return Fail(PlayFabErrorCode.InvalidPassword, "Invalid password");
+				if (request.DisplayName != null && BadDisplayName(request.DisplayName))
+					return InvalidParams();
 				if (accounts.Any(a => a.Username == request.Username))
 					return Fail(PlayFabErrorCode.UsernameNotAvailable, "User name already exists.");
 				if (request.DisplayName != null && accounts.Any(a => a.DisplayName == request.DisplayName))
@@ -88,7 +89,7 @@ namespace PlayFab
 			{
 				if (BadDisplayName(request.DisplayName))
 					return InvalidParams();
-				if (NameTaken(request.DisplayName))
+				if (accounts.Any(a => a != session && a.DisplayName == request.DisplayName))
 					return Fail(PlayFabErrorCode.NameNotAvailable, "The display name entered is not available.");
 				session.DisplayName = request.DisplayName;
 				return new UpdateUserTitleDisplayNameResult { DisplayName = request.DisplayName };

@@ -1,5 +1,5 @@
 // Stand-in for Uniblocks' Chunk: a 16-cube of voxels (0 = empty). Its object is on layer "Chunk";
-// child box colliders cover its solid voxels so that physics raycasts hit the blocks.
+// its box colliders cover its solid voxels so that physics raycasts hit the blocks.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,7 +9,7 @@ public class Chunk : MonoBehaviour
 
     public Index ChunkIndex;
     public ushort[] VoxelData = new ushort[S * S * S];
-    readonly List<GameObject> colliders = new List<GameObject>();
+    readonly List<BoxCollider> colliders = new List<BoxCollider>();
 
     public Vector3 VoxelIndexToPosition(Index index)
     {
@@ -51,7 +51,7 @@ public class Chunk : MonoBehaviour
     // One box per run of solid voxels along x; whole solid layers share one box.
     internal void UpdateColliders()
     {
-        foreach (GameObject box in colliders)
+        foreach (BoxCollider box in colliders)
         {
             DestroyImmediate(box);
         }
@@ -102,12 +102,9 @@ public class Chunk : MonoBehaviour
 
     void AddCollider(int x, int y, int z, int sizeX, int sizeY, int sizeZ)
     {
-        GameObject box = new GameObject("Chunk collider");
-        box.layer = gameObject.layer;
-        box.transform.SetParent(transform);
-        box.transform.position = VoxelIndexToPosition(new Index(x, y, z)) + new Vector3(sizeX - 1, sizeY - 1, sizeZ - 1) * 0.5f;
-        box.transform.localScale = new Vector3(sizeX, sizeY, sizeZ);
-        box.AddComponent<BoxCollider>();
+        BoxCollider box = gameObject.AddComponent<BoxCollider>();
+        box.center = new Vector3(x + (sizeX - 1) * 0.5f, y + (sizeY - 1) * 0.5f, z + (sizeZ - 1) * 0.5f);
+        box.size = new Vector3(sizeX, sizeY, sizeZ);
         colliders.Add(box);
     }
 }
