@@ -1,5 +1,6 @@
 // Stand-in for Photon PUN classic's PhotonNetwork: this process is the only client of a room server held in
-// memory. Connecting enters the lobby at once; a room exists while this client is in it.
+// memory. Connecting enters the lobby at once; rooms stay listed after their players left (as with an empty-room
+// time to live), so that a client can join them again.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -17,6 +18,7 @@ public static class PhotonNetwork
 {
 	static bool online;
 	static Room current;
+	static readonly List<Room> rooms = new List<Room>();
 	static int lastViewId;
 	static readonly List<GameObject> instantiated = new List<GameObject>();
 
@@ -26,6 +28,7 @@ public static class PhotonNetwork
 		{
 			online = false;
 			current = null;
+			rooms.Clear();
 			lastViewId = 0;
 			instantiated.Clear();
 			player = new PhotonPlayer();
@@ -55,14 +58,22 @@ public static class PhotonNetwork
 		return true;
 	}
 
-	public static RoomInfo[] GetRoomList() => current != null ? new[] { current.ForLobby() } : new RoomInfo[0];
+	public static RoomInfo[] GetRoomList() => rooms.ConvertAll(r => r.ForLobby()).ToArray();
 
 	public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
 	{
 		if (!CanMatch("JoinOrCreateRoom"))
 			return false;
-		// No room exists outside this client, so the room is created and this client is its master client.
-		current = new Room(roomName, roomOptions ?? new RoomOptions());
+		if (!rooms.Exists(r => r.Name == roomName))
+			rooms.Add(new Room(roomName, roomOptions ?? new RoomOptions()));
+		return Enter(roomName);
+	}
+
+	// No other client is in a room, so this one enters it as its master client.
+	static bool Enter(string roomName)
+	{
+		current = rooms.Find(r => r.Name == roomName);
+		current.PlayerCount = 1;
 		player.ID = 1;
 		SendMonoMessage("OnJoinedRoom");
 		return true;
@@ -72,7 +83,8 @@ public static class PhotonNetwork
 	{
 		if (!CanMatch("JoinRoom"))
 			return false;
-		// A room lives only while a client is in it, and this process is the only client.
+		if (rooms.Exists(r => r.Name == roomName))
+			return Enter(roomName);
 		SendMonoMessage("OnPhotonJoinRoomFailed", new object[] { (short)32758, "Game does not exist" });
 		return true;
 	}
@@ -92,6 +104,7 @@ public static class PhotonNetwork
 			Debug.Log("PhotonNetwork.LeaveRoom() failed. Client is not in a room.");
 			return false;
 		}
+		current.PlayerCount = 0;
 		current = null;
 		player.ID = -1;
 		foreach (GameObject go in instantiated)
