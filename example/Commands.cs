@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public static class Commands
 {
     public const string Help = "call <object> <method> [args] | type <object> <text> | select <object> <index> | "
-        + "press|release|tap <zone> | stick <x> <y> | aim <dx> | click <button text> | frames <n> | wait <seconds> | screen | quit";
+        + "press|release|tap <zone> | stick <x> <y> | aim <dx> | click <button text> | frames <n> | wait <seconds> | screen | save <object> <Cube|Capsule|Cylinder> <file> | load <file> | quit";
 
     public static string Run(string line)
     {
@@ -48,6 +48,13 @@ public static class Commands
                 return Step(Mathf.CeilToInt(F(w[1]) / EngineHost.FrameTime));
             case "screen":
                 return Screen();
+            case "save":
+                BinarySaver.Save(new ObjectSaver(Find(w[1]), (PrimitiveType)Enum.Parse(typeof(PrimitiveType), w[2])), w[3]);
+                return Step(1);
+            case "load":
+                ObjectSaver saved = (ObjectSaver)BinarySaver.Load(w[1]);
+                return saved == null ? "  nothing saved in " + w[1] + "\n"
+                    : "  " + saved.objectName + " " + saved.GetObjectType() + " " + saved.GetColor() + " " + saved.GetPosition() + "\n";
             case "quit":
                 Application.Quit();
                 return string.Empty;
@@ -68,7 +75,15 @@ public static class Commands
 
     public static GameObject Find(string name)
     {
-        GameObject[] all = EngineHost.SceneObjects().Where(g => g.name == name).ToArray();
+        // "parent/n": the n-th child of parent; a copy made at run time ("name(Clone)") answers to its prefab's name.
+        string[] path = name.Split('/');
+        if (path.Length > 1)
+        {
+            Transform parent = Find(path[0]).transform;
+            int n = int.Parse(path[1]);
+            return n >= 1 && n <= parent.childCount ? parent.GetChild(n - 1).gameObject : throw new ArgumentException(path[0] + " has no child " + n);
+        }
+        GameObject[] all = EngineHost.SceneObjects().Where(g => g.name == name || g.name == name + "(Clone)").ToArray();
         GameObject found = all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
         if (found == null)
         {
@@ -139,6 +154,11 @@ public static class Commands
         if (typeof(Component).IsAssignableFrom(type))
         {
             return Find(arg).GetComponent(type);
+        }
+        if (type == typeof(Ray))
+        {
+            Transform t = Find(arg).transform;
+            return new Ray(t.position, t.forward);
         }
         return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
     }

@@ -69,6 +69,9 @@ public class CarShop : UIElement
             if (previewCar != null)
                 Destroy(previewCar.gameObject);
             previewCar = Instantiate(car.gameObject, CarPoint).GetComponent<NetworkCar>();
+            // A showroom copy: its driving and battle scripts stay off.
+            foreach (MonoBehaviour b in previewCar.GetComponentsInChildren<MonoBehaviour>())
+                b.enabled = false;
         }
         previewCar.ApplyUpgrades(previewCar);
         if (shown != null)

@@ -1,0 +1,159 @@
+// Level 0 "Lobby" as its scene holds it: touch controls (the car preview needs them), the camera, the kept
+// GameMode, the menu controller with its windows, the sign-in forms, the server panel, shops and panels.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class LobbyScene
+{
+    public static void Build()
+    {
+        Scenes.Touch();
+        GameObject cam = Scenes.Obj("MainCamera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        cam.AddComponent<AudioListener>();
+
+        GameMode mode = Scenes.Add<GameMode>("GameMode");
+        mode.AllMaps.AddRange(MenuAssets.Containers());
+
+        GameObject root = Scenes.Obj("Lobby");
+        AudioSource music = root.AddComponent<AudioSource>();
+        music.clip = Scenes.Clip("menuMusic");
+        music.Play();
+        Lobby lobby = root.AddComponent<Lobby>();
+        lobby.aS = music;
+        lobby.PlayFabGO = MenuAssets.PlayFab;
+        lobby.BusyPanel = Scenes.Obj("BusyPanel");
+        lobby.LoadingPanel = Scenes.Obj("LoadingPanel", null, false);
+        Scenes.Text("LoadingTXT", lobby.LoadingPanel, "Loading...");
+        lobby.ErrorPanelGO = Scenes.Obj("ErrorPanel", null, false);
+        Scenes.Text("ErrorTXT", lobby.ErrorPanelGO);
+        Scenes.Button("ErrorClose", lobby.ErrorPanelGO, "OK");
+        lobby.EnterPasswPanel = Scenes.Obj("EnterPasswPanel", null, false);
+        lobby.profilePic = lobby.editButton = Scenes.Blank();
+        lobby.loading = lobby.emptyBox = Scenes.Blank();
+        lobby.ranks = Scenes.Ranks;
+        lobby.skin = Scenes.Skin;
+        lobby.maps = MenuAssets.Maps;
+        lobby.classPrefabs = new[] { Scenes.ClassPrefab };
+        lobby.curClass = Scenes.ClassPrefab;
+        lobby.guns = Scenes.Guns;
+        lobby.customSkinsAllWep = Scenes.CustomSkinsAllWep;
+        lobby.cosmetics = new cosmeticItem[0];
+        lobby.Cars = Scenes.Cars;
+        lobby.maxPlayerOptions = new byte[] { 2, 4, 6, 8, 10 };
+        lobby.maxBotOptions = new[] { 2, 4, 6, 8, 10 };
+        lobby.maxZombieOptions = new[] { 2, 4, 6, 8, 10 };
+        lobby.buyItem = Scenes.Clip("buyItem");
+        lobby.applySpray = Scenes.Clip("applySpray");
+        lobby.equipWep = Scenes.Clip("equipWep");
+        lobby.cancel = Scenes.Clip("cancel");
+        lobby.menuMusic = music.clip;
+        lobby.loadingMusic = Scenes.Clip("loadingMusic");
+
+        LogIn login = Scenes.Add<LogIn>("LogIn");
+        GameObject first = login.FirstLogInW = Scenes.Obj("FirstLogInW", login.gameObject, false);
+        login.CaptionTXT = Scenes.Text("CaptionTXT", first);
+        login.FirstUsernameTXT = Scenes.Text("FirstUsernameTXT", first);
+        login.FirstLogInLogin = Scenes.Input("FirstLogInLogin", first);
+        GameObject form = login.LogInW = Scenes.Obj("LogInW", login.gameObject, false);
+        login.UsernameTXT = Scenes.Text("UsernameTXT", form);
+        login.LogInIF = Scenes.Input("LogInIF", form);
+        login.PasswTXT = Scenes.Text("PasswTXT", form);
+        login.PasswIF = Scenes.Input("PasswIF", form);
+        // InitPanel labels all three buttons whichever form it shows (LogIn.cs:54-67), so they sit outside the forms.
+        login.NewUserFirstLoginB = Scenes.Button("NewUserFirstLoginB", login.gameObject).GetComponent<Button>();
+        login.NewUserB = Scenes.Button("NewUserB", login.gameObject).GetComponent<Button>();
+        login.ExistuserB = Scenes.Button("ExistuserB", login.gameObject).GetComponent<Button>();
+
+        PlayerStats stats = Scenes.Add<PlayerStats>("PlayerStats");
+        stats.icon = Scenes.Image("RankIcon", stats.gameObject);
+        stats.NameTXT = Scenes.Text("NameTXT", stats.gameObject);
+        stats.RankTXT = Scenes.Text("RankTXT", stats.gameObject);
+        stats.XpTXT = Scenes.Text("XpTXT", stats.gameObject);
+        stats.KillsTXT = Scenes.Text("KillsTXT", stats.gameObject);
+        stats.DeathsTXT = Scenes.Text("DeathsTXT", stats.gameObject);
+        stats.CashTXT = Scenes.Text("CashTXT", stats.gameObject);
+        stats.CrystalsTXT = Scenes.Text("CrystalsTXT", stats.gameObject);
+
+        Scenes.Add<VersionControl>("VersionControl");
+        BuildServerPanel();
+
+        WeaponShop weapons = Panel<WeaponShop>("WeaponShop");
+        weapons.ItemPrefab = MenuAssets.ShopItem;
+        weapons.PreviewContent = Scenes.Obj("WeaponPreview", weapons.panel);
+        weapons.Dialog = Scenes.Obj("WeaponDialog", weapons.panel, false);
+        weapons.DialogContent = Scenes.Obj("WeaponDialogContent", weapons.Dialog);
+
+        CarShop cars = Panel<CarShop>("CarShop");
+        cars.ItemPrefab = MenuAssets.CarItem;
+        cars.PreviewContent = Scenes.Obj("CarPreview", cars.panel);
+        cars.Dialog = Scenes.Obj("CarDialog", cars.panel, false);
+        cars.DialogContent = Scenes.Obj("CarDialogContent", cars.Dialog);
+        cars.CarPoint = Scenes.Obj("CarPoint", cars.panel).transform;
+
+        SkinShop skins = Panel<SkinShop>("SkinShop");
+        skins.Skins = new[]
+        {
+            Skin(skins.panel, "Default", 0, Currency.Bucks),
+            Skin(skins.panel, "Urban", 500, Currency.Bucks),
+            Skin(skins.panel, "Gold", 10, Currency.Crystals),
+        };
+
+        AwardsPanel awards = Panel<AwardsPanel>("AwardsPanel");
+        awards.AwardWindow = Scenes.Obj("AwardWindow", awards.panel);
+
+        CasePanel cases = Panel<CasePanel>("CasePanel");
+        cases.WonTXT = Scenes.Text("WonTXT", cases.panel);
+        cases.icon = Scenes.Image("WonIcon", cases.panel);
+
+        Scenes.Text("AddMoneyTXT", Panel<AddMoneyPanel>("AddMoneyPanel").panel, "Not enough money. Get more Bucks or Crystals!");
+        Scenes.Text("LikeGameTXT", Panel<LikeGame>("LikeGame").panel, "Do you like the game? Rate it!");
+    }
+
+    static void BuildServerPanel()
+    {
+        ServerPanel s = Scenes.Add<ServerPanel>("ServerPanel");
+        GameObject p = s.ServPanel = Scenes.Obj("ServPanel", s.gameObject, false);
+        s.CreateServerTXT = Scenes.Text("CreateServerTXT", p);
+        s.ModeTXT = Scenes.Text("ModeTXT", p);
+        s.Mode = Scenes.Dropdown("Mode", p);
+        s.PlayersTXT = Scenes.Text("PlayersTXT", p);
+        s.NumPlayers = Scenes.Dropdown("NumPlayers", p, "2", "3", "4", "5");
+        s.ZombiesTXT = Scenes.Text("ZombiesTXT", p);
+        s.NumZombies = Scenes.Dropdown("NumZombies", p);
+        s.BotsTXT = Scenes.Text("BotsTXT", p);
+        s.NumBots = Scenes.Dropdown("NumBots", p, "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10");
+        s.RoomName = Scenes.Input("RoomName", p);
+        s.PasswTXT = Scenes.Text("ServerPasswTXT", p);
+        s.Password = Scenes.Input("Password", p);
+        s.MapPrefab = MenuAssets.MapItem;
+        s.AllMapScroll = Scenes.Obj("AllMapScroll", p);
+        s.AllMapScroll.AddComponent<RectTransform>();
+        s.CreateBtnTXT = Scenes.Button("CreateButton", p).transform.GetChild(0).GetComponent<Text>();
+        s.RefreshTXT = Scenes.Button("RefreshButton", p).transform.GetChild(0).GetComponent<Text>();
+        s.RoomsListContainer = Scenes.Obj("RoomsList", p);
+        s.ListLinePrefab = MenuAssets.RoomLine;
+        s.NextList = Scenes.Button("NextList", p, ">");
+        s.PrevList = Scenes.Button("PrevList", p, "<");
+    }
+
+    // A panel script on an active object (its Awake sets Instance); its content starts hidden.
+    static T Panel<T>(string name) where T : UIElement
+    {
+        T t = Scenes.Add<T>(name);
+        t.panel = Scenes.Obj(name + "Window", t.gameObject, false);
+        return t;
+    }
+
+    static SkinItem Skin(GameObject parent, string name, int cost, Currency cur)
+    {
+        SkinItem s = Scenes.Add<SkinItem>("Skin" + name, parent);
+        s.Name = name;
+        s.cost = cost;
+        s.cur = cur;
+        s.icon = Scenes.Image("Skin" + name + "Icon", s.gameObject);
+        Scenes.Text("Skin" + name + "TXT", s.gameObject);
+        return s;
+    }
+}
