@@ -93,12 +93,7 @@ public static class LobbyScene
         cars.CarPoint = Scenes.Obj("CarPoint", cars.panel).transform;
 
         SkinShop skins = Panel<SkinShop>("SkinShop");
-        skins.Skins = new[]
-        {
-            Skin(skins.panel, "Default", 0, Currency.Bucks),
-            Skin(skins.panel, "Urban", 500, Currency.Bucks),
-            Skin(skins.panel, "Gold", 10, Currency.Crystals),
-        };
+        skins.Skins = System.Array.ConvertAll(MenuAssets.SoldierSkins, s => Object.Instantiate(s.gameObject, skins.panel.transform).GetComponent<SkinItem>());
 
         AwardsPanel awards = Panel<AwardsPanel>("AwardsPanel");
         awards.AwardWindow = Scenes.Obj("AwardWindow", awards.panel);
@@ -144,16 +139,5 @@ public static class LobbyScene
         T t = Scenes.Add<T>(name);
         t.panel = Scenes.Obj(name + "Window", t.gameObject, false);
         return t;
-    }
-
-    static SkinItem Skin(GameObject parent, string name, int cost, Currency cur)
-    {
-        SkinItem s = Scenes.Add<SkinItem>("Skin" + name, parent);
-        s.Name = name;
-        s.cost = cost;
-        s.cur = cur;
-        s.icon = Scenes.Image("Skin" + name + "Icon", s.gameObject);
-        Scenes.Text("Skin" + name + "TXT", s.gameObject);
-        return s;
     }
 }

@@ -10,6 +10,7 @@ public static class MenuAssets
     public static ShopCarItem CarItem;
     public static mapItem MapItem;
     public static mapItem[] Maps;
+    public static SkinItem[] SoldierSkins;
 
     // Every mode is allowed by some map (quick play and the server panel need one).
     static readonly string[] mapNames = { "Desert", "City", "Arena" };
@@ -31,6 +32,9 @@ public static class MenuAssets
             Gun("M4", "M4 Carbine", 1500, Currency.Bucks),
             Gun("Sniper", "Sniper Rifle", 30, Currency.Crystals),
         };
+        // The soldier's skins: the skin shop shows them, the class prefab's cosmeticMan lists them for the cloud save.
+        SoldierSkins = new[] { SoldierSkin("Default", 0, Currency.Bucks), SoldierSkin("Urban", 500, Currency.Bucks), SoldierSkin("Gold", 10, Currency.Crystals) };
+        Scenes.ClassPrefab.GetComponent<cosmeticMan>().cosmetics = SoldierSkins;
         ShopItem = Item<ShopItem>("ShopItem");
         CarItem = Item<ShopCarItem>("CarItem");
 
@@ -156,5 +160,16 @@ public static class MenuAssets
         a.PrizeCurrency = cur;
         a.Prize = prize;
         EngineHost.RegisterResource("Awards/" + name, g);
+    }
+
+    static SkinItem SoldierSkin(string name, int cost, Currency cur)
+    {
+        SkinItem s = EngineHost.CreatePrefab("Skin" + name).AddComponent<SkinItem>();
+        s.Name = name;
+        s.cost = cost;
+        s.cur = cur;
+        s.icon = Scenes.Image("Skin" + name + "Icon", s.gameObject);
+        Scenes.Text("Skin" + name + "TXT", s.gameObject);
+        return s;
     }
 }

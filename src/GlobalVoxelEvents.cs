@@ -40,13 +40,14 @@ public static class GlobalVoxelEvents
 		voxelInfo.chunk.SetVoxel(voxelInfo.adjacentIndex, BlockId());
 	}
 
-	// Fills the rectangle from start to end at start's height.
+	// Fills the rectangle from start to end with the selected block, on the empty layer where OnMouseDown would
+	// place start's block.
 	public static void OnMouseUp(int mouseButton, VoxelInfo startVoxel, VoxelInfo endVoxel)
 	{
 		if (mouseButton != 1) return;
 		Vector3 d = Engine.VoxelInfoToPosition(endVoxel) - Engine.VoxelInfoToPosition(startVoxel);
 		int dx = (int)System.Math.Round(d.x), dz = (int)System.Math.Round(d.z);
-		Index s = startVoxel.index;
+		Index s = startVoxel.adjacentIndex;
 		ushort id = BlockId();
 		for (int x = System.Math.Min(0, dx); x <= System.Math.Max(0, dx); x++)
 			for (int z = System.Math.Min(0, dz); z <= System.Math.Max(0, dz); z++)

@@ -3,7 +3,7 @@ public static class Lang
 {
     public static Language Selected = Language.EN;
 
-    public const string BadInternetCoccnectionRU = "Плохое интернет-соединение. Попробуйте ещё раз";
+    public const string BadInternetCoccnectionRU = "Плохая связь. Попробуйте ещё раз";
     public const string BotsCountRU = "Боты: ";
     public const string CreateRU = "СОЗДАТЬ";
     public const string DisconnectRU = "Выйти";

@@ -335,6 +335,7 @@ public class PFab : MonoBehaviour
         {
             Debug.Log("Got user data:");
             Busy = false;
+            Loaded = true;
 
             if (result.Data == null || result.Data.Count == 0)
             {
