@@ -125,10 +125,17 @@ public static class PhotonNetwork
 		}
 		if (kickPlayer != player)
 			return false;
-		LeaveRoom();
+		Disconnect();
+		return true;
+	}
+
+	// The connection ends (a kick, or the host taking the network away).
+	public static void Disconnect()
+	{
+		if (current != null)
+			LeaveRoom();
 		online = false;
 		SendMonoMessage("OnDisconnectedFromPhoton");
-		return true;
 	}
 
 	public static void LoadLevel(string levelName) => Application.LoadLevel(levelName);
