@@ -163,7 +163,7 @@ public static class Commands
         return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>Active UI texts (object: text), input fields, then what IMGUI drew in the last frame.</summary>
+    /// <summary>Active UI texts (object: text), dropdowns, input fields, then what IMGUI drew in the last frame.</summary>
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -173,6 +173,11 @@ public static class Commands
             if (t != null && !string.IsNullOrEmpty(t.text))
             {
                 sb.AppendLine("  " + g.name + ": " + t.text);
+            }
+            Dropdown d = g.GetComponent<Dropdown>();
+            if (d != null && d.options.Count > 0)
+            {
+                sb.AppendLine("  " + g.name + " <" + d.options[d.value].text + "> of " + string.Join("|", d.options.Select(o => o.text)));
             }
             InputField f = g.GetComponent<InputField>();
             if (f != null)
