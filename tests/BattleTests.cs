@@ -10,8 +10,7 @@ public class BattleTests
 
     static void Menu(params string[] commands)
     {
-        Game.Start();
-        Game.Do("type FirstLogInLogin Alice", "call LogIn UpdateLogin", "call LogIn NewUser", "frames 20");
+        Game.SignedUp();
         Game.Do(commands);
     }
 

@@ -22,6 +22,13 @@ public static class Game
         EngineHost.RunFrames(5);
     }
 
+    /// <summary>Opens the menu and creates the account "Alice" as a new player does.</summary>
+    public static void SignedUp(bool russian = false)
+    {
+        Start(null, russian);
+        Do("type FirstLogInLogin Alice", "call LogIn UpdateLogin", "call LogIn NewUser", "frames 20");
+    }
+
     /// <summary>Runs command lines as typed into the example and returns what they printed.</summary>
     public static string Do(params string[] lines)
     {

@@ -7,8 +7,7 @@ public class RoomTests
 {
     static void Open(bool russian = false)
     {
-        Game.Start(null, russian);
-        Game.Do("type FirstLogInLogin Alice", "call LogIn UpdateLogin", "call LogIn NewUser", "frames 20");
+        Game.SignedUp(russian);
     }
 
     static string Shown(params string[] names) => string.Concat(names.Select(n => Commands.Find(n).activeSelf ? "1" : "0"));

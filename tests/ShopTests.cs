@@ -9,8 +9,7 @@ public class ShopTests
 {
     static void Account(bool ru = false)
     {
-        Game.Start(null, ru);
-        Game.Do("type FirstLogInLogin Alice", "call LogIn UpdateLogin", "call LogIn NewUser", "frames 20");
+        Game.SignedUp(ru);
     }
 
     static int P(string key) => PlayerPrefs.GetInt(key);

@@ -12,8 +12,8 @@ public class WorldTests
 
     static void Battle()
     {
-        Game.Start();
-        Game.Do("type FirstLogInLogin Alice", "call LogIn UpdateLogin", "call LogIn NewUser", "frames 20", "call Lobby quickPlay", "wait 1");
+        Game.SignedUp();
+        Game.Do("call Lobby quickPlay", "wait 1");
     }
 
     // J22: chunks spawned, marker on the looked-at voxel, Build after 0.3 s, weapon hit with dust, rectangle on the ground, grenade
