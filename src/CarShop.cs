@@ -102,12 +102,4 @@ public class CarShop : UIElement
         item.Selected = selected;
         return item;
     }
-
-    void Clear(List<GameObject> items)
-    {
-        foreach (GameObject o in items)
-            if (o)
-                Destroy(o);
-        items.Clear();
-    }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -20,5 +21,14 @@ public class UIElement : MonoBehaviour
 
     public virtual void UpdateInfo()
     {
+    }
+
+    // Removes the list's items (the shops' dialog and preview lines).
+    protected static void Clear(List<GameObject> items)
+    {
+        foreach (GameObject o in items)
+            if (o)
+                Destroy(o);
+        items.Clear();
     }
 }

@@ -108,12 +108,4 @@ public class WeaponShop : UIElement
         item.Selected = selected;
         return item;
     }
-
-    void Clear(List<GameObject> items)
-    {
-        foreach (GameObject o in items)
-            if (o)
-                Destroy(o);
-        items.Clear();
-    }
 }
