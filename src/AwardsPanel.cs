@@ -20,7 +20,7 @@ public class AwardsPanel : UIElement
 
     public override void UpdateInfo()
     {
-        foreach (Award old in AwardWindow.GetComponentsInChildren<Award>())
+        foreach (Award old in AwardWindow.GetComponentsInChildren<Award>(true))
             Destroy(old.gameObject);
         foreach (GameObject prefab in Resources.LoadAll<GameObject>("Awards"))
         {

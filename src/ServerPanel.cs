@@ -381,7 +381,7 @@ public class ServerPanel : UIElement
             }
         }
         NumPlayers.RefreshShownValue();
-        NumZombies.value = PlayerPrefs.GetInt("zombies");
+        NumZombies.value = PlayerPrefs.GetInt("zombies") / 2;
         return;
     }
 

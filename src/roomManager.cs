@@ -55,6 +55,7 @@ public class roomManager : Photon.PunBehaviour
 		int mode = RoomInt("Mode"), zombies = RoomInt("ZombieC"), bots = RoomInt("BotC");
 		PlayerPrefs.SetInt("zombies", zombies);
 		PlayerPrefs.SetInt("bots", bots);
+		if (GameMode.Instance) GameMode.Instance.Mode = (GameModes)mode;
 		if (!PhotonNetwork.isMasterClient) return;
 		if (mode != (int)GameModes.PvP)
 			for (int i = 0; i < zombies; i++) spawnBot("Zombie");

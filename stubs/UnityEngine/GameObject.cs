@@ -57,10 +57,10 @@ namespace UnityEngine
 		public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
 		public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
 		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-		public T[] GetComponentsInChildren<T>()
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			var list = new List<T>();
-			Collect(list, false);
+			Collect(list, includeInactive);
 			return list.ToArray();
 		}
 		internal void Collect<T>(List<T> list, bool includeInactive)
