@@ -1,6 +1,6 @@
-// Level 1 "Assault" as its scene holds it: touch controls, the main camera (occlusion, voxel looks), the
-// room manager with its spawn points, the kill feed, the voxel world, occluded cubes, a vertex-lit mesh
-// and a soldier. The car is spawned by roomManager on entering the room.
+// Level 1 "Assault" as its scene holds it: touch controls, the selected-block marker, the voxel world, the
+// room manager with its spawn points, the kill feed, occluded cubes and a vertex-lit mesh. The player's car,
+// spawned by roomManager on entering the room, carries the main camera and the soldier.
 using UnityEngine;
 
 public static class AssaultScene
@@ -8,16 +8,6 @@ public static class AssaultScene
     public static void Build()
     {
         Scenes.Touch();
-        GameObject cam = Scenes.Obj("MainCamera");
-        cam.tag = "MainCamera";
-        cam.transform.position = new Vector3(0, 4, -10);
-        cam.transform.rotation = Quaternion.Euler(30, 0, 0);
-        cam.AddComponent<Camera>();
-        cam.AddComponent<OCCamera>();
-        CameraEventsSender looks = cam.AddComponent<CameraEventsSender>();
-        looks.Range = 10;
-        looks.DustFromChunk = BattleAssets.Dirt;
-        looks.SelectBlockPrefab = looks.DeleteBlockPrefab = BattleAssets.Selection;
         GameObject selected = Scenes.Obj("SelectedBlock");
         selected.tag = "UBSelectedBlock";
         selected.AddComponent<MeshRenderer>();
@@ -33,7 +23,7 @@ public static class AssaultScene
         rm.camFollow = follow;
         rm.spawnPoints = new[] { Point("SpawnPoint", 0, 0) };
         // In the car's line of fire, clear of its box.
-        rm.botSpawnPoints = new[] { Point("BotSpawn1", 0, 8), Point("BotSpawn2", 0, 14) };
+        rm.botSpawnPoints = new[] { Point("BotSpawn", 0, 8) };
         rm.botAi = new[] { Scenes.Zombie, Scenes.Bot };
         rm.classPrefabs = new[] { Scenes.ClassPrefab };
         rm.guns = Scenes.Guns;
@@ -59,8 +49,6 @@ public static class AssaultScene
         wall.localPosition = new Vector3(-1.25f, 1.25f, 3);
         wall.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.5f, 2.5f, 0.2f);
         lit.AddComponent<VertexLight>().light1 = light;
-
-        Object.Instantiate(Scenes.ClassPrefab, new Vector3(4, 0.6f, 0), Quaternion.identity).name = "Soldier";
     }
 
     static Transform Point(string name, float x, float z)

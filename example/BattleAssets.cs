@@ -1,5 +1,6 @@
-// The battle's prefabs as the project holds them: the cars with their weapons and upgrades, the soldier
-// class, "Zombie" and "Bot", the shell, the explosion and the hit effects; Resources by prefab name.
+// The battle's prefabs as the project holds them: the cars with their weapons and upgrades, the view (the main
+// camera) and the soldier on the turret, the soldier class, "Zombie" and "Bot", the shell, the explosion and the
+// hit effects; Resources by prefab name.
 using UnityEngine;
 using UnityStandardAssets.Vehicles.Car;
 
@@ -28,9 +29,13 @@ public static class BattleAssets
         hit.bloodHit = Blood;
         hit.dirtHit = Dirt;
         Scenes.Zombie = Bot("Zombie", 100);
+        // A zombie hurts what it touches.
+        NetDamage bite = Scenes.Zombie.AddComponent<NetDamage>();
+        bite.CollisionStayDamage = 1;
+        bite.bloodHit = Blood;
         Scenes.Bot = Bot("Bot", 150);
-        Scenes.Cars = new[] { Car("Buggy", 100, 0, Currency.Bucks, 100, Currency.Bucks), Car("Tank", 200, 3000, Currency.Bucks, 1, Currency.Crystals) };
         Scenes.ClassPrefab = Soldier();
+        Scenes.Cars = new[] { Car("Buggy", 100, 0, Currency.Bucks, 100, Currency.Bucks), Car("Tank", 200, 3000, Currency.Bucks, 1, Currency.Crystals) };
     }
 
     static GameObject Resource(string name)
@@ -83,10 +88,22 @@ public static class BattleAssets
         // Out of the car's box at any turret angle, so that shells and rays leave it.
         nc.muzzle = Scenes.Obj("Muzzle", nc.Turret);
         nc.muzzle.transform.localPosition = new Vector3(0, 0.2f, 3);
+        // The driver's view turns with the turret: it is the main camera that picks voxels and culls.
         CarInput input = car.GetComponent<CarInput>();
-        input.CarCamera = Scenes.Obj("CarCamera", car, false);
-        input.CarCamera.transform.localPosition = new Vector3(0, 3, -6);
-        input.CarCamera.AddComponent<Camera>();
+        GameObject view = input.CarCamera = Scenes.Obj("CarCamera", nc.Turret, false);
+        view.tag = "MainCamera";
+        view.transform.localPosition = new Vector3(0, 2.6f, -6);
+        view.transform.localRotation = Quaternion.Euler(16, 0, 0);
+        view.AddComponent<Camera>();
+        view.AddComponent<OCCamera>();
+        CameraEventsSender looks = view.AddComponent<CameraEventsSender>();
+        looks.Range = 15;
+        looks.DustFromChunk = Dirt;
+        looks.SelectBlockPrefab = looks.DeleteBlockPrefab = Selection;
+        // The soldier rides on the turret, standing on the car's roof.
+        GameObject soldier = Object.Instantiate(Scenes.ClassPrefab, nc.Turret.transform);
+        soldier.name = "Soldier";
+        soldier.transform.localPosition = new Vector3(0, 0.2f, 0);
         car.AddComponent<CarAerodynamics>();
         NetDamage nd = car.AddComponent<NetDamage>();
         nd.bloodHit = Blood;
@@ -94,15 +111,15 @@ public static class BattleAssets
         car.AddComponent<attachCarMan>();
         PlayerGUI gui = car.AddComponent<PlayerGUI>();
         gui.isCar = true;
-        gui.killStreaksInOrder = new AudioClip[0];
+        gui.killStreaksInOrder = new[] { Scenes.Clip("DoubleKill"), Scenes.Clip("TripleKill"), Scenes.Clip("MultiKill"), Scenes.Clip("Rampage") };
         gui.bloodyScreens = new Texture[] { Scenes.Blank() };
         gui.promotion = Scenes.Clip("Promotion");
         gui.gotKillSound = Scenes.Clip("Kill");
         gui.gotHeadShotSFX = Scenes.Clip("Headshot");
         nc.AllAwalAttachments = new[]
         {
-            Weapon(nc, "GrenadeLauncher", "Grenade Launcher", 0, null),
-            Weapon(nc, "Rocket", "Rocket Launcher", 1500, Shell),
+            Weapon(nc, "GrenadeLauncher", "Grenade Launcher", 0, null, false),
+            Weapon(nc, "Rocket", "Rocket Launcher", 1500, Shell, true),
             Upgrade(car, "Turbo", "Turbo Engine", CarAttachType.Engine, 1000, Currency.Bucks),
             Upgrade(car, "ExtraLife", "Extra Life", CarAttachType.Life, 800, Currency.Bucks),
             Upgrade(car, "Armor", "Armor", CarAttachType.Defence, 5, Currency.Crystals),
@@ -123,16 +140,16 @@ public static class BattleAssets
         return a;
     }
 
-    // Ray mode without a projectile, else it fires the projectile prefab.
-    static attachCarItem Weapon(NetworkCar nc, string name, string display, int cost, GameObject shell)
+    // Ray mode without a projectile, else it fires the projectile prefab; single shot, or fire while held.
+    static attachCarItem Weapon(NetworkCar nc, string name, string display, int cost, GameObject shell, bool singleShot)
     {
         attachCarItem a = Upgrade(nc.gameObject, name, display, CarAttachType.Weapoon, cost, Currency.Bucks);
         CarWep w = a.gameObject.AddComponent<CarWep>();
         w.SpawnProjectile = shell;
         w.ProjectileSpawnPoints = new GameObject[0];
         w.shootSpeed = 40;
-        w.singleShot = true;
-        w.rateOfFire = 0.03f;
+        w.singleShot = singleShot;
+        w.rateOfFire = 0.1f;
         w.Turret = nc.Turret;
         w.muzzle = nc.muzzle.transform;
         w.anim = a.gameObject.AddComponent<Animator>();

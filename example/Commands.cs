@@ -1,5 +1,6 @@
-// The player's fingers and eyes: each command line acts on the running scene as a tap on a UI
-// button (its OnClick calls a public method), typing, a touch zone or stick, or a look at the screen.
+// The player's fingers and eyes: each command line acts on the running scene as a tap on a shown UI button
+// or a touch zone, typing into a field, picking a dropdown option, the driving stick, an on-screen (IMGUI)
+// button, or a look at the screen. `call`, `save` and `load` are the host's script calls, not the player's.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -10,8 +11,18 @@ using UnityEngine.UI;
 
 public static class Commands
 {
-    public const string Help = "call <object> <method> [args] | type <object> <text> | select <object> <index> | "
-        + "press|release|tap <zone> | stick <x> <y> | aim <dx> | click <button text> | frames <n> | wait <seconds> | screen | save <object> <Cube|Capsule|Cylinder> <file> | load <file> | quit";
+    public const string Help = "tap <button|zone> | press|release <zone> | type <field> <text> | select <dropdown> <index> | stick <x> <y> | aim <dx> | "
+        + "click <button text> | frames <n> | wait <seconds> | screen | network on|off | call <object> <method> [args] | "
+        + "save <object> <Cube|Capsule|Cylinder> <file> | load <file> | quit";
+
+    // What other scripts and animation events call, and no button or game code does: the host may call these.
+    static readonly string[] ScriptCalls =
+    {
+        "wepAddMan.setAddWep", "CameraEventsSender.FireZombie", "CameraEventsSender.FireOtherWeapoons", "CameraEventsSender.FireGrenade",
+        "CameraEventsSender.FireShotguns", "CameraEventsSender.FireSniperDE", "CameraEventsSender.KnifeHatchetKatana",
+        "CameraEventsSender.Build", "CameraEventsSender.StartSelectionBuilder", "CameraEventsSender.EndSelectionBuilder",
+        "roomManager.RepairOrSpawnCar", "Lobby.setDefault", "PFab.ClearCashe",
+    };
 
     public static string Run(string line)
     {
@@ -19,20 +30,17 @@ public static class Commands
         string rest = w.Length > 2 ? string.Join(" ", w.Skip(2)) : string.Empty;
         switch (w[0])
         {
-            case "call":
-                Call(Find(w[1]), w[2], w.Skip(3).ToArray());
-                return Step(1);
-            case "type":
-                Find(w[1]).GetComponent<InputField>().text = rest;
-                return Step(1);
-            case "select":
-                Find(w[1]).GetComponent<Dropdown>().value = int.Parse(w[2]);
-                return Step(1);
+            case "tap":
+                return IsZone(w[1]) ? Touch(w[0], w[1]) : Tap(Find(w[1]));
             case "press":
             case "release":
-            case "tap":
-                Touch(w[0], w[1]);
-                return Step(1);
+                return Touch(w[0], w[1]);
+            case "type":
+                InputField field = Find(w[1]).GetComponent<InputField>();
+                return Usable(field) ?? Type(field, rest);
+            case "select":
+                Dropdown dropdown = Find(w[1]).GetComponent<Dropdown>();
+                return Usable(dropdown) ?? Select(dropdown, int.Parse(w[2]));
             case "stick":
                 TouchController.Instance.GetStick(0).HostMove(new Vector2(F(w[1]), F(w[2])));
                 return Step(1);
@@ -40,14 +48,20 @@ public static class Commands
                 TouchController.Instance.GetZone(4).HostSetDelta(new Vector2(F(w[1]), 0));
                 return Step(1);
             case "click":
-                EngineHost.PressButton(line.Trim().Substring(6));
-                return Step(2);
+                string text = line.Trim().Substring(6);
+                return EngineHost.PressButton(text) ? Step(2) : "  no button \"" + text + "\" on the screen\n";
             case "frames":
                 return Step(int.Parse(w[1]));
             case "wait":
                 return Step(Mathf.CeilToInt(F(w[1]) / EngineHost.FrameTime));
             case "screen":
                 return Screen();
+            case "network":
+                EngineHost.NetworkOn = w[1] == "on";
+                return Step(1);
+            case "call":
+                Call(Find(w[1]), w[2], w.Skip(3).ToArray());
+                return Step(1);
             case "save":
                 BinarySaver.Save(new ObjectSaver(Find(w[1]), (PrimitiveType)Enum.Parse(typeof(PrimitiveType), w[2])), w[3]);
                 return Step(1);
@@ -73,26 +87,73 @@ public static class Commands
         return string.Empty;
     }
 
+    /// <summary>An object by name; "a/2/b" is a's second child, then that one's child named b. A copy made at run
+    /// time ("name(Clone)") answers to its prefab's name.</summary>
     public static GameObject Find(string name)
     {
-        // "parent/n": the n-th child of parent; a copy made at run time ("name(Clone)") answers to its prefab's name.
         string[] path = name.Split('/');
-        if (path.Length > 1)
-        {
-            Transform parent = Find(path[0]).transform;
-            int n = int.Parse(path[1]);
-            return n >= 1 && n <= parent.childCount ? parent.GetChild(n - 1).gameObject : throw new ArgumentException(path[0] + " has no child " + n);
-        }
-        GameObject[] all = EngineHost.SceneObjects().Where(g => g.name == name || g.name == name + "(Clone)").ToArray();
+        GameObject[] all = EngineHost.SceneObjects().Where(g => g.name == path[0] || g.name == path[0] + "(Clone)").ToArray();
         GameObject found = all.FirstOrDefault(g => g.activeInHierarchy) ?? all.FirstOrDefault();
         if (found == null)
         {
-            throw new ArgumentException("no object named " + name);
+            throw new ArgumentException("no object named " + path[0]);
+        }
+        foreach (string part in path.Skip(1))
+        {
+            int n;
+            Transform t = found.transform;
+            Transform child = !int.TryParse(part, out n) ? t.Find(part) : n >= 1 && n <= t.childCount ? t.GetChild(n - 1) : null;
+            found = child != null ? child.gameObject : throw new ArgumentException(found.name + " has no child " + part);
         }
         return found;
     }
 
-    static void Touch(string how, string zone)
+    /// <summary>Why the player can't use the control now, or null.</summary>
+    static string Usable(Selectable control)
+    {
+        if (control == null)
+        {
+            throw new ArgumentException("that is no control of that kind");
+        }
+        if (!control.gameObject.activeInHierarchy)
+        {
+            return "  " + control.name + " is not on the screen\n";
+        }
+        return control.interactable ? null : "  " + control.name + " can't be used now\n";
+    }
+
+    static string Tap(GameObject target)
+    {
+        Button button = target.GetComponent<Button>();
+        string why = Usable(button);
+        if (why != null)
+        {
+            return why;
+        }
+        button.onClick.Invoke();
+        return Step(1);
+    }
+
+    static string Type(InputField field, string text)
+    {
+        field.text = text;
+        field.onEndEdit.Invoke(text);
+        return Step(1);
+    }
+
+    static string Select(Dropdown dropdown, int index)
+    {
+        dropdown.value = index;
+        return Step(1);
+    }
+
+    static bool IsZone(string zone)
+    {
+        int id;
+        return int.TryParse(zone, out id) || Enum.IsDefined(typeof(ZoneType), zone);
+    }
+
+    static string Touch(string how, string zone)
     {
         int id;
         TouchZone z = int.TryParse(zone, out id) ? TouchController.Instance.GetZone(id)
@@ -109,48 +170,32 @@ public static class Commands
         {
             z.HostRelease();
         }
+        return Step(1);
     }
 
-    /// <summary>What a UI button's OnClick does: calls a public method of a component of the object.</summary>
-    public static object Call(GameObject target, string method, params string[] args)
+    /// <summary>A script's call of a public method that no button and none of the game's code reaches.</summary>
+    static void Call(GameObject target, string method, string[] args)
     {
-        foreach (Component c in target.GetComponents<Component>())
+        foreach (MonoBehaviour c in target.GetComponents<MonoBehaviour>())
         {
-            MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !p.IsOptional) <= args.Length && x.GetParameters().Length >= args.Length);
+            MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
             if (m == null)
             {
                 continue;
             }
+            if (!ScriptCalls.Contains(m.DeclaringType.Name + "." + method))
+            {
+                throw new ArgumentException(m.DeclaringType.Name + "." + method + " is the player's or the game's to call, not a script's");
+            }
             ParameterInfo[] ps = m.GetParameters();
-            object[] values = new object[ps.Length];
-            for (int i = 0; i < ps.Length; i++)
-            {
-                values[i] = i < args.Length ? Convert(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
-            }
-            object result = m.Invoke(c, values);
-            if (result is System.Collections.IEnumerator routine)
-            {
-                ((MonoBehaviour)c).StartCoroutine(routine);
-            }
-            return result;
+            m.Invoke(c, ps.Select((p, i) => Convert(args[i], p.ParameterType)).ToArray());
+            return;
         }
         throw new ArgumentException(target.name + " has no public method " + method + " taking " + args.Length + " arguments");
     }
 
     static object Convert(string arg, Type type)
     {
-        if (arg == "null")
-        {
-            return null;
-        }
-        if (type.IsEnum)
-        {
-            return Enum.Parse(type, arg);
-        }
-        if (typeof(GameObject).IsAssignableFrom(type))
-        {
-            return Find(arg);
-        }
         if (typeof(Component).IsAssignableFrom(type))
         {
             return Find(arg).GetComponent(type);
@@ -163,7 +208,7 @@ public static class Commands
         return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>Active UI texts (object: text), dropdowns, input fields, then what IMGUI drew in the last frame.</summary>
+    /// <summary>Active UI texts (object: text), buttons, dropdowns, input fields, then what IMGUI drew in the last frame.</summary>
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -173,6 +218,11 @@ public static class Commands
             if (t != null && !string.IsNullOrEmpty(t.text))
             {
                 sb.AppendLine("  " + g.name + ": " + t.text);
+            }
+            Button b = g.GetComponent<Button>();
+            if (b != null)
+            {
+                sb.AppendLine("  (" + g.name + (b.interactable ? ")" : ", can't be used now)"));
             }
             Dropdown d = g.GetComponent<Dropdown>();
             if (d != null && d.options.Count > 0)

@@ -1,6 +1,8 @@
 // The menu's assets as the project's prefabs hold them: the account object, the guns with their add-ons and
 // skins, the shop items, the map entries and room line of the server panel, and the awards ("Awards/...").
+// A prefab's buttons call its own scripts, so each copy calls its own.
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static class MenuAssets
@@ -50,7 +52,7 @@ public static class MenuAssets
         line.RoomName = Scenes.Text("LineRoom", RoomLine);
         line.Players = Scenes.Text("LinePlayers", RoomLine);
         line.Map = Scenes.Text("LineMap", RoomLine);
-        Scenes.Button("JoinButton", RoomLine, "JOIN");
+        Scenes.Button("JoinButton", RoomLine, "JOIN", line.Join);
 
         Award("AwardFirstBlood", "First Blood|Первая кровь", "Kill an enemy|Убей врага", "kills", 1, Currency.Bucks, 100);
         Award("AwardRecruit", "Recruit|Новобранец", "Join the army|Вступи в армию", "xp", 0, Currency.Crystals, 5);
@@ -112,11 +114,12 @@ public static class MenuAssets
     {
         GameObject g = EngineHost.CreatePrefab(name);
         T item = g.AddComponent<T>();
+        Scenes.OnClick(g, Method(item, "PreviewThisItem"));
         item.icon = Scenes.Image("Icon", g);
         object[] parts =
         {
             Scenes.Text("NameField", g), Scenes.Text("PriceField", g), Scenes.Text("Description", g),
-            Scenes.Button("ByButton", g, "BUY"), Scenes.Button("SelectButton", g, "EQUIP"),
+            Scenes.Button("ByButton", g, "BUY", Method(item, "BuyThisItem")), Scenes.Button("SelectButton", g, "EQUIP", Method(item, "SelectThisItem")),
             Scenes.Image("CoinsIMG", g), Scenes.Image("CrystalIMG", g),
         };
         string[] fields = { "NameField", "PriceField", "Description", "ByButton", "SelectButton", "CoinsIMG", "CrystalIMG" };
@@ -127,10 +130,16 @@ public static class MenuAssets
         return item;
     }
 
+    static UnityAction Method(object target, string name)
+    {
+        return (UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), target, name);
+    }
+
     static mapItem Map(string name, GameModes[] modes)
     {
         GameObject g = EngineHost.CreatePrefab(name);
         mapItem m = g.AddComponent<mapItem>();
+        Scenes.OnClick(g, m.Select);
         m.Name = Scenes.Text("Name", g, name);
         m.MapImage = Scenes.Image("MapImage", g);
         m.levelToLoad = name;
@@ -143,7 +152,7 @@ public static class MenuAssets
     {
         GameObject g = EngineHost.CreatePrefab(name);
         Award a = g.AddComponent<Award>();
-        g.AddComponent<Button>();
+        Scenes.OnClick(g, a.GetPrizeItself);
         a.NameAwardField = Scenes.Text("AwardName", g);
         a.CostAwardField = Scenes.Text("AwardPrize", g);
         a.NameAwardEN = title.Split('|')[0];
@@ -170,6 +179,8 @@ public static class MenuAssets
         s.cur = cur;
         s.icon = Scenes.Image("Skin" + name + "Icon", s.gameObject);
         Scenes.Text("Skin" + name + "TXT", s.gameObject);
+        Scenes.Button("BuyButton", s.gameObject, "BUY", s.BuyThisItem);
+        Scenes.Button("EquipButton", s.gameObject, "EQUIP", s.EquipThisItem);
         return s;
     }
 }

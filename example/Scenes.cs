@@ -1,6 +1,8 @@
 // The host's part of the project's assets: builds in code what the two scenes and the prefabs hold in
-// the editor (objects, names, inspector values), registers the prefabs as Resources and the levels.
+// the editor (objects, names, inspector values, event wiring), registers the prefabs as Resources and the levels.
+using UnityEditor.Events;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static class Scenes
@@ -66,12 +68,23 @@ public static class Scenes
         return t;
     }
 
-    /// <summary>A UI button with its label as a child Text.</summary>
-    public static GameObject Button(string name, GameObject parent, string label = "")
+    /// <summary>A UI button with its label as a child Text; its OnClick calls onClick.</summary>
+    public static GameObject Button(string name, GameObject parent, string label = "", UnityAction onClick = null)
     {
         GameObject b = Obj(name, parent);
-        b.AddComponent<Button>();
+        OnClick(b, onClick);
         Text(name + "Label", b, label);
+        return b;
+    }
+
+    /// <summary>Makes the object a button whose OnClick calls the method, as the inspector wires it.</summary>
+    public static Button OnClick(GameObject g, UnityAction onClick)
+    {
+        Button b = g.GetComponent<Button>() ?? g.AddComponent<Button>();
+        if (onClick != null)
+        {
+            UnityEventTools.AddPersistentListener(b.onClick, onClick);
+        }
         return b;
     }
 
@@ -82,14 +95,22 @@ public static class Scenes
         return r;
     }
 
-    public static InputField Input(string name, GameObject parent)
+    /// <summary>An input field whose end of editing calls onEndEdit.</summary>
+    public static InputField Input(string name, GameObject parent, UnityAction onEndEdit = null)
     {
-        return Add<InputField>(name, parent);
+        InputField f = Add<InputField>(name, parent);
+        if (onEndEdit != null)
+        {
+            UnityEventTools.AddVoidPersistentListener(f.onEndEdit, onEndEdit);
+        }
+        return f;
     }
 
-    public static Dropdown Dropdown(string name, GameObject parent, params string[] options)
+    /// <summary>A dropdown whose new value calls onValueChanged.</summary>
+    public static Dropdown Dropdown(string name, GameObject parent, UnityAction onValueChanged, params string[] options)
     {
         Dropdown d = Add<Dropdown>(name, parent);
+        UnityEventTools.AddVoidPersistentListener(d.onValueChanged, onValueChanged);
         foreach (string o in options)
         {
             d.options.Add(new Dropdown.OptionData { text = o });

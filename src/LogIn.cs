@@ -117,8 +117,8 @@ public class LogIn : UIElement
         else
         {
             Lobby.Instance.CreateStats();
-            ClosePanel();
             StartCoroutine(PFab.Instance.RegisterUser(Lobby.Instance.playerName, Lobby.Instance.playerPassw));
+            ClosePanel();
         }
     }
 
@@ -142,8 +142,8 @@ public class LogIn : UIElement
         }
         else
         {
-            ClosePanel();
             StartCoroutine(PFab.Instance.UserEnter(Lobby.Instance.playerName, Lobby.Instance.playerPassw));
+            ClosePanel();
         }
     }
     /// <summary>

@@ -1,7 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// The soldier skins: UpdateInfo writes each SkinItem's state into the Text under it.
+// The soldier skins: UpdateInfo writes each SkinItem's state into the Text under it and, as the shop lines do,
+// shows its BuyButton while not owned and its EquipButton while owned but not equipped.
 public class SkinShop : UIElement
 {
     public SkinItem[] Skins = new SkinItem[0];
@@ -24,14 +25,24 @@ public class SkinShop : UIElement
         bool ru = Lang.Selected == Language.RU;
         foreach (SkinItem skin in Skins)
         {
+            bool owned = skin.CheckByed(), equipped = owned && skin.CheckEqiped();
+            Show(skin, "BuyButton", !owned);
+            Show(skin, "EquipButton", owned && !equipped);
             string state;
-            if (!skin.CheckByed())
+            if (!owned)
                 state = skin.cost + (skin.cur == Currency.Crystals ? " CR" : " $");
-            else if (skin.CheckEqiped())
+            else if (equipped)
                 state = ru ? Lang.EquipedBTNRU : "Equiped";
             else
                 state = ru ? Lang.EquipBTNRU : "Equip";
             skin.GetComponentInChildren<Text>().text = skin.Name + " - " + state;
         }
+    }
+
+    static void Show(SkinItem skin, string button, bool shown)
+    {
+        Transform b = skin.transform.Find(button);
+        if (b)
+            b.gameObject.SetActive(shown);
     }
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// A fired shell: flies along its forward; a NetDamage on the same prefab deals the damage.
+// A fired shell: flies along its forward until it hits something; a NetDamage on the same prefab deals the damage.
 public class projectile : MonoBehaviour
 {
 	public string Owner = string.Empty;
@@ -16,6 +16,11 @@ public class projectile : MonoBehaviour
 	{
 		Owner = owner;
 		GetComponent<Rigidbody>().velocity = transform.forward * speed;
+	}
+
+	void OnCollisionEnter(Collision collision)
+	{
+		Expire();
 	}
 
 	void Expire()

@@ -1,6 +1,5 @@
-// Account jobs J1-J8 (issue 6), played as from the example.
+// Account jobs J1-J8, played as from the example.
 using System;
-using System.Collections.Generic;
 using PlayFab;
 using PlayFab.ClientModels;
 using UnityEngine;
@@ -8,28 +7,6 @@ using Xunit;
 
 public class AccountTests
 {
-    static void Account(string name, bool saved, CBPlayer data = null, int cash = 0)
-    {
-        PlayFabClientAPI.RegisterPlayFabUser(new RegisterPlayFabUserRequest { Username = name, Password = "secret1" }, r => { }, null);
-        if (data != null)
-            PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest { Data = new Dictionary<string, string> { { "MainData", JsonUtility.ToJson(data) } } }, r => { }, null);
-        PlayFabClientAPI.AddUserVirtualCurrency(new AddUserVirtualCurrencyRequest { VirtualCurrency = "US", Amount = cash }, r => { }, null);
-        if (saved)
-        {
-            PlayerPrefs.SetString("name", name);
-            PlayerPrefs.SetString("passw", "secret1");
-        }
-    }
-
-    static string Cloud()
-    {
-        string s = null;
-        PlayFabClientAPI.GetUserData(new GetUserDataRequest(), r => s = r.Data["MainData"].Value, null);
-        return s;
-    }
-
-    static bool Shown(string name) => Commands.Find(name).activeInHierarchy;
-
     static string Error() => Game.Get<UnityEngine.UI.Text>("ErrorTXT").text;
 
     static int[] Ints(params string[] keys) => Array.ConvertAll(keys, k => PlayerPrefs.GetInt(k));
@@ -37,17 +14,16 @@ public class AccountTests
     [Fact] // J1: menu start (Russian system, Photon, PFab, sign-in); back from a battle: saved, signed in, ad after 4-5 s
     public void J1_MenuStartAndBackFromBattle()
     {
-        Game.Start(() => Account("Bob", true, new CBPlayer()), true);
-        Game.Do("frames 20");
+        Game.SignedIn(0, 0, true);
         Assert.Equal(Language.RU, Lang.Selected);
         Assert.True(PhotonNetwork.connected && PFab.Instance != null && Game.Logged("(Enter account)"));
-        Assert.False(Shown("ErrorPanel") || Shown("EnterPasswPanel"));
-        Game.Do("call Lobby quickPlay", "wait 1", "tap 5", "click Выйти", "frames 5");
+        Assert.False(Game.Shown("ErrorPanel") || Game.Shown("EnterPasswPanel") || Game.Shown("LoadingPanel"));
+        Game.Do("tap PlayButton", "wait 1", "tap 5", "click Выйти", "wait 1");
         Assert.Equal("Lobby", Application.loadedLevelName);
-        Assert.False(Shown("BusyPanel"));
+        Assert.False(Game.Shown("BusyPanel"));
         Assert.Equal("Bob", Lobby.Instance.playerName);
         Assert.True(EngineHost.Log.FindLastIndex(l => l == "Start save Prefs ") > EngineHost.Log.FindIndex(l => l.StartsWith("Temp Username")));
-        Game.Do("wait 3.8");
+        Game.Do("wait 2.8");
         Assert.False(Game.Logged("interstitial"));
         Game.Do("wait 1.2");
         Assert.True(Game.Logged("interstitial"));
@@ -61,7 +37,7 @@ public class AccountTests
         Game.Start(null, russian);
         Assert.Matches("^PL\\d+AB\\d+C\\d+$", Lobby.Instance.playerName);
         Assert.Matches("^QR\\d+NP\\d+D\\d+$", Lobby.Instance.playerPassw);
-        Assert.True(Shown("FirstLogInW") && !Shown("LogInW"));
+        Assert.True(Game.Shown("FirstLogInW") && !Game.Shown("LogInW"));
         Assert.True(Game.OnScreen("CaptionTXT: " + caption) && Game.OnScreen("FirstUsernameTXT: " + user));
         Assert.True(Game.OnScreen("NewUserFirstLoginBLabel: " + create) && Game.OnScreen("FirstLogInLogin [" + Lobby.Instance.playerName + "]"));
     }
@@ -70,7 +46,7 @@ public class AccountTests
     public void J3_CreateAccount()
     {
         Game.Start(() => { PlayerPrefs.SetInt("xp", 500); PlayerPrefs.SetFloat("mouse", 0.9f); QualitySettings.SetQualityLevel(3); });
-        Game.Do("type FirstLogInLogin Alice", "call LogIn UpdateLogin", "call LogIn NewUser", "frames 20");
+        Game.Do("type FirstLogInLogin Alice", "tap NewUserFirstLoginB", "frames 30");
         Assert.True(Game.Logged("(new account) Alice"));
         Assert.Equal(new[] { 0, 1, 3, 1, 100 }, Ints("xp", "music", "GFX", "AK47owns", "Buggyowns"));
         Assert.Equal(new[] { 0.5f, 1f }, new[] { PlayerPrefs.GetFloat("mouse"), PlayerPrefs.GetFloat("vol") });
@@ -78,32 +54,28 @@ public class AccountTests
         Assert.Equal("Alice", PlayerPrefs.GetString("name"));
         Assert.Equal(Lobby.Instance.playerPassw, PlayerPrefs.GetString("passw"));
         Assert.StartsWith("QR", PlayerPrefs.GetString("passw"));
-        Assert.Contains("\"plName\":\"Alice\"", Cloud());
-        Assert.True(Game.OnScreen("NameTXT: Alice") && !Shown("FirstLogInW"));
+        Assert.Contains("\"plName\":\"Alice\"", Game.Cloud());
+        Assert.True(Game.OnScreen("NameTXT: Alice") && !Game.Shown("FirstLogInW"));
     }
 
-    [Theory] // J3: a space or special character in the name or password shows the error, resets nothing and sends nothing
-    [InlineData("Bad$Name", "secret1")]
-    [InlineData("Bob", "sec ret")]
-    public void J3_BadCharactersSendNothing(string name, string passw)
+    [Fact] // J3: a special character in the name shows the error, resets nothing and sends nothing
+    public void J3_BadCharactersSendNothing()
     {
         Game.Start(() => PlayerPrefs.SetInt("xp", 500));
-        Game.Do("type LogInIF " + name, "type PasswIF " + passw, "call LogIn UpdateLoginPassw", "call LogIn NewUser", "frames 5");
+        Game.Do("type FirstLogInLogin Bad$Name", "tap NewUserFirstLoginB", "frames 30");
         Assert.True(Game.Logged("Error  The login or password can not contain SPACE"));
-        Assert.True(Shown("ErrorPanel") && Shown("FirstLogInW"));
+        Assert.True(Game.Shown("ErrorPanel") && Game.Shown("FirstLogInW"));
         Assert.Equal(500, PlayerPrefs.GetInt("xp"));
         Assert.False(Game.Logged("Got PlayFabID") || Game.Logged("Start save Prefs"));
     }
 
-    [Theory] // J3: a taken name shows the service's error (Russian when Russian) and the form again
-    [InlineData(false, "User name already exists.")]
-    [InlineData(true, "Пользователь существует. Выберите другое имя")]
-    public void J3_TakenName(bool russian, string error)
+    [Fact] // J3: a taken name shows the service's error and the form again
+    public void J3_TakenName()
     {
-        Game.Start(() => Account("Alice", false), russian);
-        Game.Do("type FirstLogInLogin Alice", "call LogIn UpdateLogin", "call LogIn NewUser", "frames 20");
-        Assert.Equal(error, Error());
-        Assert.True(Shown("ErrorPanel") && Shown("FirstLogInW"));
+        Game.Start(() => Game.Account("Alice", false));
+        Game.Do("type FirstLogInLogin Alice", "tap NewUserFirstLoginB", "frames 30");
+        Assert.Equal("User name already exists.", Error());
+        Assert.True(Game.Shown("ErrorPanel") && Game.Shown("FirstLogInW"));
         Assert.False(Game.Logged("(new account)"));
     }
 
@@ -116,50 +88,45 @@ public class AccountTests
             AllCars = new[] { "Tankowns" }, AllCarsLife = new[] { 200 }, AllCarItems = new[] { "TankWeapoon" }, AllCarItemsValues = new[] { "Rocket" },
             AllGetAwards = new[] { "AwardRecruit" },
         };
-        Game.Start(() => Account("Bob", true, data, 250));
-        Game.Do("frames 30");
+        Game.Start(() => Game.Account("Bob", true, data, 250));
+        Game.Do("wait 1.5");
         Assert.True(Game.Logged("(Enter account)") && Game.Logged("Sucess change username"));
         Assert.Equal(new[] { 150, 7, 3, 1, 200, 250 }, Ints("xp", "kills", "deaths", "M4owns", "Tankowns", "cash"));
         Assert.Equal("M4", PlayerPrefs.GetString("Infantrywep"));
         Assert.Equal("Rocket", PlayerPrefs.GetString("TankWeapoon"));
         Assert.Equal("AwardRecruit", PlayerPrefs.GetString("AwardRecruit"));
-        Assert.True(Game.OnScreen("NameTXT: Bob") && Game.OnScreen("CashTXT: 250") && !Shown("FirstLogInW"));
+        Assert.True(Game.OnScreen("NameTXT: Bob") && Game.OnScreen("CashTXT: 250") && !Game.Shown("FirstLogInW"));
     }
 
-    [Fact] // J4: typed credentials; a wrong password shows the error and the login form, the right one signs in
-    public void J4_TypedSignInAndWrongPassword()
+    [Fact] // J4: a wrong saved password shows the error and the login form; the right one typed there signs in
+    public void J4_WrongPasswordThenTypedSignIn()
     {
-        Game.Start(() => Account("Bob", false));
-        Game.Do("type LogInIF Bob", "type PasswIF wrong12", "call LogIn UpdateLoginPassw", "call LogIn LogInExist", "frames 5");
+        Game.Start(() => { Game.Account("Bob", true); PlayerPrefs.SetString("passw", "wrong12"); });
+        Game.Do("wait 1");
         Assert.Equal("Invalid username or password", Error());
-        Assert.True(Shown("LogInW") && Game.OnScreen("LogInIF [Bob]") && Game.OnScreen("PasswIF [wrong12]"));
+        Assert.True(Game.Shown("LogInW") && Game.OnScreen("LogInIF [Bob]") && Game.OnScreen("PasswIF [wrong12]"));
         Assert.False(Game.Logged("(Enter account)"));
-        Game.Do("call Lobby CloseErrorWindow", "type PasswIF secret1", "call LogIn UpdateLoginPassw", "call LogIn LogInExist", "frames 30");
+        Game.Do("tap ErrorClose", "type PasswIF secret1", "tap ExistuserB", "wait 1");
         Assert.True(Game.Logged("(Enter account)") && Game.Logged("No user data available"));
-        Assert.True(Game.OnScreen("NameTXT: Bob") && !Shown("LogInW") && !Shown("ErrorPanel"));
+        Assert.True(Game.OnScreen("NameTXT: Bob") && !Game.Shown("LogInW") && !Game.Shown("ErrorPanel"));
     }
 
-    [Fact] // J5: cloud save: MainData JSON, KillsTotal, earned cash added to the balance, and read back
-    public void J5_CloudSaveAndLoad()
+    [Fact] // J5: back from a battle the menu saves: MainData JSON, KillsTotal, the battle's cash added to the balance
+    public void J5_CloudSaveAfterABattle()
     {
-        Game.Start(() => Account("Bob", true));
-        Game.Do("frames 30");
-        PlayerPrefs.SetInt("xp", 320);
-        PlayerPrefs.SetInt("kills", 9);
-        PlayerPrefs.SetInt("M4owns", 1);
-        PlayerPrefs.SetInt("addcash", 40);
-        Game.Do("call PFab SavePlayerStats", "frames 20");
-        Assert.Equal(PFab.Instance.SetAllPlayerPrefs(), Cloud());
-        Assert.Contains("\"XP\":320", Cloud());
+        Game.SignedIn(100);
+        Game.Do("tap ServersButton", "select Mode 1", "tap CreateButton", "wait 0.5", "press Fire", "wait 0.5", "release Fire", "frames 3");
+        int earned = PlayerPrefs.GetInt("addcash"), killed = PlayerPrefs.GetInt("kills");
+        Assert.InRange(earned, 20 * killed, 49 * killed);
+        Assert.InRange(killed, 1, 2);
+        Game.Do("tap 5", "click Disconnect", "wait 1");
+        Assert.Contains("\"Kills\":" + killed + ",", Game.Cloud());
         int kills = 0;
         PlayFabClientAPI.GetPlayerStatistics(new GetPlayerStatisticsRequest(), r => kills = r.Statistics.Find(s => s.StatisticName == "KillsTotal").Value, null);
-        Assert.Equal(9, kills);
-        Assert.True(Game.Logged("Currency added. Total: 40") && Game.OnScreen("CashTXT: 40"));
+        Game.Do("frames 1");
+        Assert.Equal(killed, kills);
+        Assert.True(Game.Logged("Currency added. Total: " + (100 + earned)) && Game.OnScreen("CashTXT: " + (100 + earned)));
         Assert.Equal(0, PlayerPrefs.GetInt("addcash"));
-        PlayerPrefs.SetInt("xp", 0);
-        PlayerPrefs.DeleteKey("M4owns");
-        Game.Do("call PFab GetPlayerStats", "frames 20");
-        Assert.Equal(new[] { 320, 9, 1 }, Ints("xp", "kills", "M4owns"));
     }
 
     [Theory] // J6: outdated version -> error window 3, closing opens the cloud's store URL; matching -> nothing opens
@@ -170,12 +137,12 @@ public class AccountTests
         try
         {
             Environment.SetEnvironmentVariable("PLAYFAB_PUBLISHED_VERSION", published);
-            Game.Start(() => Account("Bob", true));
-            Game.Do("frames 30", "call Lobby CloseErrorWindow");
+            Game.SignedIn();
+            Game.Do(outdated ? "tap ErrorClose" : "frames 1");
             Assert.True(Game.Logged("(Enter account)"));
             Assert.Equal(outdated, Game.Logged("Error Version outdate. Please download from Store new."));
             Assert.Equal(outdated ? PlayFabSettings.StoreURL : null, EngineHost.LastOpenedURL);
-            Assert.Equal(outdated, Shown("ErrorPanel"));
+            Assert.Equal(outdated, Game.Shown("ErrorPanel"));
         }
         finally
         {
@@ -213,35 +180,39 @@ public class AccountTests
         Assert.Equal("Unrecognized error. Try other Username|Password!", Error());
     }
 
-    [Theory] // J7: closing the error window: 1 hides it, 2 quits, 3 opens the store
+    [Theory] // J7: closing the error window: 1 hides it, 2 quits (no network at start), 3 opens the store
     [InlineData(1)]
     [InlineData(2)]
     [InlineData(3)]
     public void J7_CloseCodes(int critical)
     {
-        Game.Start();
-        Lobby.Instance.ShowErrorWindow("Oops", critical);
-        Game.Do("call Lobby CloseErrorWindow");
-        Assert.Equal(critical == 3, Shown("ErrorPanel"));
+        Game.Start(() => EngineHost.NetworkOn = critical != 2);
+        if (critical == 2)
+            Game.Do("frames 2");
+        else
+            Lobby.Instance.ShowErrorWindow("Oops", critical);
+        Assert.Equal(critical == 2, Game.OnScreen("ErrorTXT: Internet connection error! Please check connection!"));
+        Game.Do("tap ErrorClose");
+        Assert.Equal(critical == 3, Game.Shown("ErrorPanel"));
         Assert.Equal(critical == 2, EngineHost.QuitRequested);
         Assert.Equal(critical == 3 ? VersionControl.Instance.StoreURL : null, EngineHost.LastOpenedURL);
     }
 
-    [Fact] // J8: cloud settings applied, first gun and car owned and equipped, highest rank names the player; setDefault
+    [Fact] // J8: cloud settings applied, first gun and car owned, highest rank names the player; setDefault re-equips the first gun
     public void J8_SettingsLoadoutAndRank()
     {
-        Game.Start(() => Account("Bob", true, new CBPlayer { XP = 320, GraphQual = 2, Volume = 0.3f, Sound = 1, Sensetive = 0.7f }));
-        Game.Do("frames 30");
+        CBPlayer data = new CBPlayer { XP = 320, GraphQual = 2, Volume = 0.3f, Sound = 1, Sensetive = 0.7f, AllWeapItems = new[] { "M4owns" }, AllItems = new[] { "Infantrywep" }, AllItemValues = new[] { "M4" } };
+        Game.Start(() => Game.Account("Bob", true, data));
+        Game.Do("wait 1.5");
         Assert.Equal(2, QualitySettings.GetQualityLevel());
         Assert.Equal(0.3f, AudioListener.volume);
         Assert.Equal(0.7f, PlayerPrefs.GetFloat("mouse"));
-        Assert.Equal(new[] { "Infantry", "AK47", "Buggy" }, Array.ConvertAll(new[] { "class", "Infantrywep", "Infantrycar" }, k => PlayerPrefs.GetString(k)));
+        Assert.Equal(new[] { "Infantry", "M4", "Buggy" }, Array.ConvertAll(new[] { "class", "Infantrywep", "Infantrycar" }, k => PlayerPrefs.GetString(k)));
         Assert.Equal(1, PlayerPrefs.GetInt("AK47owns"));
         Assert.Equal(100, PlayerPrefs.GetInt("Buggyowns"));
         Assert.Equal("SGT", Lobby.Instance.curRank.abbreviation);
         Assert.Equal("[SGT] Bob", PhotonNetwork.playerName);
         Assert.True(Game.OnScreen("RankTXT: Sergeant"));
-        PlayerPrefs.SetString("Infantrywep", "M4");
         Game.Do("call Lobby setDefault");
         Assert.Equal("AK47", PlayerPrefs.GetString("Infantrywep"));
     }

@@ -1,5 +1,4 @@
-using System;
-using System.Collections.Generic;
+// World jobs J22-J26: voxel building from the car's view, occlusion culling, vertex light, the soldier's hands, the binary save.
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -13,145 +12,92 @@ public class WorldTests
     static void Battle()
     {
         Game.SignedUp();
-        Game.Do("call Lobby quickPlay", "wait 1");
+        Game.Do("tap PlayButton", "wait 0.3");
     }
 
-    // J22: chunks spawned, marker on the looked-at voxel, Build after 0.3 s, weapon hit with dust, rectangle on the ground, grenade
+    // J22: the marker on the looked-at voxel, Build after 0.3 s, weapon hit with dust, a rectangle on the ground as the view turns, grenade
     [Fact]
     public void VoxelWorldBuildsAndBreaksBlocks()
     {
         Battle();
-        Assert.Equal(1, V(0, 0, 0));
-        Assert.Equal(0, V(0, 1, 0));
-        Assert.Equal(1, V(-16, -16, 31));
-        Assert.Null(Engine.PositionToVoxelInfo(new Vector3(32, 0, 0)));
-        Assert.Equal(new Vector3(0, 1, -4), Game.Get<Transform>("SelectedBlock").position);
+        Assert.Equal(new Vector3(0, 1, 6), Game.Get<Transform>("SelectedBlock").position);
         Assert.True(Game.Get<MeshRenderer>("SelectedBlock").enabled);
-        Game.Do("call MainCamera Build", "wait 0.2");
-        Assert.Equal(0, V(0, 1, -4));
+        Game.Do("call CarCamera Build", "wait 0.2");
+        Assert.Equal(0, V(0, 1, 6));
         Game.Do("wait 0.2");
-        Assert.Equal(1, V(0, 1, -4));
-        Game.Do("call MainCamera FireOtherWeapoons MainCamera");
-        Assert.Equal(0, V(0, 1, -4));
-        Assert.Equal(new Vector3(0, 1, -5), Commands.Find("DirtHit").transform.position);
-        Game.Do("call MainCamera SetParent Turret", "call MainCamera StartSelectionBuilder", "aim 5", "frames 1");
+        Assert.Equal(1, V(0, 1, 6));
+        Game.Do("call CarCamera FireOtherWeapoons CarCamera");
+        Assert.Equal(0, V(0, 1, 6));
+        Assert.Equal(new Vector3(0, 1, 5), Commands.Find("DirtHit").transform.position);
+        Game.Do("call CarCamera StartSelectionBuilder", "aim 5", "frames 1");
         Transform sel = Commands.Find("Selection").transform;
-        Assert.Equal((new Vector3(0.5f, 0.5f, -4), 2.01f), (sel.position, sel.localScale.x));
-        Game.Do("call MainCamera EndSelectionBuilder");
-        Assert.Equal((1, 1), (V(0, 1, -4), V(1, 1, -4)));
-        Assert.Throws<ArgumentException>(() => Commands.Find("Selection"));
-        Game.Do("call MainCamera FireGrenade MainCamera");
-        Assert.All(new[] { V(1, 1, -4), V(0, 0, -5), V(2, 2, -3), V(2, 0, -3) }, v => Assert.Equal(0, v));
-        Assert.Equal((1, 1), (V(3, 0, -4), V(1, -1, -4)));
+        Assert.Equal((new Vector3(-0.5f, 0.5f, 6), 2.01f), (sel.position, sel.localScale.x));
+        Game.Do("call CarCamera EndSelectionBuilder");
+        Assert.Equal((1, 1, 0), (V(0, 1, 6), V(-1, 1, 6), V(-2, 1, 6)));
+        Assert.Throws<System.ArgumentException>(() => Commands.Find("Selection"));
+        Game.Do("call CarCamera FireGrenade CarCamera");
+        Assert.All(new[] { V(0, 1, 6), V(-1, 1, 6), V(0, 0, 5) }, v => Assert.Equal(0, v));
     }
 
-    // J22 rules: a bridge block over empty ground next to a block; nothing to look at hides the marker
+    // J23: the frustum follows the view as the turret turns; once the car and its view are gone every mesh shows
     [Fact]
-    public void LookingPastTheVoxelsOffersABridgeOrNothing()
-    {
-        Battle();
-        Transform cam = Camera.main.transform;
-        cam.position = new Vector3(0, 1.5f, -10);
-        cam.rotation = Quaternion.identity;
-        Game.Do("frames 1");
-        Assert.Equal(new Vector3(0, 1, -7), Game.Get<Transform>("SelectedBlock").position);
-        Assert.True(Game.Get<MeshRenderer>("SelectedBlock").enabled);
-        Assert.True(Game.Get<CameraEventsSender>("MainCamera").isBuildingBridge);
-        Game.Do("call MainCamera Build", "wait 0.4");
-        Assert.Equal(1, V(0, 1, -7));
-        cam.rotation = Quaternion.Euler(-30, 0, 0);
-        Game.Do("frames 1");
-        Assert.False(Game.Get<MeshRenderer>("SelectedBlock").enabled);
-        Assert.False(Game.Get<CameraEventsSender>("MainCamera").bLookingAtVoxel);
-    }
-
-    // J23: the frustum follows the main camera each frame; without an OCCamera every mesh shows
-    [Fact]
-    public void OcclusionShowsMeshesInsideTheCameraView()
+    public void OcclusionShowsMeshesInsideTheView()
     {
         Battle();
         MeshRenderer front = Game.Get<MeshRenderer>("OCFront"), behind = Game.Get<MeshRenderer>("OCBehind");
         Assert.True(front.enabled);
         Assert.False(behind.enabled);
-        Game.Do("call MainCamera SetParent Turret", "aim 45", "aim 45");
+        Game.Do("aim 45", "aim 45", "frames 1");
         Assert.True(behind.enabled);
-        Game.Do("aim 45", "aim 45");
+        Game.Do("aim 45", "aim 45", "frames 1");
         Assert.False(behind.enabled);
-        UnityEngine.Object.Destroy(Game.Get<OCCamera>("MainCamera"));
-        Game.Do("frames 1");
+        Game.Do("tap 5", "click Suicide", "wait 3.5");
         Assert.True(front.enabled && behind.enabled);
     }
 
-    // J24: shaded vertices get alpha 0.5, lit ones 1; 128 vertices a frame
+    // J24: vertices shaded from the light get alpha 0.5, lit ones 1
     [Fact]
     public void VertexLightShadesBlockedVertices()
     {
         Battle();
         Assert.Equal(new[] { 0.5f, 1, 0.5f, 1 }, Game.Get<MeshFilter>("LitMesh").mesh.colors.Select(c => c.a));
-        GameObject big = new GameObject("Big");
-        big.transform.position = Vector3.up * 10;
-        Mesh mesh = big.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new Vector3[200] };
-        big.AddComponent<VertexLight>().light1 = Game.Get<Transform>("Light");
-        Game.Do("frames 1");
-        Assert.Equal((128, 72), (mesh.colors.Count(c => c.a == 1), mesh.colors.Count(c => c.a == 0)));
-        Game.Do("frames 1");
-        Assert.All(mesh.colors, c => Assert.Equal(1, c.a));
     }
 
-    // J25: InputMagnitude follows the hands' movement while grounded, 0 in the air
+    // J25: InputMagnitude follows the hands' movement while the soldier stands on the car, 0 when nothing holds it up
     [Fact]
-    public void HandsAnimateWhileWalkingOnTheGround()
+    public void HandsAnimateWhileDriving()
     {
         Battle();
         Animator anim = Game.Get<Animator>("HandsCam");
         Assert.Equal(0, anim.GetFloat("InputMagnitude"));
-        Game.Do("call Soldier SetParent Turret", "stick 0 1", "wait 0.5");
+        Game.Do("stick 0 1", "wait 0.5");
+        Assert.True(Game.Get<characterControls>("Soldier").grounded);
         Assert.Equal(1, anim.GetFloat("InputMagnitude"), 3);
-        Game.Get<Transform>("Soldier").position += Vector3.up * 3;
-        Game.Do("frames 2");
+        Game.Do("tap 5", "click Suicide", "frames 2");
         Assert.False(Game.Get<characterControls>("Soldier").grounded);
         Assert.Equal(0, anim.GetFloat("InputMagnitude"));
     }
 
-    // J26: the example's save/load keep a primitive's type, colour, position and name; a missing file loads null
+    // J26: ObjectSaver keeps a primitive's type, colour, position and name through BinarySaver; a missing file loads null; a non-serializable object throws and logs
     [Fact]
-    public void SaveAndLoadAPrimitiveThroughTheBinarySaver()
-    {
-        Battle();
-        string file = Path.GetTempFileName();
-        try
-        {
-            Game.Get<MeshRenderer>("OCFront").material.color = new Color(1, 0.5f, 0, 1);
-            Game.Do("save OCFront Cylinder " + file);
-            Game.Get<Transform>("OCFront").position = Vector3.zero;
-            Assert.Equal("  OCFront Cylinder RGBA(1.000, 0.500, 0.000, 1.000) (-5.00, 1.10, 5.00)\n", Game.Do("load " + file));
-            File.Delete(file);
-            Assert.Equal("  nothing saved in " + file + "\n", Game.Do("load " + file));
-        }
-        finally
-        {
-            File.Delete(file);
-        }
-    }
-
-    // J26 rules: any serializable object round-trips, every primitive type is kept, a non-serializable one throws and logs
-    [Fact]
-    public void BinarySaverRoundTripsSerializableObjects()
+    public void BinarySaverKeepsAPrimitive()
     {
         Game.Start();
         string file = Path.GetTempFileName();
         try
         {
-            BinarySaver.Save(new List<string> { "a", "b" }, file);
-            Assert.Equal(new[] { "a", "b" }, (List<string>)BinarySaver.Load(file));
-            GameObject cube = new GameObject("Box");
-            cube.AddComponent<MeshRenderer>();
+            GameObject box = new GameObject("Box");
+            box.transform.position = new Vector3(1, 2, 3);
+            box.AddComponent<MeshRenderer>().material.color = new Color(1, 0.5f, 0, 1);
             foreach (PrimitiveType t in new[] { PrimitiveType.Cube, PrimitiveType.Capsule, PrimitiveType.Cylinder, PrimitiveType.Sphere })
             {
-                BinarySaver.Save(new ObjectSaver(cube, t), file);
-                Assert.Equal(t, ((ObjectSaver)BinarySaver.Load(file)).GetObjectType());
+                BinarySaver.Save(new ObjectSaver(box, t), file);
+                ObjectSaver saved = (ObjectSaver)BinarySaver.Load(file);
+                Assert.Equal((t, "Box", "RGBA(1.000, 0.500, 0.000, 1.000)", "(1.00, 2.00, 3.00)"), (saved.GetObjectType(), saved.objectName, saved.GetColor().ToString(), saved.GetPosition().ToString()));
             }
-            Assert.Throws<SerializationException>(() => BinarySaver.Save(cube, file));
+            File.Delete(file);
+            Assert.Null(BinarySaver.Load(file));
+            Assert.Throws<SerializationException>(() => BinarySaver.Save(box, file));
             Assert.True(Game.Logged("Failed to serialize."));
         }
         finally

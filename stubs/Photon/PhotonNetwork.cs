@@ -1,6 +1,7 @@
 // Stand-in for Photon PUN classic's PhotonNetwork: this process is the only client of a room server held in
-// memory. Connecting enters the lobby at once; rooms stay listed after their players left (as with an empty-room
-// time to live), so that a client can join them again.
+// memory. Connecting enters the lobby on the next frame, or fails there while the device's network is off; the
+// network going off drops the connection. Rooms stay listed after their players left (as with an empty-room time
+// to live), so that a client can join them again.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -16,7 +17,7 @@ public class TypedLobby
 
 public static class PhotonNetwork
 {
-	static bool online;
+	static bool online, connectingNow;
 	static Room current;
 	static readonly List<Room> rooms = new List<Room>();
 	static int lastViewId;
@@ -24,9 +25,17 @@ public static class PhotonNetwork
 
 	static PhotonNetwork()
 	{
+		EngineHost.NetworkLost += () => EngineHost.Later(() =>
+		{
+			if (online)
+			{
+				Debug.Log("Connection lost: the network is off");
+				Disconnect();
+			}
+		});
 		EngineHost.Resetting += () =>
 		{
-			online = false;
+			online = connectingNow = false;
 			current = null;
 			rooms.Clear();
 			lastViewId = 0;
@@ -38,9 +47,9 @@ public static class PhotonNetwork
 	public static PhotonPlayer player { get; private set; } = new PhotonPlayer();
 	public static string playerName { get { return player.NickName; } set { player.NickName = value; } }
 	public static bool connected => online;
-	public static bool connecting => false;
+	public static bool connecting => connectingNow;
 	public static bool connectedAndReady => online;
-	public static ConnectionState connectionState => online ? ConnectionState.Connected : ConnectionState.Disconnected;
+	public static ConnectionState connectionState => online ? ConnectionState.Connected : connectingNow ? ConnectionState.Connecting : ConnectionState.Disconnected;
 	public static bool insideLobby => online && current == null;
 	public static bool inRoom => current != null;
 	public static Room room => current;
@@ -49,12 +58,19 @@ public static class PhotonNetwork
 
 	public static bool ConnectUsingSettings(string gameVersion)
 	{
-		if (online)
+		if (online || connectingNow)
 		{
-			Debug.Log("ConnectUsingSettings() failed. Can only connect while in state 'Disconnected'. Current state: Connected");
+			Debug.Log("ConnectUsingSettings() failed. Can only connect while in state 'Disconnected'. Current state: " + connectionState);
 			return false;
 		}
-		online = true;
+		connectingNow = true;
+		EngineHost.Later(() =>
+		{
+			connectingNow = false;
+			online = EngineHost.NetworkOn;
+			if (!online)
+				Debug.Log("Failed to connect to Photon: the network is off");
+		});
 		return true;
 	}
 

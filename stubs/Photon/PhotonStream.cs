@@ -12,7 +12,6 @@ public class PhotonStream
 	}
 
 	public bool isWriting { get; }
-	public bool isReading => !isWriting;
 
 	public void SendNext(object obj) => data.Enqueue(obj);
 	public object ReceiveNext() => data.Dequeue();

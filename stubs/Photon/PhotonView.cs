@@ -27,8 +27,6 @@ public class PunRPC : Attribute
 
 public struct PhotonMessageInfo
 {
-	public PhotonPlayer sender;
-	public double timestamp;
 }
 
 public class PhotonView : Photon.MonoBehaviour
@@ -56,8 +54,7 @@ public class PhotonView : Photon.MonoBehaviour
 				bool withInfo = ps.Length == args.Length + 1 && ps[args.Length].ParameterType == typeof(PhotonMessageInfo);
 				if ((ps.Length != args.Length && !withInfo) || Enumerable.Range(0, args.Length).Any(i => args[i] != null && !ps[i].ParameterType.IsInstanceOfType(args[i])))
 					continue;
-				object info = new PhotonMessageInfo { sender = PhotonNetwork.player, timestamp = UnityEngine.Time.time };
-				Invoke(m, mb, withInfo ? args.Append(info).ToArray() : args);
+				Invoke(m, mb, withInfo ? args.Append(new PhotonMessageInfo()).ToArray() : args);
 				ran = true;
 				break;
 			}

@@ -13,21 +13,19 @@ namespace PlayFab
 	{
 		Success, InvalidParams, AccountNotFound, InvalidUsernameOrPassword, InvalidUsername, InvalidPassword,
 		UsernameNotAvailable, NameNotAvailable, InsufficientFunds, InvalidVirtualCurrency, NotAuthenticated,
-		CloudScriptNotFound, UserisNotValid, UserAlreadyAdded
+		CloudScriptNotFound, UserisNotValid, UserAlreadyAdded, ServiceUnavailable
 	}
 
 	public class PlayFabError
 	{
-		public int HttpCode;
 		public PlayFabErrorCode Error;
 		public string ErrorMessage;
 		public Dictionary<string, List<string>> ErrorDetails;
 
-		internal PlayFabError(PlayFabErrorCode error, string message, int httpCode = 400)
+		internal PlayFabError(PlayFabErrorCode error, string message)
 		{
 			Error = error;
 			ErrorMessage = message;
-			HttpCode = httpCode;
 			ErrorDetails = new Details { message = message };
 		}
 

@@ -1,8 +1,11 @@
-// Stand-in for the PlayFab client SDK's PlayFabClientAPI: an in-memory title. Accounts with password, display
-// name, user data, statistics and the virtual currencies "US" and "CR"; callbacks run at once.
+// Stand-in for the PlayFab client SDK's PlayFabClientAPI: the title held in memory (and in the host's data folder
+// when it names one). Accounts with password, display name, user data, statistics and the virtual currencies "US"
+// and "CR". The answer to a request comes on a later frame; while the device's network is off, a request fails.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using PlayFab.ClientModels;
 using PlayFab.Json;
 using UnityEngine;
@@ -14,13 +17,15 @@ namespace PlayFab
 		class Account
 		{
 			public string Id, Username, Password, DisplayName;
-			public readonly Dictionary<string, string> Data = new Dictionary<string, string>();
-			public readonly Dictionary<string, int> Stats = new Dictionary<string, int>();
-			public readonly Dictionary<string, int> Currency = new Dictionary<string, int> { { "US", 0 }, { "CR", 0 } };
+			public Dictionary<string, string> Data = new Dictionary<string, string>();
+			public Dictionary<string, int> Stats = new Dictionary<string, int>();
+			public Dictionary<string, int> Currency = new Dictionary<string, int> { { "US", 0 }, { "CR", 0 } };
 		}
 
-		static readonly List<Account> accounts = new List<Account>();
+		static readonly JsonSerializerOptions fields = new JsonSerializerOptions { IncludeFields = true };
+		static List<Account> accounts = new List<Account>();
 		static Account session;
+		static string loadedFrom;
 
 		static PlayFabClientAPI()
 		{
@@ -28,17 +33,34 @@ namespace PlayFab
 			{
 				accounts.Clear();
 				session = null;
+				loadedFrom = null;
 			};
 		}
 
-		// answer returns the result, or a PlayFabError for the error callback.
+		static string TitleFile => Path.Combine(EngineHost.DataFolder, "PlayFabTitle.json");
+
+		// answer returns the result, or a PlayFabError for the error callback; either arrives on a later frame.
 		static void Call<T>(Action<T> resultCallback, Action<PlayFabError> errorCallback, bool needsLogin, Func<object> answer)
 		{
-			object r = needsLogin && session == null ? new PlayFabError(PlayFabErrorCode.NotAuthenticated, "This API method does not allow anonymous callers.", 401) : answer();
-			if (r is PlayFabError error)
-				errorCallback?.Invoke(error);
-			else
-				resultCallback?.Invoke((T)r);
+			if (EngineHost.DataFolder != loadedFrom)
+			{
+				loadedFrom = EngineHost.DataFolder;
+				accounts = loadedFrom != null && File.Exists(TitleFile) ? JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(TitleFile), fields) : new List<Account>();
+			}
+			object r = !EngineHost.NetworkOn ? new PlayFabError(PlayFabErrorCode.ServiceUnavailable, "Cannot connect to the PlayFab service: no network")
+				: needsLogin && session == null ? new PlayFabError(PlayFabErrorCode.NotAuthenticated, "This API method does not allow anonymous callers.") : answer();
+			if (loadedFrom != null && !(r is PlayFabError))
+			{
+				Directory.CreateDirectory(loadedFrom);
+				File.WriteAllText(TitleFile, JsonSerializer.Serialize(accounts, fields));
+			}
+			EngineHost.Later(() =>
+			{
+				if (r is PlayFabError error)
+					errorCallback?.Invoke(error);
+				else
+					resultCallback?.Invoke((T)r);
+			});
 		}
 
 		static PlayFabError Fail(PlayFabErrorCode code, string message) => new PlayFabError(code, message);

@@ -1,4 +1,5 @@
-// Stand-in for the touch controls asset's TouchStick: a thumb stick a host holds at a position.
+// Stand-in for the touch controls asset's TouchStick: a thumb stick a host holds at a position; it
+// answers (0, 0) while the controller is disabled.
 using System;
 using UnityEngine;
 
@@ -14,6 +15,10 @@ public class TouchStick : TouchableControl
 
     public float GetAxis(string axisName)
     {
+        if (!ControllerEnabled)
+        {
+            return 0f;
+        }
         return axisName == "Horizontal" ? position.x : axisName == "Vertical" ? position.y : 0f;
     }
 }

@@ -10,9 +10,9 @@ public class TouchZone : TouchableControl
 
     public void HostPress()
     {
-        if (!GuiEnabled)
+        if (!GuiEnabled || !ControllerEnabled)
         {
-            Debug.Log("Touch zone " + id + " is hidden");
+            Debug.Log("Touch zone " + id + (GuiEnabled ? " does not answer: the controller is disabled" : " is hidden"));
             return;
         }
         if (!pressed)
@@ -41,18 +41,18 @@ public class TouchZone : TouchableControl
     // Mid-frame: pressed and released again before the frame ran (a tap).
     public bool UniPressed(bool trueOnMidFramePress, bool trueOnMidFrameRelease)
     {
-        return pressed || (trueOnMidFramePress && pressFrame == Time.frameCount)
-            || (trueOnMidFrameRelease && releaseFrame == Time.frameCount);
+        return ControllerEnabled && (pressed || (trueOnMidFramePress && pressFrame == Time.frameCount)
+            || (trueOnMidFrameRelease && releaseFrame == Time.frameCount));
     }
 
     public bool JustUniPressed(bool trueOnMidFramePress, bool trueOnMidFrameRelease = false)
     {
-        return pressFrame == Time.frameCount && (pressed || trueOnMidFramePress || trueOnMidFrameRelease);
+        return ControllerEnabled && pressFrame == Time.frameCount && (pressed || trueOnMidFramePress || trueOnMidFrameRelease);
     }
 
     public float GetAxis(string axisName)
     {
-        if (dragFrame != Time.frameCount)
+        if (dragFrame != Time.frameCount || !ControllerEnabled)
         {
             return 0f;
         }

@@ -4,22 +4,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
 		public float mass { get; set; } = 1f;
-		public bool isKinematic { get; set; }
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+		// A force over the fixed step.
+		public void AddForce(Vector3 force)
 		{
-			if (isKinematic)
-				return;
-			float dt = Time.fixedDeltaTime;
-			velocity += mode == ForceMode.Force ? force * (dt / mass) : mode == ForceMode.Acceleration ? force * dt : mode == ForceMode.Impulse ? force / mass : force;
+			velocity += force * (Time.fixedDeltaTime / mass);
 		}
 	}
 
@@ -62,8 +55,6 @@ namespace UnityEngine
 		internal Rigidbody body;
 		public Collider collider { get; internal set; }
 		public GameObject gameObject => body ? body.gameObject : collider.gameObject;
-		public Transform transform => gameObject.transform;
-		public Vector3 relativeVelocity { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; }
 	}
 
@@ -73,7 +64,6 @@ namespace UnityEngine
 
 		public bool enabled { get; set; } = true;
 		public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
-		public Material[] materials { get { return new[] { material }; } set { mat = value.Length > 0 ? value[0] : null; } }
 		public Bounds bounds => Collider.Box(transform, Vector3.zero, Vector3.one);
 	}
 
@@ -149,14 +139,11 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		[NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-		string state = "Idle";
 
 		public void SetBool(string name, bool value) => parameters[name] = value;
 		public void SetFloat(string name, float value) => parameters[name] = value;
-		public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
 		public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
-		public void Play(string stateName) => state = stateName;
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { name = state };
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { name = "Idle" };
 	}
 
 	public sealed class Camera : Behaviour

@@ -16,14 +16,44 @@ namespace UnityEngine
 		internal static double now;
 		internal static bool inFrame;
 
+		static List<Action> later = new List<Action>();
+		static string dataFolder;
+		static bool network = true;
+
 		public static event Action Resetting;
+		internal static event Action NetworkLost;
 		public static float FrameTime { get; set; } = 0.02f;
 		public static List<string> DrawnTexts { get; private set; } = new List<string>();
 		public static List<string> Log { get; } = new List<string>();
 		public static bool QuitRequested { get; set; }
 		public static string LastOpenedURL { get; set; }
-		public static string Version { get; set; }
-		public static Vector3 MousePosition { get; set; }
+
+		// The folder that keeps PlayerPrefs (written on Application.Quit) and the services' data between runs; null keeps nothing.
+		public static string DataFolder
+		{
+			get { return dataFolder; }
+			set
+			{
+				dataFolder = value;
+				PlayerPrefs.Load();
+			}
+		}
+
+		// The device's network: off, WWW requests and the services fail, and a live connection drops.
+		public static bool NetworkOn
+		{
+			get { return network; }
+			set
+			{
+				bool lost = network && !value;
+				network = value;
+				if (lost)
+					NetworkLost?.Invoke();
+			}
+		}
+
+		// What a device or service answers comes on a later frame.
+		internal static void Later(Action answer) => later.Add(answer);
 
 		internal static GameObject[] Live() => objects.Where(g => g.IsScene).ToArray();
 		public static IEnumerable<GameObject> SceneObjects() => Live();
@@ -40,35 +70,29 @@ namespace UnityEngine
 			invokes.Clear();
 			coroutines.Clear();
 			levels.Clear();
+			later.Clear();
 			pendingLevel = null;
+			dataFolder = null;
+			network = true;
 			Resources.assets.Clear();
 			PlayerPrefs.prefs.Clear();
 			now = 0;
 			Time.frameCount = 0;
 			FrameTime = 0.02f;
 			GUI.drawing = new List<string>();
+			GUI.buttons = new List<string>();
 			GUI.pressed.Clear();
 			GUI.color = Color.white;
 			GUI.skin = new GUISkin();
 			DrawnTexts = new List<string>();
-			Input.axes.Clear();
-			for (int i = 0; i < 3; i++)
-			{
-				Input.held[i] = false;
-				Input.downFrame[i] = Input.upFrame[i] = -1;
-			}
-			MousePosition = Vector3.zero;
 			QuitRequested = false;
 			LastOpenedURL = null;
-			Version = null;
 			Application.loadedLevel = 0;
 			Application.loadedLevelName = "";
 			Application.targetFrameRate = -1;
 			QualitySettings.level = 0;
 			AudioListener.volume = 1f;
-			LayerMask.Reset();
 			Physics.Reset();
-			Random.rng = new System.Random(0);
 			lock (Log)
 				Log.Clear();
 			Resetting?.Invoke();
@@ -76,7 +100,6 @@ namespace UnityEngine
 
 		public static void RegisterLevel(int index, string name, Action build) => levels[index] = (name, build);
 		public static void RegisterResource(string path, Object asset) => Resources.assets.Add((path, asset));
-		public static void AddLayer(string name, int index) => LayerMask.layers[name] = index;
 
 		public static GameObject CreatePrefab(string name)
 		{
@@ -85,14 +108,13 @@ namespace UnityEngine
 			return go;
 		}
 
-		public static void PressButton(string text) => GUI.pressed.Add(text);
-		public static void SetAxis(string name, float value) => Input.axes[name] = value;
-		public static void SetMouseButton(int button, bool down)
+		// A press of an IMGUI button drawn in the last frame, taken by the next frame; false if no such button is drawn.
+		public static bool PressButton(string text)
 		{
-			if (Input.held[button] == down)
-				return;
-			Input.held[button] = down;
-			(down ? Input.downFrame : Input.upFrame)[button] = Time.frameCount + 1;
+			if (!GUI.buttons.Contains(text))
+				return false;
+			GUI.pressed.Add(text);
+			return true;
 		}
 
 		internal static void Load(int index, string name)
@@ -139,6 +161,17 @@ namespace UnityEngine
 					}
 				Each("FixedUpdate");
 				Physics.Step(FrameTime);
+				List<Action> answers = later;
+				later = new List<Action>();
+				foreach (Action answer in answers)
+					try
+					{
+						answer();
+					}
+					catch (Exception ex)
+					{
+						Debug.LogError(ex);
+					}
 				Each("Update");
 				foreach (Coroutine co in coroutines.ToArray())
 					if (co.Ready(false))
@@ -156,7 +189,9 @@ namespace UnityEngine
 				}
 				Each("LateUpdate");
 				GUI.drawing = new List<string>();
+				GUI.buttons = new List<string>();
 				Each("OnGUI");
+				GUI.pressed.Clear();
 				DrawnTexts = GUI.drawing;
 				foreach (Coroutine co in coroutines.ToArray())
 					if (co.Ready(true))

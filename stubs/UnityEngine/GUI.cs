@@ -30,7 +30,7 @@ namespace UnityEngine
 
 	public class GUI
 	{
-		internal static List<string> drawing = new List<string>();
+		internal static List<string> drawing = new List<string>(), buttons = new List<string>();
 		internal static readonly List<string> pressed = new List<string>();
 
 		public static Color color { get; set; } = Color.white;
@@ -40,6 +40,7 @@ namespace UnityEngine
 		internal static bool Press(string text)
 		{
 			drawing.Add(text);
+			buttons.Add(text);
 			return pressed.Remove(text);
 		}
 
@@ -47,7 +48,6 @@ namespace UnityEngine
 		public static void Label(Rect position, string text, GUIStyle style) => Draw(text);
 		public static void Label(Rect position, Texture image, GUIStyle style) { }
 		public static void DrawTexture(Rect position, Texture image) { }
-		public static bool Button(Rect position, string text) => Press(text);
 	}
 
 	public class GUILayout

@@ -121,8 +121,7 @@ namespace UnityEngine
 
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string tag) => go.tag == tag;
+		public string tag => go.tag;
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
@@ -145,8 +144,6 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) => EngineHost.invokes.Add(new Invocation { owner = this, method = methodName, due = EngineHost.now + time, repeat = -1 });
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.invokes.Add(new Invocation { owner = this, method = methodName, due = EngineHost.now + time, repeat = repeatRate });
-		public void CancelInvoke(string methodName = null) => EngineHost.invokes.RemoveAll(i => i.owner == this && (methodName == null || i.method == methodName));
-		public bool IsInvoking(string methodName = null) => EngineHost.invokes.Any(i => i.owner == this && (methodName == null || i.method == methodName));
 
 		public Coroutine StartCoroutine(string methodName)
 		{
@@ -171,12 +168,6 @@ namespace UnityEngine
 			co.Step();
 			return co;
 		}
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine co in EngineHost.coroutines)
-				if (co.owner == this)
-					co.done = true;
-		}
 	}
 
 	internal class Invocation
@@ -196,12 +187,13 @@ namespace UnityEngine
 		internal double until;
 		internal int frame = -1;
 		internal Coroutine waitFor;
+		internal WWW request;
 
 		internal bool Ready(bool atEnd)
 		{
 			if (done || !owner || !owner.go.activeInHierarchy)
 				return done = true;
-			return (atEnd ? endOfFrame : !endOfFrame && frame != Time.frameCount) && EngineHost.now >= until - 1e-4 && (waitFor == null || waitFor.done);
+			return (atEnd ? endOfFrame : !endOfFrame && frame != Time.frameCount) && EngineHost.now >= until - 1e-4 && (waitFor == null || waitFor.done) && (request == null || request.isDone);
 		}
 
 		internal void Step()
@@ -209,6 +201,7 @@ namespace UnityEngine
 			frame = Time.frameCount;
 			endOfFrame = false;
 			waitFor = null;
+			request = null;
 			until = 0;
 			while (stack.Count > 0)
 			{
@@ -241,6 +234,9 @@ namespace UnityEngine
 						return;
 					case Coroutine c:
 						waitFor = c;
+						return;
+					case WWW w:
+						request = w;
 						return;
 					default:
 						return;

@@ -9,9 +9,6 @@ namespace UnityEngine
 
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero => new Vector2(0, 0);
-		public static Vector2 one => new Vector2(1, 1);
-		public float magnitude => (float)Math.Sqrt(x * x + y * y);
-		public Vector2 normalized => magnitude > 1e-5f ? this * (1f / magnitude) : zero;
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
 		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
@@ -31,9 +28,7 @@ namespace UnityEngine
 		public static Vector3 up => new Vector3(0, 1, 0);
 		public static Vector3 down => new Vector3(0, -1, 0);
 		public static Vector3 forward => new Vector3(0, 0, 1);
-		public static Vector3 back => new Vector3(0, 0, -1);
 		public static Vector3 right => new Vector3(1, 0, 0);
-		public static Vector3 left => new Vector3(-1, 0, 0);
 
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public float magnitude => (float)Math.Sqrt(sqrMagnitude);
@@ -50,18 +45,6 @@ namespace UnityEngine
 			float sq = planeNormal.sqrMagnitude;
 			return sq < 1e-15f ? vector : vector - planeNormal * (Dot(vector, planeNormal) / sq);
 		}
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			float d = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			return d < 1e-15f ? 0f : (float)Math.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
-		}
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 d = target - current;
-			float m = d.magnitude;
-			return m <= maxDistanceDelta || m == 0f ? target : current + d / m * maxDistanceDelta;
-		}
-		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength) => vector.sqrMagnitude > maxLength * maxLength ? vector.normalized * maxLength : vector;
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -126,36 +109,6 @@ namespace UnityEngine
 			return Normalized(new Quaternion(c.x, c.y, c.z, 1 + d));
 		}
 
-		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
-		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
-		{
-			Vector3 zA = forward.normalized, xA = Vector3.Cross(upwards, zA).normalized;
-			if (zA == Vector3.zero)
-				return identity;
-			if (xA == Vector3.zero)
-				return FromToRotation(Vector3.forward, zA);
-			Vector3 yA = Vector3.Cross(zA, xA);
-			float m00 = xA.x, m01 = yA.x, m02 = zA.x, m10 = xA.y, m11 = yA.y, m12 = zA.y, m20 = xA.z, m21 = yA.z, m22 = zA.z;
-			float tr = m00 + m11 + m22, s;
-			if (tr > 0)
-			{
-				s = (float)Math.Sqrt(tr + 1) * 2;
-				return new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
-			}
-			if (m00 > m11 && m00 > m22)
-			{
-				s = (float)Math.Sqrt(1 + m00 - m11 - m22) * 2;
-				return new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
-			}
-			if (m11 > m22)
-			{
-				s = (float)Math.Sqrt(1 + m11 - m00 - m22) * 2;
-				return new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
-			}
-			s = (float)Math.Sqrt(1 + m22 - m00 - m11) * 2;
-			return new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
-		}
-
 		internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 		static Quaternion Normalized(Quaternion q)
 		{
@@ -170,18 +123,6 @@ namespace UnityEngine
 			float sb = Dot(a, b) < 0 ? -t : t, sa = 1 - t;
 			return Normalized(new Quaternion(a.x * sa + b.x * sb, a.y * sa + b.y * sb, a.z * sa + b.z * sb, a.w * sa + b.w * sb));
 		}
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float d = Dot(a, b), sign = d < 0 ? -1 : 1;
-			d = Math.Abs(d);
-			if (d > 0.9995f)
-				return Lerp(a, b, t);
-			double th = Math.Acos(d), st = Math.Sin(th);
-			float sa = (float)(Math.Sin((1 - t) * th) / st), sb = sign * (float)(Math.Sin(t * th) / st);
-			return new Quaternion(a.x * sa + b.x * sb, a.y * sa + b.y * sb, a.z * sa + b.z * sb, a.w * sa + b.w * sb);
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
 			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
 			a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
@@ -203,10 +144,6 @@ namespace UnityEngine
 		public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
 		public static Color white => new Color(1, 1, 1, 1);
 		public static Color yellow => new Color(1, 0.92156863f, 0.015686275f, 1);
-		public static Color red => new Color(1, 0, 0, 1);
-		public static Color green => new Color(0, 1, 0, 1);
-		public static Color black => new Color(0, 0, 0, 1);
-		public static Color clear => new Color(0, 0, 0, 0);
 	}
 
 	public struct Rect
@@ -247,7 +184,6 @@ namespace UnityEngine
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
 
-		public bool Contains(Vector3 point) => min.x <= point.x && point.x <= max.x && min.y <= point.y && point.y <= max.y && min.z <= point.z && point.z <= max.z;
 		public bool Intersects(Bounds bounds) => min.x <= bounds.max.x && max.x >= bounds.min.x && min.y <= bounds.max.y && max.y >= bounds.min.y && min.z <= bounds.max.z && max.z >= bounds.min.z;
 	}
 
@@ -260,41 +196,19 @@ namespace UnityEngine
 		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 		public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
 		public static float Clamp01(float value) => Clamp(value, 0f, 1f);
-		public static float Abs(float f) => Math.Abs(f);
-		public static int Abs(int value) => Math.Abs(value);
-		public static float Min(float a, float b) => a < b ? a : b;
-		public static int Min(int a, int b) => a < b ? a : b;
-		public static float Max(float a, float b) => a > b ? a : b;
-		public static int Max(int a, int b) => a > b ? a : b;
-		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float Sin(float f) => (float)Math.Sin(f);
-		public static float Cos(float f) => (float)Math.Cos(f);
-		public static float Sqrt(float f) => (float)Math.Sqrt(f);
-		public static float Sign(float f) => f >= 0f ? 1f : -1f;
-		public static int FloorToInt(float f) => (int)Math.Floor(f);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-		public static int RoundToInt(float f) => (int)Math.Round(f);
-		public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
 		public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
 	}
 
 	public static class Random
 	{
-		internal static System.Random rng = new System.Random(0);
+		// Seeded anew on each run, as Unity does; a test that needs a fixed draw calls InitState.
+		internal static System.Random rng = new System.Random();
+
+		public static void InitState(int seed) => rng = new System.Random(seed);
 
 		public static float value => (float)rng.NextDouble();
 		public static float Range(float min, float max) => min + (max - min) * value;
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				Vector3 v;
-				do
-					v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-				while (v.sqrMagnitude > 1f);
-				return v;
-			}
-		}
 	}
 }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json;
@@ -15,10 +16,9 @@ namespace UnityEngine
 
 	public class Application
 	{
-		public static string version => EngineHost.Version ?? "1.61";
+		public static string version => "1.61";
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; } = "";
-		public static bool isPlaying => true;
 		public static SystemLanguage systemLanguage => CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ru" ? SystemLanguage.Russian : SystemLanguage.English;
 		public static int targetFrameRate { get; set; } = -1;
 
@@ -34,6 +34,7 @@ namespace UnityEngine
 			Debug.Log("Application.Quit");
 			foreach (MonoBehaviour mb in EngineHost.Behaviours())
 				Msg.Call(mb, "OnApplicationQuit");
+			PlayerPrefs.Write();
 			EngineHost.QuitRequested = true;
 		}
 	}
@@ -59,23 +60,19 @@ namespace UnityEngine
 		public static void SetQualityLevel(int index) => level = index;
 	}
 
+	// The phone has no keyboard, mouse or axes: its touch controls (TouchController) are the player's input.
 	public class Input
 	{
-		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-		internal static readonly bool[] held = new bool[3];
-		internal static readonly int[] downFrame = { -1, -1, -1 }, upFrame = { -1, -1, -1 };
-
-		public static Vector3 mousePosition => EngineHost.MousePosition;
-		public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
-		public static bool GetMouseButton(int button) => held[button];
-		public static bool GetMouseButtonDown(int button) => downFrame[button] == Time.frameCount;
-		public static bool GetMouseButtonUp(int button) => upFrame[button] == Time.frameCount;
+		public static Vector3 mousePosition => Vector3.zero;
+		public static float GetAxis(string axisName) => 0f;
+		public static bool GetMouseButton(int button) => false;
+		public static bool GetMouseButtonDown(int button) => false;
+		public static bool GetMouseButtonUp(int button) => false;
 	}
 
 	public class Debug
 	{
 		public static void Log(object message) => Write(message);
-		public static void LogWarning(object message) => Write(message);
 		public static void LogError(object message) => Write(message);
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 
@@ -88,9 +85,43 @@ namespace UnityEngine
 		}
 	}
 
+	// Kept in memory; read from the data folder when the host names one, written there on Application.Quit.
 	public class PlayerPrefs
 	{
 		internal static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+
+		class Saved
+		{
+			public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
+			public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
+			public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
+		}
+
+		static string File => EngineHost.DataFolder == null ? null : Path.Combine(EngineHost.DataFolder, "PlayerPrefs.json");
+
+		internal static void Load()
+		{
+			prefs.Clear();
+			if (File == null || !System.IO.File.Exists(File))
+				return;
+			Saved saved = JsonSerializer.Deserialize<Saved>(System.IO.File.ReadAllText(File));
+			foreach (var p in saved.Ints) prefs[p.Key] = p.Value;
+			foreach (var p in saved.Floats) prefs[p.Key] = p.Value;
+			foreach (var p in saved.Strings) prefs[p.Key] = p.Value;
+		}
+
+		internal static void Write()
+		{
+			if (File == null)
+				return;
+			var saved = new Saved();
+			foreach (var p in prefs)
+				if (p.Value is int i) saved.Ints[p.Key] = i;
+				else if (p.Value is float f) saved.Floats[p.Key] = f;
+				else saved.Strings[p.Key] = (string)p.Value;
+			Directory.CreateDirectory(EngineHost.DataFolder);
+			System.IO.File.WriteAllText(File, JsonSerializer.Serialize(saved));
+		}
 
 		public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 		public static float GetFloat(string key, float defaultValue = 0f) => prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
@@ -101,7 +132,6 @@ namespace UnityEngine
 		public static bool HasKey(string key) => prefs.ContainsKey(key);
 		public static void DeleteKey(string key) => prefs.Remove(key);
 		public static void DeleteAll() => prefs.Clear();
-		public static void Save() { }
 	}
 
 	public static class JsonUtility
@@ -133,7 +163,6 @@ namespace UnityEngine
 	{
 		internal static readonly List<(string path, Object asset)> assets = new List<(string, Object)>();
 
-		public static Object Load(string path) => Load<Object>(path);
 		public static T Load<T>(string path) where T : Object => Find<T>(path, false).FirstOrDefault();
 		public static T[] LoadAll<T>(string path) where T : Object => Find<T>(path, true).ToArray();
 
@@ -143,10 +172,15 @@ namespace UnityEngine
 			.Where(t => t != null);
 	}
 
+	// No address is reached: the request ends on the next frame with empty text and a blank texture, or with an error while the network is off.
 	public class WWW
 	{
+		readonly bool offline = !EngineHost.NetworkOn;
+		readonly int doneFrame = Time.frameCount + 1;
+
 		public WWW(string url) { }
-		public string error => null;
+		internal bool isDone => Time.frameCount >= doneFrame;
+		public string error => isDone && offline ? "Could not resolve host" : null;
 		public string text => "";
 		public Texture2D texture => new Texture2D(8, 8);
 	}

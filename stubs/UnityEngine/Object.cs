@@ -52,7 +52,6 @@ namespace UnityEngine
 				go.transform.root.go.keep = true;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			var list = new List<T>();

@@ -78,17 +78,16 @@ namespace UnityEngine
 			return near <= far && near >= 0;
 		}
 
-		// One fixed step: rigidbodies move by their velocity; overlapping boxes with a non-kinematic body get OnCollisionEnter, then OnCollisionStay.
+		// One fixed step: rigidbodies move by their velocity; overlapping boxes with a rigidbody get OnCollisionEnter, then OnCollisionStay.
 		internal static void Step(float dt)
 		{
 			foreach (GameObject go in EngineHost.Live().Where(g => g.activeInHierarchy))
 				foreach (Rigidbody rb in go.GetComponents<Rigidbody>())
-					if (!rb.isKinematic)
-						rb.transform.position += rb.velocity * dt;
+					rb.transform.position += rb.velocity * dt;
 			List<Collider> cols = Colliders();
 			Bounds[] boxes = cols.Select(c => c.bounds).ToArray();
 			Rigidbody[] bodies = cols.Select(c => c.attachedRigidbody).ToArray();
-			Func<int, bool> dynamic = i => bodies[i] != null && !bodies[i].isKinematic;
+			Func<int, bool> dynamic = i => bodies[i] != null;
 			var now = new HashSet<(int, int)>();
 			for (int i = 0; i < cols.Count; i++)
 				if (dynamic(i))
@@ -110,7 +109,6 @@ namespace UnityEngine
 		static void Send(Collider self, Rigidbody body, Collider other, Rigidbody otherBody, string msg, Vector3 point)
 		{
 			var c = new Collision { collider = other, body = otherBody, contacts = new[] { new ContactPoint { point = point } } };
-			c.relativeVelocity = (body ? body.velocity : Vector3.zero) - (otherBody ? otherBody.velocity : Vector3.zero);
 			foreach (GameObject go in new[] { self.gameObject, body ? body.gameObject : self.gameObject }.Distinct())
 				foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
 					if (!mb.destroyed)
@@ -122,12 +120,9 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		static readonly Dictionary<string, int> fixedLayers = new Dictionary<string, int> { { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }, { "Chunk", 8 } };
-		internal static Dictionary<string, int> layers = new Dictionary<string, int>(fixedLayers);
+		static readonly Dictionary<string, int> layers = new Dictionary<string, int> { { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }, { "Chunk", 8 } };
 
-		internal static void Reset() => layers = new Dictionary<string, int>(fixedLayers);
 		public static int NameToLayer(string layerName) => layers.TryGetValue(layerName, out int i) ? i : -1;
-		public static string LayerToName(int layer) => layers.FirstOrDefault(p => p.Value == layer).Key ?? "";
 	}
 
 	public static class GeometryUtility
