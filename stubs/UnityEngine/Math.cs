@@ -202,10 +202,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		// Seeded anew on each run, as Unity does; a test that needs a fixed draw calls InitState.
-		internal static System.Random rng = new System.Random();
-
-		public static void InitState(int seed) => rng = new System.Random(seed);
+		// Seeded anew on each run, as Unity does.
+		static readonly System.Random rng = new System.Random();
 
 		public static float value => (float)rng.NextDouble();
 		public static float Range(float min, float max) => min + (max - min) * value;
