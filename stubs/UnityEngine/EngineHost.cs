@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (player loop): the host API that runs frames, loads levels, registers assets and resets the engine.
+// Stand-in for the Unity engine (player loop): the host API that runs frames, loads levels, registers assets, names the
+// device's data folder, switches its network and resets the engine.
 using System;
 using System.Collections.Generic;
 using System.Linq;
