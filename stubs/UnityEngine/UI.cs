@@ -8,27 +8,25 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 
-	// A listener the inspector set: a method of an object of the scene or prefab, with its argument. A copy of a
-	// prefab calls the method on its own copy of the target.
+	// A listener the inspector set: a method of an object of the scene or prefab. A copy of a prefab calls the
+	// method on its own copy of the target.
 	[Serializable]
 	class PersistentCall
 	{
 		public Object target;
 		public MethodInfo method;
-		public object[] arguments;
 	}
 
 	public abstract class UnityEventBase
 	{
 		List<PersistentCall> persistent = new List<PersistentCall>();
 
-		internal void AddPersistent(Delegate call, params object[] arguments)
+		internal void AddPersistent(UnityAction call)
 		{
 			if (!(call.Target is Object target))
 				throw new ArgumentException("A persistent listener needs a method of a UnityEngine.Object.");
-			persistent.Add(new PersistentCall { target = target, method = call.Method, arguments = arguments });
+			persistent.Add(new PersistentCall { target = target, method = call.Method });
 		}
 
 		// Unity logs an exception thrown by a listener and goes on with the others.
@@ -48,7 +46,7 @@ namespace UnityEngine.Events
 		{
 			foreach (PersistentCall call in persistent.ToArray())
 				if (call.target)
-					Run(() => call.method.Invoke(call.target, call.arguments));
+					Run(() => call.method.Invoke(call.target, null));
 		}
 	}
 
@@ -66,6 +64,7 @@ namespace UnityEngine.Events
 		}
 	}
 
+	// The scenes wire these events to methods without an argument (void listeners).
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
 		public void Invoke(T0 arg0) => InvokePersistent();
