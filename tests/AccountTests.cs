@@ -88,8 +88,7 @@ public class AccountTests
             AllCars = new[] { "Tankowns" }, AllCarsLife = new[] { 200 }, AllCarItems = new[] { "TankWeapoon" }, AllCarItemsValues = new[] { "Rocket" },
             AllGetAwards = new[] { "AwardRecruit" },
         };
-        Game.Start(() => Game.Account("Bob", true, data, 250));
-        Game.Do("wait 1.5");
+        Game.SignedIn(250, data: data);
         Assert.True(Game.Logged("(Enter account)") && Game.Logged("Sucess change username"));
         Assert.Equal(new[] { 150, 7, 3, 1, 200, 250 }, Ints("xp", "kills", "deaths", "M4owns", "Tankowns", "cash"));
         Assert.Equal("M4", PlayerPrefs.GetString("Infantrywep"));
@@ -202,8 +201,7 @@ public class AccountTests
     public void J8_SettingsLoadoutAndRank()
     {
         CBPlayer data = new CBPlayer { XP = 320, GraphQual = 2, Volume = 0.3f, Sound = 1, Sensetive = 0.7f, AllWeapItems = new[] { "M4owns" }, AllItems = new[] { "Infantrywep" }, AllItemValues = new[] { "M4" } };
-        Game.Start(() => Game.Account("Bob", true, data));
-        Game.Do("wait 1.5");
+        Game.SignedIn(data: data);
         Assert.Equal(2, QualitySettings.GetQualityLevel());
         Assert.Equal(0.3f, AudioListener.volume);
         Assert.Equal(0.7f, PlayerPrefs.GetFloat("mouse"));

@@ -14,7 +14,7 @@ public class BattleTests
 
     static int Zombies(int health) => roomManager.Instance.AllZombies.Count(z => z.GetComponent<zombieAi>().health == health);
 
-    static int Logged(string text) => EngineHost.Log.Count(l => l == text);
+    static int Times(string text) => EngineHost.Log.Count(l => l == text);
 
     // Lets the game run until the condition holds (at most 20 s).
     static void Until(System.Func<bool> condition)
@@ -73,7 +73,7 @@ public class BattleTests
         Battle(Masher);
         Game.Do("tap Fire", "frames 3");
         Assert.InRange(100 * roomManager.Instance.AllZombies.Count - roomManager.Instance.AllZombies.Sum(z => z.GetComponent<zombieAi>().health), 30, 49);
-        Assert.True(Logged("PlayOneShot GrenadeLauncherShot") == 1 && Game.OnScreen("gui: 5/6"));
+        Assert.True(Times("PlayOneShot GrenadeLauncherShot") == 1 && Game.OnScreen("gui: 5/6"));
         Assert.NotNull(Commands.Find("BloodHit"));
         Game.Do("press Fire", "wait 0.15", "release Fire", "frames 3");
         Assert.True(Game.OnScreen("gui: 3/6"));
@@ -101,7 +101,7 @@ public class BattleTests
         Assert.Equal("Turbo", Car.CheckByedItemOnCar(Car, "Engine").name);
         Assert.Null(Car.CheckByedItemOnCar(Car, "Life"));
         Game.Do("press Fire", "wait 0.5", "release Fire", "wait 0.5");
-        Assert.Equal(1, Logged("PlayOneShot RocketShot"));
+        Assert.Equal(1, Times("PlayOneShot RocketShot"));
         Assert.True(Game.Logged(" hit") && Zombies(20) > 0);
         Assert.Throws<System.ArgumentException>(() => Commands.Find("Shell"));
     }
@@ -147,8 +147,7 @@ public class BattleTests
     [Fact] // J20: kills give score, XP and cash; the next kill past a rank's XP announces the promotion; a streak sound; Disconnect saves and returns to the menu
     public void KillRewards()
     {
-        Game.Start(() => Game.Account("Bob", true, new CBPlayer { XP = 95 }, 0, 2));
-        Game.Do("wait 1");
+        Game.SignedIn(0, 2, data: new CBPlayer { XP = 95 });
         Battle(Masher);
         Game.Do("press Fire", "wait 0.6", "release Fire", "frames 2");
         int kills = PlayerPrefs.GetInt("kills"), xp = PlayerPrefs.GetInt("xp") - 95, cash = PlayerPrefs.GetInt("addcash");

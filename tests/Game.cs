@@ -43,11 +43,11 @@ public static class Game
         }
     }
 
-    /// <summary>Opens the menu signed in as "Bob", who holds these balances.</summary>
-    public static void SignedIn(int cash = 0, int crystals = 0, bool russian = false)
+    /// <summary>Opens the menu signed in as "Bob", who holds these balances and this cloud save.</summary>
+    public static void SignedIn(int cash = 0, int crystals = 0, bool russian = false, CBPlayer data = null)
     {
-        Start(() => Account("Bob", true, new CBPlayer(), cash, crystals), russian);
-        Do("frames 40");
+        Start(() => Account("Bob", true, data ?? new CBPlayer(), cash, crystals), russian);
+        Do("wait 1");
     }
 
     /// <summary>Opens the menu and creates the account "Alice" as a new player does.</summary>

@@ -12,12 +12,6 @@ public class ShopTests
     static string T(string path) => Game.Get<Text>(path).text;
     static Award A(string item) => Game.Get<Award>(item);
 
-    static void Owning(int cash, int crystals, bool ru, params string[] owned)
-    {
-        Game.Start(() => Game.Account("Bob", true, new CBPlayer { AllWeapItems = owned }, cash, crystals), ru);
-        Game.Do("wait 1");
-    }
-
     [Fact] // J9: weapon list, preview, short of money, buy with Bucks through PFab (owned, equipped, shown, saved)
     public void J9_BuyWeapon()
     {
@@ -51,7 +45,7 @@ public class ShopTests
     [InlineData(true, "Надето", "Надеть", "Нет")]
     public void J9_ItemLabels(bool ru, string equiped, string equip, string none)
     {
-        Owning(0, 0, ru, "M4owns");
+        Game.SignedIn(0, 0, ru, new CBPlayer { AllWeapItems = new[] { "M4owns" } });
         Game.Do("tap WeaponsButton", "tap WeaponPreview/1");
         Assert.Equal(equiped, T("WeaponDialogContent/1/Description"));
         Assert.False(Game.Shown("WeaponDialogContent/1/SelectButton"));
@@ -65,7 +59,7 @@ public class ShopTests
     [Fact] // J9: the preview opens the weapon list, an add-on type's list, add-on and skin previews; Equip equips; an add-on bought with Crystals
     public void J9_PreviewSelectAndAddOns()
     {
-        Owning(0, 7, false, "M4owns");
+        Game.SignedIn(0, 7, data: new CBPlayer { AllWeapItems = new[] { "M4owns" } });
         Game.Do("tap WeaponsButton", "tap WeaponPreview/1");
         Assert.Equal(3, Commands.Find("WeaponDialogContent").transform.childCount);
         Game.Do("tap WeaponDialogContent/2/SelectButton");
@@ -99,8 +93,8 @@ public class ShopTests
     [Fact] // J10 (Russian): labels, GrenadeLauncher always owned, short of money, upgrade for Crystals, Equip a car
     public void J10_CarRules()
     {
-        Game.Start(() => Game.Account("Bob", true, new CBPlayer { AllCars = new[] { "Tankowns" }, AllCarsLife = new[] { 200 } }, 0, 5), true);
-        Game.Do("wait 1", "tap CarsButton", "tap CarPreview/1");
+        Game.SignedIn(0, 5, true, new CBPlayer { AllCars = new[] { "Tankowns" }, AllCarsLife = new[] { 200 } });
+        Game.Do("tap CarsButton", "tap CarPreview/1");
         Assert.Equal("Надето", T("CarDialogContent/1/Description"));
         Assert.Equal("Надеть", T("CarDialogContent/2/SelectButton/SelectButtonLabel"));
         Assert.Equal("Нет", T("CarPreview/3/Description"));
@@ -179,7 +173,7 @@ public class ShopTests
     [Fact] // J13: a case costs 5 Crystals and gives a gun not owned; with every gun owned it says so; too few Crystals buy nothing
     public void J13_BuyCases()
     {
-        Owning(0, 12, false, "M4owns");
+        Game.SignedIn(0, 12, data: new CBPlayer { AllWeapItems = new[] { "M4owns" } });
         Game.Do("tap CaseButton", "wait 1");
         Assert.True(Game.Logged("Currency subsstract. Total: 7") && Game.OnScreen("WonTXT: Sniper Rifle"));
         Assert.Equal(1, P("Sniperowns"));
