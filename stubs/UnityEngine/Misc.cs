@@ -97,14 +97,14 @@ namespace UnityEngine
 			public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
 		}
 
-		static string File => EngineHost.DataFolder == null ? null : Path.Combine(EngineHost.DataFolder, "PlayerPrefs.json");
+		static string SavedFile => EngineHost.DataFolder == null ? null : Path.Combine(EngineHost.DataFolder, "PlayerPrefs.json");
 
 		internal static void Load()
 		{
 			prefs.Clear();
-			if (File == null || !System.IO.File.Exists(File))
+			if (SavedFile == null || !File.Exists(SavedFile))
 				return;
-			Saved saved = JsonSerializer.Deserialize<Saved>(System.IO.File.ReadAllText(File));
+			Saved saved = JsonSerializer.Deserialize<Saved>(File.ReadAllText(SavedFile));
 			foreach (var p in saved.Ints) prefs[p.Key] = p.Value;
 			foreach (var p in saved.Floats) prefs[p.Key] = p.Value;
 			foreach (var p in saved.Strings) prefs[p.Key] = p.Value;
@@ -112,7 +112,7 @@ namespace UnityEngine
 
 		internal static void Write()
 		{
-			if (File == null)
+			if (SavedFile == null)
 				return;
 			var saved = new Saved();
 			foreach (var p in prefs)
@@ -120,7 +120,7 @@ namespace UnityEngine
 				else if (p.Value is float f) saved.Floats[p.Key] = f;
 				else saved.Strings[p.Key] = (string)p.Value;
 			Directory.CreateDirectory(EngineHost.DataFolder);
-			System.IO.File.WriteAllText(File, JsonSerializer.Serialize(saved));
+			File.WriteAllText(SavedFile, JsonSerializer.Serialize(saved));
 		}
 
 		public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
