@@ -28,12 +28,9 @@ public static class BattleAssets
         hit.CollisionEnterDamage = 2;
         hit.bloodHit = Blood;
         hit.dirtHit = Dirt;
-        Scenes.Zombie = Bot("Zombie", 100);
-        // A zombie hurts what it touches.
-        NetDamage bite = Scenes.Zombie.AddComponent<NetDamage>();
-        bite.CollisionStayDamage = 1;
-        bite.bloodHit = Blood;
-        Scenes.Bot = Bot("Bot", 150);
+        // The car's muzzle ray, 0.5 above the spawn points, meets a zombie's head and a bot's body.
+        Scenes.Zombie = Bot("Zombie", 100, 0.75f);
+        Scenes.Bot = Bot("Bot", 150, 1.6f);
         Scenes.ClassPrefab = Soldier();
         Scenes.Cars = new[] { Car("Buggy", 100, 0, Currency.Bucks, 100, Currency.Bucks), Car("Tank", 200, 3000, Currency.Bucks, 1, Currency.Crystals) };
     }
@@ -45,11 +42,18 @@ public static class BattleAssets
         return g;
     }
 
-    static GameObject Bot(string name, int health)
+    // A body box of the given height standing on the spawn point's floor, and a "Head" box on top of it.
+    static GameObject Bot(string name, int health, float height)
     {
         GameObject g = Resource(name);
         g.tag = "Player";
-        g.AddComponent<BoxCollider>();
+        g.AddComponent<Rigidbody>();
+        BoxCollider body = g.AddComponent<BoxCollider>();
+        body.size = new Vector3(1, height, 1);
+        body.center = new Vector3(0, height / 2 - 0.5f, 0);
+        GameObject head = Scenes.Obj("Head", g);
+        head.transform.localPosition = new Vector3(0, height - 0.25f, 0);
+        head.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
         g.AddComponent<PhotonView>();
         g.AddComponent<zombieAi>().health = health;
         return g;
@@ -60,7 +64,10 @@ public static class BattleAssets
         GameObject car = Resource(name);
         car.tag = "Player";
         car.AddComponent<Rigidbody>().mass = 1500;
-        car.AddComponent<BoxCollider>().size = new Vector3(2, 1, 4);
+        // Low enough to pass under a zombie's head.
+        BoxCollider box = car.AddComponent<BoxCollider>();
+        box.size = new Vector3(2, 0.7f, 4);
+        box.center = new Vector3(0, -0.15f, 0);
         car.AddComponent<AudioSource>();
         car.AddComponent<PhotonView>();
         CarController drive = car.AddComponent<CarController>();
@@ -116,6 +123,7 @@ public static class BattleAssets
         gui.promotion = Scenes.Clip("Promotion");
         gui.gotKillSound = Scenes.Clip("Kill");
         gui.gotHeadShotSFX = Scenes.Clip("Headshot");
+        gui.head = Scenes.Zombie.transform.Find("Head").GetComponent<Collider>();
         nc.AllAwalAttachments = new[]
         {
             Weapon(nc, "GrenadeLauncher", "Grenade Launcher", 0, null, false),

@@ -88,6 +88,7 @@ public class roomManager : Photon.PunBehaviour
 		input.controlable = true;
 		input.CarCamera.SetActive(true);
 		camFollow.SetActive(false);
+		if (TouchController.Instance) TouchController.Instance.EnableController();
 
 		go.GetComponent<PhotonView>().RPC("setName", PhotonTargets.AllBuffered, PhotonNetwork.playerName);
 		myCar.ApplyUpgrades(myCar);

@@ -1,9 +1,10 @@
 using UnityEngine;
 
-// Zombie or bot: takes damage and dies when its health runs out.
+// Zombie or bot: takes damage and dies when its health runs out; hurts a car that touches it.
 public class zombieAi : MonoBehaviour
 {
 	public int health = 100;
+	public int biteDamage = 1;
 
 	PhotonView pv;
 
@@ -30,6 +31,12 @@ public class zombieAi : MonoBehaviour
 		if (k && k.GetComponent<PlayerGUI>())
 			k.GetComponent<PhotonView>().RPC("gotKill", PhotonTargets.All, killer);
 		PhotonNetwork.Destroy(gameObject);
+	}
+
+	void OnCollisionStay(Collision collision)
+	{
+		if (pv.isMine && collision.gameObject.GetComponent<NetworkCar>())
+			collision.gameObject.GetComponent<PhotonView>().RPC("ApplyDamage", PhotonTargets.All, biteDamage, name, "body");
 	}
 
 	[PunRPC]

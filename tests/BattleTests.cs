@@ -106,7 +106,7 @@ public class BattleTests
         Assert.Throws<System.ArgumentException>(() => Commands.Find("Shell"));
     }
 
-    [Fact] // J18: zombies' bites take the shield, then life (stored); at 0 the car dies: death counted, feed, follow camera, explosion kills the zombies near, wheels gone, destroyed after 3 s
+    [Fact] // J18: zombies' bites take the shield, then life (stored); at 0 the car dies by the zombie's name: death counted, feed, follow camera, explosion kills the zombies near, wheels gone, destroyed after 3 s
     public void DamageAndDeath()
     {
         Game.SignedUp();
@@ -119,7 +119,9 @@ public class BattleTests
         Until(() => car.Life <= 0);
         Game.Do("frames 1");
         Assert.Equal(1, PlayerPrefs.GetInt("deaths"));
-        Assert.True(Game.Logged("Killed by [PVT] Alice") && Game.OnScreen("gui: [PVT] Alice killed [PVT] Alice") && roomManager.Instance.camFollow.activeSelf);
+        string zombie = EngineHost.Log.First(l => l.StartsWith("Killed by ")).Substring(10);
+        Assert.StartsWith("Zombie ", zombie);
+        Assert.True(Game.OnScreen("gui: " + zombie + " killed [PVT] Alice") && roomManager.Instance.camFollow.activeSelf);
         Assert.True(Game.Logged("killed by [PVT] Alice"));
         Assert.False(car.m_CarInput.controlable || car.GetComponent<Collider>().enabled || car.transform.Find("Wheel0").GetComponent<MeshRenderer>().enabled);
         Game.Do("wait 2.5");
@@ -151,8 +153,8 @@ public class BattleTests
         Battle(Masher);
         Game.Do("press Fire", "wait 0.6", "release Fire", "frames 2");
         int kills = PlayerPrefs.GetInt("kills"), xp = PlayerPrefs.GetInt("xp") - 95, cash = PlayerPrefs.GetInt("addcash");
-        Assert.InRange(xp, 5 * kills, 14 * kills);
-        Assert.InRange(cash, 20 * kills, 49 * kills);
+        Assert.InRange(xp, 15 * kills, 24 * kills);
+        Assert.InRange(cash, 25 * kills, 54 * kills);
         Assert.True(Game.OnScreen("gui: Fragged   +"));
         Game.Do("tap Mini1", "frames 3", "press Fire", "wait 0.6", "release Fire", "frames 2");
         Assert.True(Game.Logged("Promoted!") && Game.OnScreen("gui: Bob promoted to Corporal"));
@@ -164,6 +166,19 @@ public class BattleTests
         Game.Do("tap 5", "click Disconnect", "wait 1");
         Assert.Equal("Lobby", Application.loadedLevelName);
         Assert.True(Game.OnScreen("CashTXT: " + cash) && Game.OnScreen("KillsTXT: " + kills) && Game.OnScreen("DeathsTXT: 1"));
+    }
+
+    [Fact] // J20: a shot that kills through a zombie's head is a headshot (+10 XP +$5, counted); a bot's body kill is not
+    public void Headshots()
+    {
+        Game.SignedUp();
+        Battle("tap ServersButton|select Mode 3|tap CreateButton|wait 0.3|press Fire|wait 0.6|release Fire|frames 2");
+        Assert.True(PlayerPrefs.GetInt("kills") > 0 && roomManager.Instance.AllBots.Count < PlayerPrefs.GetInt("bots"));
+        Assert.False(Game.OnScreen("gui: Headshot +10 XP +$5") || PlayerPrefs.GetInt("headshots") > 0);
+        Game.Do("tap 5", "click Disconnect", "wait 1");
+        Battle(Masher + "|press Fire|wait 0.6|release Fire|frames 2");
+        Assert.True(Game.OnScreen("gui: Headshot +10 XP +$5") && Game.Logged("PlayOneShot Headshot"));
+        Assert.Equal(PlayerPrefs.GetInt("kills"), 1 + PlayerPrefs.GetInt("headshots"));
     }
 
     [Fact] // J20: the pause menu lists players with scores, Kick, Spawn up to the maximum, Resume; paused, the controls answer nothing; Kick leaves the room

@@ -11,7 +11,8 @@ namespace UnityEngine
 		public Vector3 normal { get; internal set; }
 		public float distance { get; internal set; }
 		public Collider collider { get; internal set; }
-		public Transform transform => collider ? collider.transform : null;
+		// The transform of the collider's rigidbody, or of the collider itself when it has none.
+		public Transform transform => collider ? (collider.attachedRigidbody ? collider.attachedRigidbody.transform : collider.transform) : null;
 	}
 
 	public static class Physics
