@@ -110,7 +110,7 @@ public static class BattleAssets
         // The soldier rides on the turret, standing on the car's roof.
         GameObject soldier = Object.Instantiate(Scenes.ClassPrefab, nc.Turret.transform);
         soldier.name = "Soldier";
-        soldier.transform.localPosition = new Vector3(0, 0.2f, 0);
+        soldier.transform.localPosition = new Vector3(0, -0.1f, 0);
         car.AddComponent<CarAerodynamics>();
         NetDamage nd = car.AddComponent<NetDamage>();
         nd.bloodHit = Blood;
