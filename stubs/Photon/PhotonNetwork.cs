@@ -6,9 +6,9 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-public enum ConnectionState { Disconnected, Connecting, Connected, Disconnecting, InitializingApplication }
+public enum ConnectionState { Disconnected, Connecting, Connected }
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered }
 
 public class TypedLobby
 {

@@ -154,6 +154,9 @@ namespace UnityEngine
 				inFrame = true;
 				Time.frameCount++;
 				now += FrameTime;
+				// Answers asked for before this frame; those asked for during it come on the next.
+				List<Action> answers = later;
+				later = new List<Action>();
 				foreach (MonoBehaviour mb in Behaviours())
 					if (!mb.started && mb.enabled && !mb.destroyed && mb.go.activeInHierarchy)
 					{
@@ -162,8 +165,6 @@ namespace UnityEngine
 					}
 				Each("FixedUpdate");
 				Physics.Step(FrameTime);
-				List<Action> answers = later;
-				later = new List<Action>();
 				foreach (Action answer in answers)
 					try
 					{

@@ -12,7 +12,7 @@ namespace UnityEngine
 {
 	public enum SystemLanguage { English = 10, Russian = 30 }
 
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube }
 
 	public class Application
 	{

@@ -221,8 +221,6 @@ namespace UnityEngine
 			return cache[(type, name, withArg)] = best;
 		}
 
-		internal static bool Has(object target, string name) => Find(target.GetType(), name, false) != null;
-
 		// Calls target.name(arg) by reflection, as Unity sends its messages; exceptions are logged. Returns false if there is no such method.
 		internal static bool Call(object target, string name, object arg = null, bool withArg = false)
 		{
