@@ -23,7 +23,14 @@ public class CasePanel : UIElement
                 left.Add(gun);
         if (left.Count == 0)
         {
-            WonTXT.text = Lang.Selected == Language.RU ? "У вас уже есть всё оружие" : "You already own every weapon";
+            if (Lang.Selected == Language.RU)
+            {
+                WonTXT.text = Lang.AllWeaponsOwnedRU;
+            }
+            else
+            {
+                WonTXT.text = "You already own every weapon";
+            }
             Debug.Log("Case for " + crystals + " crystals: every weapon already owned");
             return;
         }

@@ -3,6 +3,7 @@ public static class Lang
 {
     public static Language Selected = Language.EN;
 
+    public const string AllWeaponsOwnedRU = "У вас уже есть всё оружие";
     public const string BadInternetCoccnectionRU = "Плохая связь. Попробуйте ещё раз";
     public const string BotsCountRU = "Боты: ";
     public const string CreateRU = "СОЗДАТЬ";
@@ -14,6 +15,7 @@ public static class Lang
     public const string FraggedRU = "Убит";
     public const string HeadshotRU = "В голову";
     public const string KickRU = "Выгнать";
+    public const string KilledRU = " убил ";
     public const string MaxRU = "Максимум";
     public const string ModeRU = "Режим игры: ";
     public const string NoneRU = "Нет";
@@ -22,8 +24,10 @@ public static class Lang
     public const string PlayersCountRU = "Игроки: ";
     public const string PressRefreshRU = "Список устарел. Нажмите ОБНОВИТЬ";
     public const string PromotedRU = "Новое звание!";
+    public const string PromotedToRU = " получил звание ";
     public const string RefreshRU = "ОБНОВИТЬ";
     public const string ResumeRU = "Продолжить";
+    public const string RoomDisconnectedRU = "Связь с комнатой потеряна";
     public const string SoldierEnterRU = "Боец, назови своё имя";
     public const string SpawnRU = "Вызвать";
     public const string SuicideRU = "Самоуничтожение";

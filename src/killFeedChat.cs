@@ -18,13 +18,27 @@ public class killFeedChat : MonoBehaviour
 	[PunRPC]
 	public void addFeed(string killer, string victim)
 	{
-		AddLine(killer + (Lang.Selected == Language.RU ? " убил " : " killed ") + victim);
+		if (Lang.Selected == Language.RU)
+		{
+			AddLine(killer + Lang.KilledRU + victim);
+		}
+		else
+		{
+			AddLine(killer + " killed " + victim);
+		}
 	}
 
 	[PunRPC]
 	public void promo(string playerName, string rankName)
 	{
-		AddLine(playerName + (Lang.Selected == Language.RU ? " получил звание " : " promoted to ") + rankName);
+		if (Lang.Selected == Language.RU)
+		{
+			AddLine(playerName + Lang.PromotedToRU + rankName);
+		}
+		else
+		{
+			AddLine(playerName + " promoted to " + rankName);
+		}
 	}
 
 	void AddLine(string line)

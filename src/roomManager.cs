@@ -170,7 +170,16 @@ public class roomManager : Photon.PunBehaviour
 		if (leaving) return;
 		leaving = true;
 		if (!NormalExit && GameMode.Instance)
-			GameMode.Instance.ErrorText = Lang.Selected == Language.RU ? "Связь с комнатой потеряна" : "Disconnected from the room";
+		{
+			if (Lang.Selected == Language.RU)
+			{
+				GameMode.Instance.ErrorText = Lang.RoomDisconnectedRU;
+			}
+			else
+			{
+				GameMode.Instance.ErrorText = "Disconnected from the room";
+			}
+		}
 		Application.LoadLevel(0);
 	}
 }
