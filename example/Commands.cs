@@ -119,7 +119,26 @@ public static class Commands
         {
             return "  " + control.name + " is not on the screen\n";
         }
+        GameObject cover = Drawn().SkipWhile(g => g != control.gameObject).Skip(1).FirstOrDefault(g => g.activeInHierarchy && FullScreenImage(g));
+        if (cover != null)
+        {
+            return "  " + control.name + " is covered by " + cover.name + "\n";
+        }
         return control.interactable ? null : "  " + control.name + " can't be used now\n";
+    }
+
+    /// <summary>The scene's objects in the order the canvas draws them, each before its children. A full-screen image (a
+    /// RawImage stretched over the canvas) drawn after a control, so not its parent, takes the touches meant for it.</summary>
+    static System.Collections.Generic.IEnumerable<GameObject> Drawn(GameObject g = null)
+    {
+        return g == null ? EngineHost.SceneObjects().Where(o => o.transform.parent == null).SelectMany(o => Drawn(o))
+            : new[] { g }.Concat(Enumerable.Range(0, g.transform.childCount).SelectMany(i => Drawn(g.transform.GetChild(i).gameObject)));
+    }
+
+    static bool FullScreenImage(GameObject g)
+    {
+        RectTransform r = g.GetComponent<RectTransform>();
+        return g.GetComponent<RawImage>() != null && r.anchorMin.x == 0 && r.anchorMin.y == 0 && r.anchorMax.x == 1 && r.anchorMax.y == 1;
     }
 
     static string Tap(GameObject target)
@@ -208,7 +227,8 @@ public static class Commands
         return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>Active UI texts (object: text), buttons, dropdowns, input fields, then what IMGUI drew in the last frame.</summary>
+    /// <summary>Active UI texts (object: text), buttons, dropdowns, input fields, what IMGUI drew in the last frame, then in
+    /// battle what the main camera shows (the voxel under the selected-block marker, the occluded objects) and the hands.</summary>
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -238,6 +258,26 @@ public static class Commands
         foreach (string s in EngineHost.DrawnTexts)
         {
             sb.AppendLine("  gui: " + s);
+        }
+        SelectedBlockInst marker = SelectedBlockInst.Instance;
+        if (marker != null)
+        {
+            VoxelInfo voxel = Engine.PositionToVoxelInfo(marker.transform.position);
+            sb.AppendLine("  view: " + (marker.GetComponent<Renderer>().enabled && voxel != null
+                ? "selected block at " + marker.transform.position + " over voxel " + voxel.GetVoxel() : "no selected block"));
+        }
+        foreach (GameObject g in EngineHost.SceneObjects().Where(g => g.activeInHierarchy))
+        {
+            OCObject occluded = g.GetComponent<OCObject>();
+            if (occluded != null)
+            {
+                sb.AppendLine("  view: " + g.name + (occluded.mr.enabled ? " shown" : " hidden"));
+            }
+            handsAnim hands = g.GetComponent<handsAnim>();
+            if (hands != null)
+            {
+                sb.AppendLine("  hands: InputMagnitude " + hands.anim.GetFloat("InputMagnitude").ToString(CultureInfo.InvariantCulture));
+            }
         }
         return sb.ToString();
     }

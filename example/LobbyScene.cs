@@ -26,11 +26,6 @@ public static class LobbyScene
         lobby.aS = music;
         lobby.PlayFabGO = MenuAssets.PlayFab;
         lobby.BusyPanel = Scenes.Obj("BusyPanel");
-        lobby.LoadingPanel = Scenes.Obj("LoadingPanel", null, false);
-        Scenes.Text("LoadingTXT", lobby.LoadingPanel, "Loading...");
-        lobby.ErrorPanelGO = Scenes.Obj("ErrorPanel", null, false);
-        Scenes.Text("ErrorTXT", lobby.ErrorPanelGO);
-        Scenes.Button("ErrorClose", lobby.ErrorPanelGO, "OK", lobby.CloseErrorWindow);
         lobby.EnterPasswPanel = Scenes.Obj("EnterPasswPanel", null, false);
         lobby.profilePic = lobby.editButton = Scenes.Blank();
         lobby.loading = lobby.emptyBox = Scenes.Blank();
@@ -52,21 +47,6 @@ public static class LobbyScene
         lobby.cancel = Scenes.Clip("cancel");
         lobby.menuMusic = music.clip;
         lobby.loadingMusic = Scenes.Clip("loadingMusic");
-
-        LogIn login = Scenes.Add<LogIn>("LogIn");
-        GameObject first = login.FirstLogInW = Scenes.Obj("FirstLogInW", login.gameObject, false);
-        login.CaptionTXT = Scenes.Text("CaptionTXT", first);
-        login.FirstUsernameTXT = Scenes.Text("FirstUsernameTXT", first);
-        login.FirstLogInLogin = Scenes.Input("FirstLogInLogin", first, login.UpdateLogin);
-        GameObject form = login.LogInW = Scenes.Obj("LogInW", login.gameObject, false);
-        login.UsernameTXT = Scenes.Text("UsernameTXT", form);
-        login.LogInIF = Scenes.Input("LogInIF", form, login.UpdateLoginPassw);
-        login.PasswTXT = Scenes.Text("PasswTXT", form);
-        login.PasswIF = Scenes.Input("PasswIF", form, login.UpdateLoginPassw);
-        // InitPanel labels all three buttons whichever form it shows (LogIn.cs:54-67), so they sit outside the forms.
-        login.NewUserFirstLoginB = Scenes.Button("NewUserFirstLoginB", login.gameObject, "", login.NewUser).GetComponent<Button>();
-        login.NewUserB = Scenes.Button("NewUserB", login.gameObject, "", login.NewUser).GetComponent<Button>();
-        login.ExistuserB = Scenes.Button("ExistuserB", login.gameObject, "", login.LogInExist).GetComponent<Button>();
 
         PlayerStats stats = Scenes.Add<PlayerStats>("PlayerStats");
         stats.icon = Scenes.Image("RankIcon", stats.gameObject);
@@ -119,9 +99,35 @@ public static class LobbyScene
         Scenes.Button("CarsButton", menu, "CARS", cars.InitPanel);
         Scenes.Button("SkinsButton", menu, "SKINS", skins.InitPanel);
         Scenes.Button("AwardsButton", menu, "AWARDS", awards.InitPanel);
-        Scenes.Button("AccountButton", menu, "ACCOUNT", login.InitPanel);
         // The case costs 5 Crystals; the account object it calls is made at run time, so the button finds it.
         Scenes.Button("CaseButton", menu, "CASE 5 CR").GetComponent<Button>().onClick.AddListener(() => PFab.Instance.BuyCaseForCrystals(5));
+
+        // Drawn above everything before it: the loading screen covers the screen with an image, which takes the
+        // touches meant for what lies beneath; the error window and the sign-in forms are drawn above it.
+        lobby.LoadingPanel = Scenes.Obj("LoadingPanel", null, false);
+        lobby.LoadingPanel.AddComponent<RawImage>().texture = Scenes.Blank();
+        lobby.LoadingPanel.GetComponent<RectTransform>().anchorMin = Vector2.zero;
+        lobby.LoadingPanel.GetComponent<RectTransform>().anchorMax = new Vector2(1, 1);
+        Scenes.Text("LoadingTXT", lobby.LoadingPanel, "Loading...");
+        lobby.ErrorPanelGO = Scenes.Obj("ErrorPanel", null, false);
+        Scenes.Text("ErrorTXT", lobby.ErrorPanelGO);
+        Scenes.Button("ErrorClose", lobby.ErrorPanelGO, "OK", lobby.CloseErrorWindow);
+        LogIn login = Scenes.Add<LogIn>("LogIn");
+        GameObject first = login.FirstLogInW = Scenes.Obj("FirstLogInW", login.gameObject, false);
+        login.CaptionTXT = Scenes.Text("CaptionTXT", first);
+        login.FirstUsernameTXT = Scenes.Text("FirstUsernameTXT", first);
+        login.FirstLogInLogin = Scenes.Input("FirstLogInLogin", first, login.UpdateLogin);
+        GameObject form = login.LogInW = Scenes.Obj("LogInW", login.gameObject, false);
+        login.UsernameTXT = Scenes.Text("UsernameTXT", form);
+        login.LogInIF = Scenes.Input("LogInIF", form, login.UpdateLoginPassw);
+        login.PasswTXT = Scenes.Text("PasswTXT", form);
+        login.PasswIF = Scenes.Input("PasswIF", form, login.UpdateLoginPassw);
+        // InitPanel labels all three buttons whichever form it shows (LogIn.cs:54-68), and GetComponentInChildren finds
+        // nothing on a hidden object, so they sit outside the forms.
+        login.NewUserFirstLoginB = Scenes.Button("NewUserFirstLoginB", login.gameObject, "", login.NewUser).GetComponent<Button>();
+        login.NewUserB = Scenes.Button("NewUserB", login.gameObject, "", login.NewUser).GetComponent<Button>();
+        login.ExistuserB = Scenes.Button("ExistuserB", login.gameObject, "", login.LogInExist).GetComponent<Button>();
+        Scenes.Button("AccountButton", menu, "ACCOUNT", login.InitPanel);
     }
 
     static ServerPanel BuildServerPanel()

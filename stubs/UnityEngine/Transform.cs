@@ -98,5 +98,8 @@ namespace UnityEngine
 	public sealed class RectTransform : Transform
 	{
 		public Vector2 anchoredPosition { get; set; }
+		// Where the rectangle's corners sit in its parent's (0..1); a rectangle stretched over its parent has (0, 0) and (1, 1).
+		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 	}
 }
