@@ -110,13 +110,13 @@ public class AccountTests
         Assert.True(Game.OnScreen("NameTXT: Bob") && !Game.Shown("LogInW") && !Game.Shown("ErrorPanel"));
     }
 
-    [Fact] // J5: back from a battle the menu saves: MainData JSON, KillsTotal, the battle's cash added to the balance
+    [Fact] // J5: back from a battle the menu saves: MainData JSON, KillsTotal, the battle's cash (kills and headshots) added to the balance
     public void J5_CloudSaveAfterABattle()
     {
         Game.SignedIn(100);
         Game.Do("tap ServersButton", "select Mode 1", "tap CreateButton", "wait 0.5", "press Fire", "wait 0.5", "release Fire", "frames 3");
         int earned = PlayerPrefs.GetInt("addcash"), killed = PlayerPrefs.GetInt("kills");
-        Assert.InRange(earned, 20 * killed, 49 * killed);
+        Assert.InRange(earned, 25 * killed, 54 * killed);
         Assert.InRange(killed, 1, 2);
         Game.Do("tap 5", "click Disconnect", "wait 1");
         Assert.Contains("\"Kills\":" + killed + ",", Game.Cloud());
