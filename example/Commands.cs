@@ -2,6 +2,7 @@
 // or a touch zone, typing into a field, picking a dropdown option, the driving stick, an on-screen (IMGUI)
 // button, or a look at the screen. `call`, `save` and `load` are the host's script calls, not the player's.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -119,7 +120,8 @@ public static class Commands
         {
             return "  " + control.name + " is not on the screen\n";
         }
-        GameObject cover = Drawn().SkipWhile(g => g != control.gameObject).Skip(1).FirstOrDefault(g => g.activeInHierarchy && FullScreenImage(g));
+        GameObject cover = EngineHost.SceneObjects().Where(g => g.transform.parent == null).SelectMany(Drawn)
+            .SkipWhile(g => g != control.gameObject).Skip(1).FirstOrDefault(g => g.activeInHierarchy && FullScreenImage(g));
         if (cover != null)
         {
             return "  " + control.name + " is covered by " + cover.name + "\n";
@@ -127,12 +129,11 @@ public static class Commands
         return control.interactable ? null : "  " + control.name + " can't be used now\n";
     }
 
-    /// <summary>The scene's objects in the order the canvas draws them, each before its children. A full-screen image (a
-    /// RawImage stretched over the canvas) drawn after a control, so not its parent, takes the touches meant for it.</summary>
-    static System.Collections.Generic.IEnumerable<GameObject> Drawn(GameObject g = null)
+    /// <summary>An object and its children in the order the canvas draws them, each before its children. A full-screen
+    /// image (a RawImage stretched over the canvas) drawn after a control, so not its parent, takes the touches meant for it.</summary>
+    static IEnumerable<GameObject> Drawn(GameObject g)
     {
-        return g == null ? EngineHost.SceneObjects().Where(o => o.transform.parent == null).SelectMany(o => Drawn(o))
-            : new[] { g }.Concat(Enumerable.Range(0, g.transform.childCount).SelectMany(i => Drawn(g.transform.GetChild(i).gameObject)));
+        return new[] { g }.Concat(Enumerable.Range(0, g.transform.childCount).SelectMany(i => Drawn(g.transform.GetChild(i).gameObject)));
     }
 
     static bool FullScreenImage(GameObject g)

@@ -106,8 +106,9 @@ public static class LobbyScene
         // touches meant for what lies beneath; the error window and the sign-in forms are drawn above it.
         lobby.LoadingPanel = Scenes.Obj("LoadingPanel", null, false);
         lobby.LoadingPanel.AddComponent<RawImage>().texture = Scenes.Blank();
-        lobby.LoadingPanel.GetComponent<RectTransform>().anchorMin = Vector2.zero;
-        lobby.LoadingPanel.GetComponent<RectTransform>().anchorMax = new Vector2(1, 1);
+        RectTransform screen = lobby.LoadingPanel.GetComponent<RectTransform>();
+        screen.anchorMin = Vector2.zero;
+        screen.anchorMax = new Vector2(1, 1);
         Scenes.Text("LoadingTXT", lobby.LoadingPanel, "Loading...");
         lobby.ErrorPanelGO = Scenes.Obj("ErrorPanel", null, false);
         Scenes.Text("ErrorTXT", lobby.ErrorPanelGO);
