@@ -13,7 +13,7 @@ using UnityEngine.UI;
 public static class Commands
 {
     public const string Help = "tap <button|zone> | press|release <zone> | type <field> <text> | select <dropdown> <index> | stick <x> <y> | aim <dx> | "
-        + "click <button text> | frames <n> | wait <seconds> | screen | network on|off | call <object> <method> [args] | "
+        + "click <button text> [n] | frames <n> | wait <seconds> | screen | network on|off | call <object> <method> [args] | "
         + "save <object> <Cube|Capsule|Cylinder> <file> | load <file> | quit";
 
     // What other scripts and animation events call, and no button or game code does: the host may call these.
@@ -49,8 +49,13 @@ public static class Commands
                 TouchController.Instance.GetZone(4).HostSetDelta(new Vector2(F(w[1]), 0));
                 return Step(1);
             case "click":
-                string text = line.Trim().Substring(6);
-                return EngineHost.PressButton(text) ? Step(2) : "  no button \"" + text + "\" on the screen\n";
+                string text = line.Trim().Substring(6), last = w[w.Length - 1];
+                if (EngineHost.PressButton(text))
+                    return Step(2);
+                if (w.Length < 3 || !int.TryParse(last, out int nth))
+                    return "  no button \"" + text + "\" on the screen\n";
+                text = text.Substring(0, text.Length - last.Length).TrimEnd();
+                return EngineHost.PressButton(text, nth) ? Step(2) : "  no button \"" + text + "\" " + nth + " on the screen\n";
             case "frames":
                 return Step(int.Parse(w[1]));
             case "wait":
@@ -229,7 +234,7 @@ public static class Commands
     }
 
     /// <summary>Active UI texts (object: text), buttons, dropdowns, input fields, what IMGUI drew in the last frame, then in
-    /// battle what the main camera shows (the voxel under the selected-block marker, the occluded objects) and the hands.</summary>
+    /// battle what the main camera shows (the selected-block marker, the occluded objects) and the hands.</summary>
     public static string Screen()
     {
         StringBuilder sb = new StringBuilder();
@@ -263,9 +268,7 @@ public static class Commands
         SelectedBlockInst marker = SelectedBlockInst.Instance;
         if (marker != null)
         {
-            VoxelInfo voxel = Engine.PositionToVoxelInfo(marker.transform.position);
-            sb.AppendLine("  view: " + (marker.GetComponent<Renderer>().enabled && voxel != null
-                ? "selected block at " + marker.transform.position + " over voxel " + voxel.GetVoxel() : "no selected block"));
+            sb.AppendLine("  view: " + (marker.GetComponent<Renderer>().enabled ? "selected block at " + marker.transform.position : "no selected block"));
         }
         foreach (GameObject g in EngineHost.SceneObjects().Where(g => g.activeInHierarchy))
         {

@@ -26,6 +26,9 @@ public class BattleTests
     // A room of the Masher mode: its zombies stand in the car's line of fire.
     const string Masher = "tap ServersButton|select Mode 1|tap CreateButton|wait 0.3";
 
+    // A room of the Boss mode: zombies and bots.
+    const string Boss = "tap ServersButton|select Mode 3|tap CreateButton|wait 0.3";
+
     static void Battle(string room = "tap PlayButton|wait 0.3")
     {
         Game.Do(room.Split('|'));
@@ -172,7 +175,7 @@ public class BattleTests
     public void Headshots()
     {
         Game.SignedUp();
-        Battle("tap ServersButton|select Mode 3|tap CreateButton|wait 0.3|press Fire|wait 0.6|release Fire|frames 2");
+        Battle(Boss + "|press Fire|wait 0.6|release Fire|frames 2");
         Assert.True(PlayerPrefs.GetInt("kills") > 0 && roomManager.Instance.AllBots.Count < PlayerPrefs.GetInt("bots"));
         Assert.False(Game.OnScreen("gui: Headshot +10 XP +$5") || PlayerPrefs.GetInt("headshots") > 0);
         Game.Do("tap 5", "click Disconnect", "wait 1");
@@ -181,7 +184,7 @@ public class BattleTests
         Assert.Equal(PlayerPrefs.GetInt("kills"), 1 + PlayerPrefs.GetInt("headshots"));
     }
 
-    [Fact] // J20: the pause menu lists players with scores, Kick, Spawn up to the maximum, Resume; paused, the controls answer nothing; Kick leaves the room
+    [Fact] // J20: the pause menu lists players with scores, Kick, Spawn (zombies, and bots in Boss mode) up to the maximum, Resume; paused, the controls answer nothing; Kick leaves the room
     public void PauseMenu()
     {
         Game.SignedUp();
@@ -201,6 +204,11 @@ public class BattleTests
         Assert.True(Speed > 1);
         Game.Do("tap 5", "click Kick", "frames 2");
         Assert.True(Application.loadedLevel == 0 && Game.OnScreen("gui: Disconnected from the room"));
+        Battle(Boss + "|tap 5");
+        int zombies = roomManager.Instance.AllZombies.Count, bots = roomManager.Instance.AllBots.Count;
+        Game.Do("click Spawn 2");
+        Assert.True(Game.OnScreen("gui: Bots: " + (bots + 1)) && Game.OnScreen("gui: Zombies: " + zombies));
+        Assert.StartsWith("  no button \"Spawn\" 3", Game.Do("click Spawn 3"));
     }
 
     [Fact] // J20: the repair zone repairs the car through the account service and shows only while affordable

@@ -71,11 +71,8 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		[NonSerialized] internal readonly Dictionary<int, Vector3> positions = new Dictionary<int, Vector3>();
-		internal float startWidth, endWidth;
-
-		public void SetPosition(int index, Vector3 position) => positions[index] = position;
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+		public void SetPosition(int index, Vector3 position) { }
+		public void SetWidth(float start, float end) { }
 	}
 
 	public sealed class MeshFilter : Component
@@ -96,33 +93,22 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 	}
 
-	public class Texture : Object
-	{
-		public int width { get; internal set; }
-		public int height { get; internal set; }
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 
 	public sealed class AudioClip : Object { }
 
 	public sealed class AudioSource : Behaviour
 	{
-		internal AudioClip lastClip;
-
 		public float volume { get; set; } = 1f;
 		public AudioClip clip { get; set; }
-		public bool isPlaying { get; private set; }
-		public void Play() => isPlaying = true;
-		public void Stop() => isPlaying = false;
-		public void PlayOneShot(AudioClip clip)
-		{
-			lastClip = clip;
-			Debug.Log("PlayOneShot " + (clip ? clip.name : "null"));
-		}
+		public void Play() { }
+		public void Stop() { }
+		public void PlayOneShot(AudioClip clip) => Debug.Log("PlayOneShot " + (clip ? clip.name : "null"));
 	}
 
 	public sealed class AudioListener : Behaviour

@@ -109,12 +109,12 @@ namespace UnityEngine
 			return go;
 		}
 
-		// A press of an IMGUI button drawn in the last frame, taken by the next frame; false if no such button is drawn.
-		public static bool PressButton(string text)
+		// A press of the nth IMGUI button with that text drawn in the last frame, taken by the next frame; false if no such button is drawn.
+		public static bool PressButton(string text, int nth = 1)
 		{
-			if (!GUI.buttons.Contains(text))
+			if (nth < 1 || GUI.buttons.Count(b => b == text) < nth)
 				return false;
-			GUI.pressed.Add(text);
+			GUI.pressed.Add((text, nth));
 			return true;
 		}
 
@@ -146,7 +146,7 @@ namespace UnityEngine
 					Msg.Call(mb, message);
 		}
 
-		// Each frame: Start, FixedUpdate, physics, Update, coroutines and invokes, LateUpdate, OnGUI, end of frame.
+		// Each frame: Start, FixedUpdate, physics, the answers, Update, coroutines and invokes, LateUpdate, OnGUI, end of frame.
 		public static void RunFrames(int count)
 		{
 			for (int f = 0; f < count; f++)

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (IMGUI): GUI and GUILayout record the texts drawn in a frame; buttons answer host presses.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -31,7 +32,7 @@ namespace UnityEngine
 	public class GUI
 	{
 		internal static List<string> drawing = new List<string>(), buttons = new List<string>();
-		internal static readonly List<string> pressed = new List<string>();
+		internal static readonly List<(string text, int nth)> pressed = new List<(string text, int nth)>();
 
 		public static Color color { get; set; } = Color.white;
 		public static GUISkin skin { get; set; } = new GUISkin();
@@ -41,7 +42,7 @@ namespace UnityEngine
 		{
 			drawing.Add(text);
 			buttons.Add(text);
-			return pressed.Remove(text);
+			return pressed.Remove((text, buttons.Count(b => b == text)));
 		}
 
 		public static void Box(Rect position, string text, GUIStyle style) => Draw(text);

@@ -10,7 +10,7 @@ namespace UnityEngine
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero => new Vector2(0, 0);
 		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-		public override string ToString() => $"({x:F2}, {y:F2})";
+		public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2})");
 	}
 
 	public struct Vector3
@@ -52,7 +52,7 @@ namespace UnityEngine
 		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 		public override bool Equals(object other) => other is Vector3 v && x == v.x && y == v.y && z == v.z;
 		public override int GetHashCode() => HashCode.Combine(x, y, z);
-		public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
+		public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2}, {z:F2})");
 	}
 
 	public struct Quaternion
@@ -129,7 +129,7 @@ namespace UnityEngine
 			Vector3 u = new Vector3(q.x, q.y, q.z), t = Vector3.Cross(u, v) * 2;
 			return v + t * q.w + Vector3.Cross(u, t);
 		}
-		public override string ToString() => $"({x:F5}, {y:F5}, {z:F5}, {w:F5})";
+		public override string ToString() => FormattableString.Invariant($"({x:F5}, {y:F5}, {z:F5}, {w:F5})");
 	}
 
 	public struct Color
@@ -137,7 +137,7 @@ namespace UnityEngine
 		public float r, g, b, a;
 
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
+		public override string ToString() => FormattableString.Invariant($"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})");
 		public static Color white => new Color(1, 1, 1, 1);
 		public static Color yellow => new Color(1, 0.92156863f, 0.015686275f, 1);
 	}
