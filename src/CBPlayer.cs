@@ -3,7 +3,6 @@
 public class CBPlayer
 {
     public string plName;
-    public string plPassw;
     public int XP;
     public int Kills;
     public int Deaths;

@@ -104,13 +104,16 @@ public class CameraEventsSender : MonoBehaviour {
     public void Build()
     {
         if(raycast != null)
-        Invoke("BuildItself", 0.3f);
+        {
+            OldRaycast = raycast;
+            Invoke("BuildItself", 0.3f);
+        }
     }
 
     public void BuildItself()
     {
        
-            GlobalVoxelEvents.OnMouseDown(1, raycast);
+            GlobalVoxelEvents.OnMouseDown(1, OldRaycast);
         
     }
 

@@ -111,7 +111,7 @@ public class CarInput : MonoBehaviour
 		if (CarCamera.activeSelf)
 		{
 			if (TouchController.Instance) TouchController.Instance.automaticMode = false;
-			roomManager.Instance.camFollow.gameObject.SetActive(true);
+			if (roomManager.Instance) roomManager.Instance.camFollow.gameObject.SetActive(true);
 		}
 	}
 }

@@ -216,8 +216,10 @@ public class CarWep : MonoBehaviour
 				}
 				else
 				{
-					// On an empty clip only the empty sound plays, and ammo is not refilled here.
+					// On an empty clip only the empty sound plays, once per rateOfFire, and ammo is not
+					// refilled here.
 					tpEff.gameObject.GetComponent<NetworkCar>().aS.PlayOneShot(EndAmmoSFX);
+					coolDown += rateOfFire;
 				}
 			}
 		}

@@ -470,6 +470,7 @@ public class Lobby : MonoBehaviour
 			WWW www = new WWW(profilePicURL);
 			yield return www;
 			profilePic = www.texture;
+			www.Dispose();
 			PlayerPrefs.SetString("pfp", profilePicURL);
 
 		}

@@ -183,6 +183,7 @@ public class NetworkCar : Photon.PunBehaviour
 		if (!rdSpawned && pv && pv.isMine)
 		{
 			rdSpawned = true;
+			killer = Killer;
 			
 			if (PlayerGUI.Instance)
 				PlayerGUI.Instance.DisableAllAddons();

@@ -430,7 +430,7 @@ public class PFab : MonoBehaviour
            
             if (Lobby.Instance)
             {
-                Lobby.Instance.ShowErrorWindow((error.ErrorDetails.ToString()), 1);
+                Lobby.Instance.ShowErrorWindow((error.ErrorMessage), 1);
             }
         });
     }
@@ -540,10 +540,13 @@ public class PFab : MonoBehaviour
                     {
                         StartCoroutine(ByCarInBucksItself(0, car));
                     }
-
-                    if (car.Cost > 0 && car.Cost <= CR && car.CostCurrency == Currency.Crystals)
+                    else if (car.Cost > 0 && car.Cost <= CR && car.CostCurrency == Currency.Crystals)
                     {
                         StartCoroutine(ByCarInCrystalsItself(0, car));
+                    }
+                    else if (Lobby.Instance)
+                    {
+                        Lobby.Instance.BusyPanel.SetActive(false);
                     }
                 }
                 else
@@ -552,10 +555,13 @@ public class PFab : MonoBehaviour
                     {
                         StartCoroutine(ByCarInBucksItself(0, car, Upgrade));
                     }
-
-                    if (Upgrade.cost > 0 && Upgrade.cost <= CR && Upgrade.cur == Currency.Crystals)
+                    else if (Upgrade.cost > 0 && Upgrade.cost <= CR && Upgrade.cur == Currency.Crystals)
                     {
                         StartCoroutine(ByCarInCrystalsItself(0, car, Upgrade));
+                    }
+                    else if (Lobby.Instance)
+                    {
+                        Lobby.Instance.BusyPanel.SetActive(false);
                     }
                 }
 
@@ -566,7 +572,7 @@ public class PFab : MonoBehaviour
             Debug.Log("Got error setting user data Ancestor to Arthur");
             Debug.Log(error.ErrorDetails);
 
-            Lobby.Instance.ShowErrorWindow((error.ErrorDetails.ToString()), 1);
+            Lobby.Instance.ShowErrorWindow((error.ErrorMessage), 1);
 
         });
     }
@@ -630,6 +636,10 @@ public class PFab : MonoBehaviour
                 {
                     StartCoroutine(ByCaseInCrystalItself(crystals));
                 }
+                else if (Lobby.Instance)
+                {
+                    Lobby.Instance.BusyPanel.SetActive(false);
+                }
 
             }
 
@@ -638,7 +648,7 @@ public class PFab : MonoBehaviour
             Debug.Log("Got error setting user data Ancestor to Arthur");
             Debug.Log(error.ErrorDetails);
 
-            Lobby.Instance.ShowErrorWindow((error.ErrorDetails.ToString()), 1);
+            Lobby.Instance.ShowErrorWindow((error.ErrorMessage), 1);
 
         });
     }
@@ -709,10 +719,13 @@ public class PFab : MonoBehaviour
                     {
                         StartCoroutine(ByItemInBucksItself(0, WepItem, TypeItem));
                     }
-
-                    if (TypeItem.cost > 0 && TypeItem.cost <= CR && TypeItem.cur == Currency.Crystals)
+                    else if (TypeItem.cost > 0 && TypeItem.cost <= CR && TypeItem.cur == Currency.Crystals)
                     {
                         StartCoroutine(ByItemInCrystalItself(0, WepItem, TypeItem));
+                    }
+                    else if (Lobby.Instance)
+                    {
+                        Lobby.Instance.BusyPanel.SetActive(false);
                     }
 
                 }
@@ -726,10 +739,13 @@ public class PFab : MonoBehaviour
                     {
                         StartCoroutine(ByItemInCrystalItself(0, WepItem, TypeItem));
                     }
-
-                    if (WepItem.cost > 0 && WepItem.cost <= US && WepItem.cur == Currency.Bucks)
+                    else if (WepItem.cost > 0 && WepItem.cost <= US && WepItem.cur == Currency.Bucks)
                     {
                         StartCoroutine(ByItemInBucksItself(0, WepItem, TypeItem));
+                    }
+                    else if (Lobby.Instance)
+                    {
+                        Lobby.Instance.BusyPanel.SetActive(false);
                     }
 
                 }
@@ -741,7 +757,7 @@ public class PFab : MonoBehaviour
             Debug.Log("Got error setting user data Ancestor to Arthur");
             Debug.Log(error.ErrorDetails);
 
-            Lobby.Instance.ShowErrorWindow((error.ErrorDetails.ToString()), 1);
+            Lobby.Instance.ShowErrorWindow((error.ErrorMessage), 1);
 
         });
     }
@@ -807,10 +823,13 @@ public class PFab : MonoBehaviour
                 {
                     StartCoroutine(BySkinItself(skinItem));
                 }
-
-                if (skinItem.cost > 0 && skinItem.cost <= US && skinItem.cur == Currency.Bucks)
+                else if (skinItem.cost > 0 && skinItem.cost <= US && skinItem.cur == Currency.Bucks)
                 {
                     StartCoroutine(BySkinItself(skinItem));
+                }
+                else if (Lobby.Instance)
+                {
+                    Lobby.Instance.BusyPanel.SetActive(false);
                 }
 
             }
@@ -820,7 +839,7 @@ public class PFab : MonoBehaviour
             Debug.Log("Got error setting user data Ancestor to Arthur");
             Debug.Log(error.ErrorDetails);
 
-            Lobby.Instance.ShowErrorWindow((error.ErrorDetails.ToString()), 1);
+            Lobby.Instance.ShowErrorWindow((error.ErrorMessage), 1);
 
         });
     }
@@ -900,7 +919,7 @@ public class PFab : MonoBehaviour
         {
             Busy = false;
             Debug.Log("Got error substract currency");
-            Lobby.Instance.ShowErrorWindow((error.ErrorDetails.ToString()), 1);
+            Lobby.Instance.ShowErrorWindow((error.ErrorMessage), 1);
 
         });
     }
@@ -971,7 +990,7 @@ public class PFab : MonoBehaviour
         {
             Busy = false;
             Debug.Log("Got error substract currency");
-            Lobby.Instance.ShowErrorWindow((error.ErrorDetails.ToString()), 1);
+            Lobby.Instance.ShowErrorWindow((error.ErrorMessage), 1);
 
         });
     }
@@ -1064,7 +1083,7 @@ public class PFab : MonoBehaviour
         {
             Busy = false;
             Debug.Log("Got error substract currency");
-            Lobby.Instance.ShowErrorWindow((error.ErrorDetails.ToString()), 1);
+            Lobby.Instance.ShowErrorWindow((error.ErrorMessage), 1);
 
         });
     }
@@ -1140,7 +1159,7 @@ public class PFab : MonoBehaviour
             Busy = false;
             Debug.Log("Got error substract currency");
 
-            Lobby.Instance.ShowErrorWindow((error.ErrorDetails.ToString()), 1);
+            Lobby.Instance.ShowErrorWindow((error.ErrorMessage), 1);
 
         });
     }
@@ -1219,7 +1238,7 @@ public class PFab : MonoBehaviour
         {
             Busy = false;
             Debug.Log("Got error substract currency");
-            Lobby.Instance.ShowErrorWindow((error.ErrorDetails.ToString()), 1);
+            Lobby.Instance.ShowErrorWindow((error.ErrorMessage), 1);
 
         });
     }
@@ -1267,7 +1286,7 @@ public class PFab : MonoBehaviour
             Busy = false;
             Debug.Log("Got error substract currency");
 
-            Lobby.Instance.ShowErrorWindow((error.ErrorDetails.ToString()), 1);
+            Lobby.Instance.ShowErrorWindow((error.ErrorMessage), 1);
 
         });
     }
@@ -1530,12 +1549,13 @@ public class PFab : MonoBehaviour
 
         }, (error) =>
         {
+            PlayerPrefs.SetInt("addcash", PlayerPrefs.GetInt("addcash") + bucks);
             Debug.Log("Got error Add currency");
             Debug.Log(error.ErrorDetails);
 
             if (Lobby.Instance)
             {
-                Lobby.Instance.ShowErrorWindow((error.ErrorDetails.ToString()), 1);
+                Lobby.Instance.ShowErrorWindow((error.ErrorMessage), 1);
             }
 
 
@@ -1593,7 +1613,7 @@ public class PFab : MonoBehaviour
 
             if (Lobby.Instance)
             {
-                Lobby.Instance.ShowErrorWindow((error.ErrorDetails.ToString()), 1);
+                Lobby.Instance.ShowErrorWindow((error.ErrorMessage), 1);
             }
 
         });
@@ -1739,6 +1759,7 @@ public class PFab : MonoBehaviour
         var PlayerStats = new CBPlayer();
 
         PlayerStats = JsonUtility.FromJson<CBPlayer>(AllPrefs);
+        int addcash = PlayerPrefs.GetInt("addcash");
         PlayerPrefs.DeleteAll();
 
         Debug.Log("====================DElete prefs!!! ");
@@ -1756,6 +1777,7 @@ public class PFab : MonoBehaviour
         PlayerPrefs.SetInt("music", PlayerStats.Sound);
         PlayerPrefs.SetInt("Rec", PlayerStats.AD);
         PlayerPrefs.SetInt("Feedback", PlayerStats.Feedback);
+        PlayerPrefs.SetInt("addcash", addcash);
 
         Lobby.Instance.LoadPlayerPrefs();
 
@@ -1821,7 +1843,10 @@ public class PFab : MonoBehaviour
         }
 
 
-        AwardsPanel.Instance.UpdateInfo();
+        if (AwardsPanel.Instance)
+        {
+            AwardsPanel.Instance.UpdateInfo();
+        }
     }
 
     /// <summary>
@@ -1836,7 +1861,6 @@ public class PFab : MonoBehaviour
 
 
         PlayerStats.plName = Lobby.Instance.playerName;
-        PlayerStats.plPassw = Lobby.Instance.playerPassw;
 
         PlayerStats.XP = PlayerPrefs.GetInt("xp");
 

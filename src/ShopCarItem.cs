@@ -219,7 +219,7 @@ public class ShopCarItem : UIElement
                 else
                 {
                     AddMoneyPanel.Instance.InitPanel();
-
+                    return;
                 }
             }
             else
@@ -231,6 +231,7 @@ public class ShopCarItem : UIElement
                 else
                 {
                     AddMoneyPanel.Instance.InitPanel();
+                    return;
                 }
             }
         }
@@ -245,7 +246,7 @@ public class ShopCarItem : UIElement
                 else
                 {
                     AddMoneyPanel.Instance.InitPanel();
-
+                    return;
                 }
             }
             else
@@ -257,11 +258,11 @@ public class ShopCarItem : UIElement
                 else
                 {
                     AddMoneyPanel.Instance.InitPanel();
+                    return;
                 }
             }
         }
-        // Selected is set even when the purchase was not attempted because the balance was too
-        // low.
+        // Selected is set only when the purchase was attempted: a balance too low returns above.
         Selected = true;
     }
 }

@@ -218,6 +218,7 @@ public class ShopItem : UIElement
                 else
                 {
                     AddMoneyPanel.Instance.InitPanel();
+                    return;
                 }
             }
             else
@@ -229,6 +230,7 @@ public class ShopItem : UIElement
                 else
                 {
                     AddMoneyPanel.Instance.InitPanel();
+                    return;
                 }
             }
         }
@@ -243,6 +245,7 @@ public class ShopItem : UIElement
                 else
                 {
                     AddMoneyPanel.Instance.InitPanel();
+                    return;
                 }
             }
             else
@@ -254,6 +257,7 @@ public class ShopItem : UIElement
                 else
                 {
                     AddMoneyPanel.Instance.InitPanel();
+                    return;
                 }
             }
         }

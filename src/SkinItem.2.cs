@@ -27,13 +27,13 @@ public class SkinItem : UIElement
         }
         else
         {
-            // If no skin has ever been saved, "Default" is written and this call returns true for
-            // whichever item calls it first, even one not named Default.
+            // If no skin has ever been saved, "Default" is written, and only the Default item is
+            // equipped.
             if (!PlayerPrefs.HasKey("InfantrySkin"))
             {
                 PlayerPrefs.SetString("InfantrySkin", "Default");
 
-                return true;
+                return Name == "Default";
             }
         }
 

@@ -38,7 +38,7 @@ public class explosionDmg : MonoBehaviour {
 						{						
 							if(getPhView.gameObject.GetComponent<tpEffect>() != null || hc.gameObject.GetComponent<zombieAi>() != null || hc.gameObject.GetComponent<NetworkCar>() != null)
 							{							
-								getPhView.RPC("ApplyDamage",PhotonTargets.All,330,Owner,hc.name);
+								getPhView.RPC("ApplyDamage",PhotonTargets.All,(int)damage,Owner,hc.name);
 								// Cars take damage but get no hit reaction.
 								if(hc.gameObject.GetComponent<NetworkCar>() == null){
 									getPhView.RPC("ImpactTarget",PhotonTargets.All);
@@ -58,7 +58,7 @@ public class explosionDmg : MonoBehaviour {
 						{
 							if(getPhView.gameObject.GetComponent<tpEffect>() != null || hc.gameObject.GetComponent<zombieAi>() != null || hc.gameObject.GetComponent<NetworkCar>() != null)
 							{
-								getPhView.RPC("ApplyDamage",PhotonTargets.All,330,Owner,hc.name);
+								getPhView.RPC("ApplyDamage",PhotonTargets.All,(int)damage,Owner,hc.name);
 								if(hc.gameObject.GetComponent<NetworkCar>() == null){
 									getPhView.RPC("ImpactTarget",PhotonTargets.All);
 								}

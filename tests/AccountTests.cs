@@ -54,7 +54,9 @@ public class AccountTests
         Assert.Equal("Alice", PlayerPrefs.GetString("name"));
         Assert.Equal(Lobby.Instance.playerPassw, PlayerPrefs.GetString("passw"));
         Assert.StartsWith("QR", PlayerPrefs.GetString("passw"));
-        Assert.Contains("\"plName\":\"Alice\"", Game.Cloud());
+        string cloud = Game.Cloud();
+        Assert.Contains("\"plName\":\"Alice\"", cloud);
+        Assert.DoesNotContain(Lobby.Instance.playerPassw, cloud);
         Assert.True(Game.OnScreen("NameTXT: Alice") && !Game.Shown("FirstLogInW"));
     }
 
@@ -126,6 +128,18 @@ public class AccountTests
         Assert.Equal(killed, kills);
         Assert.True(Game.Logged("Currency added. Total: " + (100 + earned)) && Game.OnScreen("CashTXT: " + (100 + earned)));
         Assert.Equal(0, PlayerPrefs.GetInt("addcash"));
+    }
+
+    [Fact] // J5: the battle's cash stays pending when the service can't take it (network lost), and its error is shown
+    public void J5_FailedAddKeepsPendingCash()
+    {
+        Game.SignedIn(100);
+        Game.Do("tap ServersButton", "select Mode 1", "tap CreateButton", "wait 0.5", "press Fire", "wait 0.5", "release Fire", "frames 3");
+        int earned = PlayerPrefs.GetInt("addcash");
+        Game.Do("network off", "wait 1");
+        Assert.Equal("Lobby", Application.loadedLevelName);
+        Assert.True(Game.Logged("Got error Add currency") && Game.Shown("ErrorPanel"));
+        Assert.Equal(earned, PlayerPrefs.GetInt("addcash"));
     }
 
     [Theory] // J6: outdated version -> error window 3, closing opens the cloud's store URL; matching -> nothing opens

@@ -84,6 +84,7 @@ public class BattleTests
         Assert.NotNull(Commands.Find("GroundHit"));
         Game.Do("press Fire", "wait 0.5", "release Fire", "frames 3");
         Assert.True(Game.Logged("PlayOneShot EmptyClip") && Game.OnScreen("gui: 0/6"));
+        Assert.InRange(Times("PlayOneShot EmptyClip"), 1, 5);
         Game.Do("tap Mini1", "frames 3");
         Assert.True(Game.OnScreen("gui: 6/6"));
         Assert.Equal(1, PlayerPrefs.GetInt("crystals"));
@@ -147,6 +148,15 @@ public class BattleTests
         Game.Do("tap 5", "click Suicide");
         Assert.True(Game.Logged("Killed by World") && Game.Logged("World killed [PVT] Alice"));
         Assert.Equal(1, PlayerPrefs.GetInt("deaths"));
+    }
+
+    [Fact] // J18: a car's explosion deals its damage: the zombies near die, the bots (150) live on at 30
+    public void ExplosionDamage()
+    {
+        Game.SignedUp();
+        Battle(Boss + "|tap 5|click Suicide|frames 2");
+        Assert.Empty(roomManager.Instance.AllZombies);
+        Assert.True(roomManager.Instance.AllBots.Count > 0 && roomManager.Instance.AllBots.All(b => b.GetComponent<zombieAi>().health == 30));
     }
 
     [Fact] // J20: kills give score, XP and cash; the next kill past a rank's XP announces the promotion; a streak sound; Disconnect saves and returns to the menu

@@ -16,7 +16,7 @@ public class ShopTests
     public void J9_BuyWeapon()
     {
         Game.SignedIn(2000);
-        Game.Do("tap WeaponsButton", "tap WeaponPreview/1", "tap WeaponDialogContent/3");
+        Game.Do("tap WeaponsButton", "tap WeaponPreview/1", "tap WeaponDialogContent/3/ByButton", "tap AddMoneyPanelClose", "tap WeaponDialogContent/3");
         Assert.True(Game.Logged("Weapon shop shows Sniper Rifle"));
         Game.Do("tap WeaponPreview/1/ByButton");
         Assert.True(Game.OnScreen("AddMoneyTXT: Not enough money"));
@@ -29,15 +29,20 @@ public class ShopTests
         Assert.Contains("M4owns", Game.Cloud());
     }
 
-    [Fact] // J9: the balance is asked from the service: spent elsewhere, a stale local balance buys nothing
-    public void J9_ServiceBalanceDecides()
+    [Theory] // J9-J11, J13: the balance is asked from the service: spent elsewhere, a stale local balance buys nothing and frees the menu
+    [InlineData("tap WeaponsButton|tap WeaponPreview/1|tap WeaponDialogContent/2|tap WeaponPreview/1/ByButton", "M4owns")]
+    [InlineData("tap CarsButton|tap CarPreview/1|tap CarDialogContent/2/ByButton", "Tankowns")]
+    [InlineData("tap SkinsButton|tap SkinGold/BuyButton", "Goldowns")]
+    [InlineData("tap CaseButton", "M4owns")]
+    public void J9_ServiceBalanceDecides(string buy, string owned)
     {
-        Game.SignedIn(2000);
-        Game.Do("tap WeaponsButton", "tap WeaponPreview/1", "tap WeaponDialogContent/2");
-        PlayFabClientAPI.SubtractUserVirtualCurrency(new SubtractUserVirtualCurrencyRequest { VirtualCurrency = "US", Amount = 2000 }, null, null);
-        Game.Do("tap WeaponPreview/1/ByButton", "wait 1");
-        Assert.Equal((0, 0), (P("cash"), P("M4owns")));
-        Assert.False(Game.OnScreen("AddMoneyTXT") || Game.OnScreen("ErrorTXT") || Game.Logged("Currency subsstract"));
+        Game.SignedIn(5000, 12);
+        PlayFabClientAPI.SubtractUserVirtualCurrency(new SubtractUserVirtualCurrencyRequest { VirtualCurrency = "US", Amount = 5000 }, null, null);
+        PlayFabClientAPI.SubtractUserVirtualCurrency(new SubtractUserVirtualCurrencyRequest { VirtualCurrency = "CR", Amount = 12 }, null, null);
+        Game.Do(buy.Split('|'));
+        Game.Do("wait 1");
+        Assert.Equal((0, 0, 0), (P("cash"), P("crystals"), P(owned)));
+        Assert.False(Game.OnScreen("AddMoneyTXT") || Game.OnScreen("ErrorTXT") || Game.Logged("Currency subsstract") || Game.Shown("BusyPanel"));
     }
 
     [Theory] // J9: Buy, Equip, Equiped and None from ownership, English and Russian
@@ -104,6 +109,8 @@ public class ShopTests
         Game.Do("tap CarDialogContent/3/ByButton", "wait 1");
         Assert.True(Game.OnScreen("AddMoneyTXT"));
         Assert.False(PlayerPrefs.HasKey("BuggyRocket"));
+        Game.Do("tap AddMoneyPanelClose", "tap CarDialogContent/3");
+        Assert.True(Game.Logged("Car shop shows Buggy with Rocket"));
         Game.Do("tap AddMoneyPanelClose", "tap CarPreview/5", "tap CarDialogContent/2/ByButton", "wait 1");
         Assert.Equal((0, 1, "Armor"), (P("crystals"), P("BuggyArmor"), S("BuggyDefence")));
         Assert.True(Game.Shown("Buggy/Armor"));

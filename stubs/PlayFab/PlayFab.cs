@@ -20,23 +20,16 @@ namespace PlayFab
 	{
 		public PlayFabErrorCode Error;
 		public string ErrorMessage;
+		// Field-level details come only with some invalid requests; the errors given here carry none.
 		public Dictionary<string, List<string>> ErrorDetails;
 
 		internal PlayFabError(PlayFabErrorCode error, string message)
 		{
 			Error = error;
 			ErrorMessage = message;
-			ErrorDetails = new Details { message = message };
 		}
 
 		public override string ToString() => ErrorMessage;
-
-		// No field-level details; printed, it shows the error's message.
-		class Details : Dictionary<string, List<string>>
-		{
-			internal string message;
-			public override string ToString() => message;
-		}
 	}
 }
 

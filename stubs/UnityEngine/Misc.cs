@@ -173,7 +173,7 @@ namespace UnityEngine
 	}
 
 	// No address is reached: the request ends on the next frame with empty text and a blank texture, or with an error while the network is off.
-	public class WWW
+	public class WWW : IDisposable
 	{
 		readonly bool offline = !EngineHost.NetworkOn;
 		readonly int doneFrame = Time.frameCount + 1;
@@ -183,6 +183,7 @@ namespace UnityEngine
 		public string error => isDone && offline ? "Could not resolve host" : null;
 		public string text => "";
 		public Texture2D texture => new Texture2D(8, 8);
+		public void Dispose() { }
 	}
 
 	public sealed class WaitForSeconds : YieldInstruction
