@@ -39,8 +39,7 @@ public class ShopTests
         Game.SignedIn(5000, 12);
         PlayFabClientAPI.SubtractUserVirtualCurrency(new SubtractUserVirtualCurrencyRequest { VirtualCurrency = "US", Amount = 5000 }, null, null);
         PlayFabClientAPI.SubtractUserVirtualCurrency(new SubtractUserVirtualCurrencyRequest { VirtualCurrency = "CR", Amount = 12 }, null, null);
-        Game.Do(buy.Split('|'));
-        Game.Do("wait 1");
+        Game.Do((buy + "|wait 1").Split('|'));
         Assert.Equal((0, 0, 0), (P("cash"), P("crystals"), P(owned)));
         Assert.False(Game.OnScreen("AddMoneyTXT") || Game.OnScreen("ErrorTXT") || Game.Logged("Currency subsstract") || Game.Shown("BusyPanel"));
     }
@@ -111,7 +110,7 @@ public class ShopTests
         Assert.False(PlayerPrefs.HasKey("BuggyRocket"));
         Game.Do("tap AddMoneyPanelClose", "tap CarDialogContent/3");
         Assert.True(Game.Logged("Car shop shows Buggy with Rocket"));
-        Game.Do("tap AddMoneyPanelClose", "tap CarPreview/5", "tap CarDialogContent/2/ByButton", "wait 1");
+        Game.Do("tap CarPreview/5", "tap CarDialogContent/2/ByButton", "wait 1");
         Assert.Equal((0, 1, "Armor"), (P("crystals"), P("BuggyArmor"), S("BuggyDefence")));
         Assert.True(Game.Shown("Buggy/Armor"));
         Game.Do("tap CarPreview/1", "tap CarDialogContent/2/SelectButton");
