@@ -1,4 +1,4 @@
-// Account jobs J1-J8, played as from the example.
+// Account tests, played as from the example.
 using System;
 using PlayFab;
 using PlayFab.ClientModels;
@@ -11,8 +11,8 @@ public class AccountTests
 
     static int[] Ints(params string[] keys) => Array.ConvertAll(keys, k => PlayerPrefs.GetInt(k));
 
-    [Fact] // J1: menu start (Russian system, Photon, PFab, sign-in); back from a battle: saved, signed in, ad after 4-5 s
-    public void J1_MenuStartAndBackFromBattle()
+    [Fact] // menu start (Russian system, Photon, PFab, sign-in); back from a battle: saved, signed in, ad after 4-5 s
+    public void MenuStartAndBackFromBattle()
     {
         Game.SignedIn(0, 0, true);
         Assert.Equal(Language.RU, Lang.Selected);
@@ -29,10 +29,10 @@ public class AccountTests
         Assert.True(Game.Logged("interstitial"));
     }
 
-    [Theory] // J2: first run: random name and password, first-login form in English or Russian
+    [Theory] // first run: random name and password, first-login form in English or Russian
     [InlineData(false, "Soldier, enter your name", "Username:", "CREATE")]
     [InlineData(true, Lang.SoldierEnterRU, Lang.UsernameRU, Lang.CreateRU)]
-    public void J2_FirstRunShowsFirstLoginForm(bool russian, string caption, string user, string create)
+    public void FirstRunShowsFirstLoginForm(bool russian, string caption, string user, string create)
     {
         Game.Start(null, russian);
         Assert.Matches("^PL\\d+AB\\d+C\\d+$", Lobby.Instance.playerName);
@@ -42,8 +42,8 @@ public class AccountTests
         Assert.True(Game.OnScreen("NewUserFirstLoginBLabel: " + create) && Game.OnScreen("FirstLogInLogin [" + Lobby.Instance.playerName + "]"));
     }
 
-    [Fact] // J3/J8: a good name resets local progress to the defaults and first loadout, registers, saves name and password, uploads
-    public void J3_CreateAccount()
+    [Fact] // a good name resets local progress to the defaults and first loadout, registers, saves name and password, uploads
+    public void CreateAccount()
     {
         Game.Start(() => { PlayerPrefs.SetInt("xp", 500); PlayerPrefs.SetFloat("mouse", 0.9f); QualitySettings.SetQualityLevel(3); });
         Game.Do("type FirstLogInLogin Alice", "tap NewUserFirstLoginB", "frames 30");
@@ -60,8 +60,8 @@ public class AccountTests
         Assert.True(Game.OnScreen("NameTXT: Alice") && !Game.Shown("FirstLogInW"));
     }
 
-    [Fact] // J3: a special character in the name shows the error, resets nothing and sends nothing
-    public void J3_BadCharactersSendNothing()
+    [Fact] // a special character in the name shows the error, resets nothing and sends nothing
+    public void BadCharactersSendNothing()
     {
         Game.Start(() => PlayerPrefs.SetInt("xp", 500));
         Game.Do("type FirstLogInLogin Bad$Name", "tap NewUserFirstLoginB", "frames 30");
@@ -71,8 +71,8 @@ public class AccountTests
         Assert.False(Game.Logged("Got PlayFabID") || Game.Logged("Start save Prefs"));
     }
 
-    [Fact] // J3: a taken name shows the service's error and the form again
-    public void J3_TakenName()
+    [Fact] // a taken name shows the service's error and the form again
+    public void TakenName()
     {
         Game.Start(() => Game.Account("Alice", false));
         Game.Do("type FirstLogInLogin Alice", "tap NewUserFirstLoginB", "frames 30");
@@ -81,8 +81,8 @@ public class AccountTests
         Assert.False(Game.Logged("(new account)"));
     }
 
-    [Fact] // J4: saved credentials sign in at start; cloud stats, items, cars, awards and balance into PlayerPrefs
-    public void J4_SignInWithSavedCredentials()
+    [Fact] // saved credentials sign in at start; cloud stats, items, cars, awards and balance into PlayerPrefs
+    public void SignInWithSavedCredentials()
     {
         CBPlayer data = new CBPlayer
         {
@@ -99,8 +99,8 @@ public class AccountTests
         Assert.True(Game.OnScreen("NameTXT: Bob") && Game.OnScreen("CashTXT: 250") && !Game.Shown("FirstLogInW"));
     }
 
-    [Fact] // J4: a wrong saved password shows the error and the login form; the right one typed there signs in
-    public void J4_WrongPasswordThenTypedSignIn()
+    [Fact] // a wrong saved password shows the error and the login form; the right one typed there signs in
+    public void WrongPasswordThenTypedSignIn()
     {
         Game.Start(() => { Game.Account("Bob", true); PlayerPrefs.SetString("passw", "wrong12"); });
         Game.Do("wait 1");
@@ -112,8 +112,8 @@ public class AccountTests
         Assert.True(Game.OnScreen("NameTXT: Bob") && !Game.Shown("LogInW") && !Game.Shown("ErrorPanel"));
     }
 
-    [Fact] // J5: back from a battle the menu saves: MainData JSON, KillsTotal, the battle's cash (kills and headshots) added to the balance
-    public void J5_CloudSaveAfterABattle()
+    [Fact] // back from a battle the menu saves: MainData JSON, KillsTotal, the battle's cash (kills and headshots) added to the balance
+    public void CloudSaveAfterABattle()
     {
         Game.SignedIn(100);
         Game.Do("tap ServersButton", "select Mode 1", "tap CreateButton", "wait 0.5", "press Fire", "wait 0.5", "release Fire", "frames 3");
@@ -130,8 +130,8 @@ public class AccountTests
         Assert.Equal(0, PlayerPrefs.GetInt("addcash"));
     }
 
-    [Fact] // J5: the battle's cash stays pending when the service can't take it (network lost), and its error is shown
-    public void J5_FailedAddKeepsPendingCash()
+    [Fact] // the battle's cash stays pending when the service can't take it (network lost), and its error is shown
+    public void FailedAddKeepsPendingCash()
     {
         Game.SignedIn(100);
         Game.Do("tap ServersButton", "select Mode 1", "tap CreateButton", "wait 0.5", "press Fire", "wait 0.5", "release Fire", "frames 3");
@@ -142,10 +142,10 @@ public class AccountTests
         Assert.Equal(earned, PlayerPrefs.GetInt("addcash"));
     }
 
-    [Theory] // J6: outdated version -> error window 3, closing opens the cloud's store URL; matching -> nothing opens
+    [Theory] // outdated version -> error window 3, closing opens the cloud's store URL; matching -> nothing opens
     [InlineData("9.9", true)]
     [InlineData(null, false)]
-    public void J6_VersionCheck(string published, bool outdated)
+    public void VersionCheck(string published, bool outdated)
     {
         try
         {
@@ -163,8 +163,8 @@ public class AccountTests
         }
     }
 
-    [Fact] // J7: service codes get Russian texts (raw when none); long non-critical messages get the hint
-    public void J7_ErrorTextRules()
+    [Fact] // service codes get Russian texts (raw when none); long non-critical messages get the hint
+    public void ErrorTextRules()
     {
         Game.Start(null, true);
         string longMsg = new string('x', 38);
@@ -193,11 +193,11 @@ public class AccountTests
         Assert.Equal("Unrecognized error. Try other Username|Password!", Error());
     }
 
-    [Theory] // J7: closing the error window: 1 hides it, 2 quits (no network at start), 3 opens the store
+    [Theory] // closing the error window: 1 hides it, 2 quits (no network at start), 3 opens the store
     [InlineData(1)]
     [InlineData(2)]
     [InlineData(3)]
-    public void J7_CloseCodes(int critical)
+    public void CloseCodes(int critical)
     {
         Game.Start(() => EngineHost.NetworkOn = critical != 2);
         if (critical == 2)
@@ -211,8 +211,8 @@ public class AccountTests
         Assert.Equal(critical == 3 ? VersionControl.Instance.StoreURL : null, EngineHost.LastOpenedURL);
     }
 
-    [Fact] // J8: cloud settings applied, first gun and car owned, highest rank names the player; setDefault re-equips the first gun
-    public void J8_SettingsLoadoutAndRank()
+    [Fact] // cloud settings applied, first gun and car owned, highest rank names the player; setDefault re-equips the first gun
+    public void SettingsLoadoutAndRank()
     {
         CBPlayer data = new CBPlayer { XP = 320, GraphQual = 2, Volume = 0.3f, Sound = 1, Sensetive = 0.7f, AllWeapItems = new[] { "M4owns" }, AllItems = new[] { "Infantrywep" }, AllItemValues = new[] { "M4" } };
         Game.SignedIn(data: data);

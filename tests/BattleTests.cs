@@ -1,4 +1,4 @@
-// Battle jobs J16-J21, played as from the example: the player's car carries the view and the soldier.
+// Battle tests, played as from the example: the player's car carries the view and the soldier.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -37,7 +37,7 @@ public class BattleTests
     static void Serialize(NetworkCar car, PhotonStream stream) =>
         typeof(NetworkCar).GetMethod("OnPhotonSerializeView", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(car, new object[] { stream, new PhotonMessageInfo() });
 
-    [Fact] // J16: the chosen car spawns under control with the view; stick drives, aim turns the turret and the view, drag slows; HUD; sync
+    [Fact] // the chosen car spawns under control with the view; stick drives, aim turns the turret and the view, drag slows; HUD; sync
     public void SpawnAndDrive()
     {
         Game.SignedUp();
@@ -69,7 +69,7 @@ public class BattleTests
         Assert.True(Vector3.Distance(remote.transform.position, Car.transform.position) < far - 0.5f);
     }
 
-    [Fact] // J17: held fire per rateOfFire, ammo shown; a ray hit damages a zombie with blood, else a ground hit; empty clip; add ammo for a crystal
+    [Fact] // held fire per rateOfFire, ammo shown; a ray hit damages a zombie with blood, else a ground hit; empty clip; add ammo for a crystal
     public void CarWeapon()
     {
         Game.SignedIn(0, 2);
@@ -90,7 +90,7 @@ public class BattleTests
         Assert.Equal(1, PlayerPrefs.GetInt("crystals"));
     }
 
-    [Fact] // J19, J17: upgrades bought in the car shop are shown on the menu copy and, by RPC, on the battle car; the rocket fires single shots that damage on impact
+    [Fact] // upgrades bought in the car shop are shown on the menu copy and, by RPC, on the battle car; the rocket fires single shots that damage on impact
     public void CarUpgradesAndProjectile()
     {
         Game.SignedIn(2500);
@@ -110,7 +110,7 @@ public class BattleTests
         Assert.Throws<System.ArgumentException>(() => Commands.Find("Shell"));
     }
 
-    [Fact] // J18: zombies' bites take the shield, then life (stored); at 0 the car dies by the zombie's name: death counted, feed, follow camera, explosion kills the zombies near, wheels gone, destroyed after 3 s
+    [Fact] // zombies' bites take the shield, then life (stored); at 0 the car dies by the zombie's name: death counted, feed, follow camera, explosion kills the zombies near, wheels gone, destroyed after 3 s
     public void DamageAndDeath()
     {
         Game.SignedUp();
@@ -134,7 +134,7 @@ public class BattleTests
         Assert.Null(Car);
     }
 
-    [Fact] // J18: ramming a zombie fast damages it (blood); driving into a built block shows dirt; the pause menu's Suicide kills the car
+    [Fact] // ramming a zombie fast damages it (blood); driving into a built block shows dirt; the pause menu's Suicide kills the car
     public void RammingAndSuicide()
     {
         Game.SignedUp();
@@ -150,7 +150,7 @@ public class BattleTests
         Assert.Equal(1, PlayerPrefs.GetInt("deaths"));
     }
 
-    [Fact] // J18: a car's explosion deals its damage: the zombies near die, the bots (150) live on at 30
+    [Fact] // a car's explosion deals its damage: the zombies near die, the bots (150) live on at 30
     public void ExplosionDamage()
     {
         Game.SignedUp();
@@ -159,7 +159,7 @@ public class BattleTests
         Assert.True(roomManager.Instance.AllBots.Count > 0 && roomManager.Instance.AllBots.All(b => b.GetComponent<zombieAi>().health == 30));
     }
 
-    [Fact] // J20: kills give score, XP and cash; the next kill past a rank's XP announces the promotion; a streak sound; Disconnect saves and returns to the menu
+    [Fact] // kills give score, XP and cash; the next kill past a rank's XP announces the promotion; a streak sound; Disconnect saves and returns to the menu
     public void KillRewards()
     {
         Game.SignedIn(0, 2, data: new CBPlayer { XP = 95 });
@@ -181,7 +181,7 @@ public class BattleTests
         Assert.True(Game.OnScreen("CashTXT: " + cash) && Game.OnScreen("KillsTXT: " + kills) && Game.OnScreen("DeathsTXT: 1"));
     }
 
-    [Fact] // J20: a shot that kills through a zombie's head is a headshot (+10 XP +$5, counted); a bot's body kill is not
+    [Fact] // a shot that kills through a zombie's head is a headshot (+10 XP +$5, counted); a bot's body kill is not
     public void Headshots()
     {
         Game.SignedUp();
@@ -194,7 +194,7 @@ public class BattleTests
         Assert.Equal(PlayerPrefs.GetInt("kills"), 1 + PlayerPrefs.GetInt("headshots"));
     }
 
-    [Fact] // J20: the pause menu lists players with scores, Kick, Spawn (zombies, and bots in Boss mode) up to the maximum, Resume; paused, the controls answer nothing; Kick leaves the room
+    [Fact] // the pause menu lists players with scores, Kick, Spawn (zombies, and bots in Boss mode) up to the maximum, Resume; paused, the controls answer nothing; Kick leaves the room
     public void PauseMenu()
     {
         Game.SignedUp();
@@ -221,7 +221,7 @@ public class BattleTests
         Assert.StartsWith("  no button \"Spawn\" 3", Game.Do("click Spawn 3"));
     }
 
-    [Fact] // J20: the repair zone repairs the car through the account service and shows only while affordable
+    [Fact] // the repair zone repairs the car through the account service and shows only while affordable
     public void RepairZone()
     {
         Game.SignedIn(150);
@@ -236,7 +236,7 @@ public class BattleTests
         Assert.True(Game.Logged("Touch zone 12 is hidden"));
     }
 
-    [Fact] // J21: setAddWep shows one add-on and hides the others; FindAddWeap finds sights and barrels, FindWeapSkin skins, among the room's guns
+    [Fact] // setAddWep shows one add-on and hides the others; FindAddWeap finds sights and barrels, FindWeapSkin skins, among the room's guns
     public void WeaponAddOns()
     {
         Game.SignedUp();

@@ -1,4 +1,4 @@
-// Room jobs J14 (server panel) and J15 (quick play and join), played as from the example.
+// Room tests: the server panel, quick play and join, played as from the example.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,7 +12,7 @@ public class RoomTests
 
     static object Prop(string key) => PhotonNetwork.room.CustomProperties[key];
 
-    [Fact] // J14: panel texts, modes, maps and dropdowns per mode; the player's choices make the room and Assault loads
+    [Fact] // panel texts, modes, maps and dropdowns per mode; the player's choices make the room and Assault loads
     public void ServerPanelCreatesRoom()
     {
         Game.SignedUp();
@@ -33,7 +33,7 @@ public class RoomTests
         Assert.Equal("[PVT] Alice", PhotonNetwork.playerName);
     }
 
-    [Fact] // J14 (ServerPanel.InitDropdowns): the zombie dropdown shows the count the room gets
+    [Fact] // ServerPanel.InitDropdowns: the zombie dropdown shows the count the room gets
     public void ZombieDropdownShowsTheRoomsCount()
     {
         Game.SignedUp();
@@ -43,7 +43,7 @@ public class RoomTests
         Assert.Equal(4, Prop("ZombieC"));
     }
 
-    [Fact] // J14: Russian texts and modes; no network -> Russian connection error
+    [Fact] // Russian texts and modes; no network -> Russian connection error
     public void ServerPanelRussian()
     {
         Game.SignedUp(true);
@@ -54,7 +54,7 @@ public class RoomTests
         Assert.True(Game.OnScreen("ErrorTXT: " + Lang.BadInternetCoccnectionRU));
     }
 
-    [Theory] // J14, J15: the network goes off -> connection error, no room; back on, the menu reconnects
+    [Theory] // the network goes off -> connection error, no room; back on, the menu reconnects
     [InlineData("tap CreateButton")]
     [InlineData("tap PlayButton")]
     [InlineData("tap RoomsList/1/JoinButton")]
@@ -70,7 +70,7 @@ public class RoomTests
         Assert.True(PhotonNetwork.connected);
     }
 
-    [Fact] // J14: room list 29 lines a page, next and previous
+    [Fact] // room list 29 lines a page, next and previous
     public void RoomListPages()
     {
         Game.SignedUp();
@@ -91,7 +91,7 @@ public class RoomTests
         Assert.True(Game.OnScreen("LineRoom: R0"));
     }
 
-    [Fact] // J15: quick play joins an open listed room of its mode, else creates one; a room line joins
+    [Fact] // quick play joins an open listed room of its mode, else creates one; a room line joins
     public void QuickPlayAndJoin()
     {
         Game.SignedUp();
@@ -111,7 +111,7 @@ public class RoomTests
         Assert.Equal(pvp + " Assault", PhotonNetwork.room.Name + " " + Application.loadedLevelName);
     }
 
-    [Fact] // J15 (roomManager): a joined room's mode governs the battle, whatever the menu's mode was
+    [Fact] // roomManager: a joined room's mode governs the battle, whatever the menu's mode was
     public void JoinedRoomsModeGovernsTheBattle()
     {
         Game.SignedUp();

@@ -1,4 +1,4 @@
-// Shop jobs J9-J13: weapon shop, car shop, soldier skins, awards, cases; bought with the balances the service holds.
+// Shop tests: weapon shop, car shop, soldier skins, awards, cases; bought with the balances the service holds.
 using PlayFab;
 using PlayFab.ClientModels;
 using UnityEngine;
@@ -12,8 +12,8 @@ public class ShopTests
     static string T(string path) => Game.Get<Text>(path).text;
     static Award A(string item) => Game.Get<Award>(item);
 
-    [Fact] // J9: weapon list, preview, short of money, buy with Bucks through PFab (owned, equipped, shown, saved)
-    public void J9_BuyWeapon()
+    [Fact] // weapon list, preview, short of money, buy with Bucks through PFab (owned, equipped, shown, saved)
+    public void BuyWeapon()
     {
         Game.SignedIn(2000);
         Game.Do("tap WeaponsButton", "tap WeaponPreview/1", "tap WeaponDialogContent/3/ByButton", "tap AddMoneyPanelClose", "tap WeaponDialogContent/3");
@@ -29,12 +29,12 @@ public class ShopTests
         Assert.Contains("M4owns", Game.Cloud());
     }
 
-    [Theory] // J9-J11, J13: the balance is asked from the service: spent elsewhere, a stale local balance buys nothing and frees the menu
+    [Theory] // the balance is asked from the service: spent elsewhere, a stale local balance buys nothing and frees the menu
     [InlineData("tap WeaponsButton|tap WeaponPreview/1|tap WeaponDialogContent/2|tap WeaponPreview/1/ByButton", "M4owns")]
     [InlineData("tap CarsButton|tap CarPreview/1|tap CarDialogContent/2/ByButton", "Tankowns")]
     [InlineData("tap SkinsButton|tap SkinGold/BuyButton", "Goldowns")]
     [InlineData("tap CaseButton", "M4owns")]
-    public void J9_ServiceBalanceDecides(string buy, string owned)
+    public void ServiceBalanceDecides(string buy, string owned)
     {
         Game.SignedIn(5000, 12);
         PlayFabClientAPI.SubtractUserVirtualCurrency(new SubtractUserVirtualCurrencyRequest { VirtualCurrency = "US", Amount = 5000 }, null, null);
@@ -44,10 +44,10 @@ public class ShopTests
         Assert.False(Game.OnScreen("AddMoneyTXT") || Game.OnScreen("ErrorTXT") || Game.Logged("Currency subsstract") || Game.Shown("BusyPanel"));
     }
 
-    [Theory] // J9: Buy, Equip, Equiped and None from ownership, English and Russian
+    [Theory] // Buy, Equip, Equiped and None from ownership, English and Russian
     [InlineData(false, "Equiped", "Equip", "None")]
     [InlineData(true, "Надето", "Надеть", "Нет")]
-    public void J9_ItemLabels(bool ru, string equiped, string equip, string none)
+    public void ItemLabels(bool ru, string equiped, string equip, string none)
     {
         Game.SignedIn(0, 0, ru, new CBPlayer { AllWeapItems = new[] { "M4owns" } });
         Game.Do("tap WeaponsButton", "tap WeaponPreview/1");
@@ -60,8 +60,8 @@ public class ShopTests
         Assert.StartsWith("  ByButton is not on the screen", Game.Do("tap WeaponPreview/2/ByButton"));
     }
 
-    [Fact] // J9: the preview opens the weapon list, an add-on type's list, add-on and skin previews; Equip equips; an add-on bought with Crystals
-    public void J9_PreviewSelectAndAddOns()
+    [Fact] // the preview opens the weapon list, an add-on type's list, add-on and skin previews; Equip equips; an add-on bought with Crystals
+    public void PreviewSelectAndAddOns()
     {
         Game.SignedIn(0, 7, data: new CBPlayer { AllWeapItems = new[] { "M4owns" } });
         Game.Do("tap WeaponsButton", "tap WeaponPreview/1");
@@ -80,8 +80,8 @@ public class ShopTests
         Assert.True(Game.Logged("Weapon shop shows M4 Carbine with Gold"));
     }
 
-    [Fact] // J10: buy a car (owned value = its Life) and an upgrade with Bucks; the preview car wears the upgrade
-    public void J10_BuyCarAndUpgrade()
+    [Fact] // buy a car (owned value = its Life) and an upgrade with Bucks; the preview car wears the upgrade
+    public void BuyCarAndUpgrade()
     {
         Game.SignedIn(5000);
         Game.Do("tap CarsButton", "tap CarPreview/1", "tap CarDialogContent/2/ByButton", "wait 1");
@@ -94,8 +94,8 @@ public class ShopTests
         Assert.Contains("TankTurbo", Game.Cloud());
     }
 
-    [Fact] // J10 (Russian): labels, GrenadeLauncher always owned, short of money, upgrade for Crystals, Equip a car
-    public void J10_CarRules()
+    [Fact] // the car shop in Russian: labels, GrenadeLauncher always owned, short of money, upgrade for Crystals, Equip a car
+    public void CarRules()
     {
         Game.SignedIn(0, 5, true, new CBPlayer { AllCars = new[] { "Tankowns" }, AllCarsLife = new[] { 200 } });
         Game.Do("tap CarsButton", "tap CarPreview/1");
@@ -118,8 +118,8 @@ public class ShopTests
         Assert.True(Game.Logged("Car shop shows Tank"));
     }
 
-    [Fact] // J11: the first look writes "Default" (always owned); short of money; a skin bought in Bucks or Crystals is owned and equipped; Equip
-    public void J11_BuySkin()
+    [Fact] // the first look writes "Default" (always owned); short of money; a skin bought in Bucks or Crystals is owned and equipped; Equip
+    public void BuySkin()
     {
         Game.SignedIn(600, 12);
         Game.Do("tap SkinsButton");
@@ -138,8 +138,8 @@ public class ShopTests
         Assert.True(Game.OnScreen("SkinGoldTXT: Gold - Equiped"));
     }
 
-    [Fact] // J12: claiming adds the prize and marks the award collected in the cloud save; the list stays one set through later saves
-    public void J12_ClaimAward()
+    [Fact] // claiming adds the prize and marks the award collected in the cloud save; the list stays one set through later saves
+    public void ClaimAward()
     {
         Game.SignedIn();
         Game.Do("tap AwardsButton");
@@ -155,10 +155,10 @@ public class ShopTests
         Assert.Equal(3, Commands.Find("AwardWindow").transform.childCount);
     }
 
-    [Theory] // J12: locked, then claimable after a kill in battle, then claimed; a Bucks prize, English and Russian
+    [Theory] // locked, then claimable after a kill in battle, then claimed; a Bucks prize, English and Russian
     [InlineData(false, "First Blood - Kill an enemy", "First Blood - TAKE!", "First Blood")]
     [InlineData(true, "Первая кровь - Убей врага", "Первая кровь - ЗАБРАТЬ!", "Первая кровь")]
-    public void J12_AwardStates(bool ru, string locked, string claimable, string claimed)
+    public void AwardStates(bool ru, string locked, string claimable, string claimed)
     {
         Game.SignedIn(0, 0, ru);
         Game.Do("tap AwardsButton");
@@ -176,8 +176,8 @@ public class ShopTests
         Assert.True(PlayerPrefs.HasKey("First Blood"));
     }
 
-    [Fact] // J13: a case costs 5 Crystals and gives a gun not owned; with every gun owned it says so; too few Crystals buy nothing
-    public void J13_BuyCases()
+    [Fact] // a case costs 5 Crystals and gives a gun not owned; with every gun owned it says so; too few Crystals buy nothing
+    public void BuyCases()
     {
         Game.SignedIn(0, 12, data: new CBPlayer { AllWeapItems = new[] { "M4owns" } });
         Game.Do("tap CaseButton", "wait 1");

@@ -1,4 +1,4 @@
-// World jobs J22-J26: voxel building from the car's view, occlusion culling, vertex light, the soldier's hands, the binary save.
+// World tests: voxel building from the car's view, occlusion culling, vertex light, the soldier's hands, the binary save.
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -15,7 +15,7 @@ public class WorldTests
         Game.Do("tap PlayButton", "wait 0.3");
     }
 
-    // J22: the marker on the looked-at voxel, Build after 0.3 s, weapon hit with dust, a rectangle on the ground as the view turns, grenade
+    // the marker on the looked-at voxel, Build after 0.3 s, weapon hit with dust, a rectangle on the ground as the view turns, grenade
     [Fact]
     public void VoxelWorldBuildsAndBreaksBlocks()
     {
@@ -39,7 +39,7 @@ public class WorldTests
         Assert.All(new[] { V(0, 1, 6), V(-1, 1, 6), V(0, 0, 5) }, v => Assert.Equal(0, v));
     }
 
-    // J23: the frustum follows the view as the turret turns; once the car and its view are gone every mesh shows
+    // the frustum follows the view as the turret turns; once the car and its view are gone every mesh shows
     [Fact]
     public void OcclusionShowsMeshesInsideTheView()
     {
@@ -55,7 +55,7 @@ public class WorldTests
         Assert.True(front.enabled && behind.enabled);
     }
 
-    // J24: vertices shaded from the light get alpha 0.5, lit ones 1
+    // vertices shaded from the light get alpha 0.5, lit ones 1
     [Fact]
     public void VertexLightShadesBlockedVertices()
     {
@@ -63,7 +63,7 @@ public class WorldTests
         Assert.Equal(new[] { 0.5f, 1, 0.5f, 1 }, Game.Get<MeshFilter>("LitMesh").mesh.colors.Select(c => c.a));
     }
 
-    // J25: InputMagnitude follows the hands' movement while the soldier stands on the car, 0 when nothing holds it up
+    // InputMagnitude follows the hands' movement while the soldier stands on the car, 0 when nothing holds it up
     [Fact]
     public void HandsAnimateWhileDriving()
     {
@@ -78,7 +78,7 @@ public class WorldTests
         Assert.Equal(0, anim.GetFloat("InputMagnitude"));
     }
 
-    // J26: ObjectSaver keeps a primitive's type, colour, position and name through BinarySaver; a missing file loads null; a non-serializable object throws and logs
+    // ObjectSaver keeps a primitive's type, colour, position and name through BinarySaver; a missing file loads null; a non-serializable object throws and logs
     [Fact]
     public void BinarySaverKeepsAPrimitive()
     {
