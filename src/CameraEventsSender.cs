@@ -94,7 +94,7 @@ public class CameraEventsSender : MonoBehaviour {
 	public void DustFromHit(Ray ray , VoxelInfo raycast){
 		RaycastHit hitInfo;
 		if (Physics.Raycast(ray,out hitInfo,Range)){
-			GameObject dust =(GameObject)Instantiate(DustFromChunk);
+			GameObject dust = Instantiate(DustFromChunk);
 			dust.transform.position=raycast.chunk.VoxelIndexToPosition(raycast.index) + hitInfo.normal;
            dust.transform.rotation = Camera.main.transform.rotation;
 			Destroy(dust,0.5f);
@@ -129,7 +129,7 @@ public class CameraEventsSender : MonoBehaviour {
         if (raycast != null)
         {
 
-            GameObject voxelObj = (GameObject)Instantiate(Engine.GetVoxelGameObject(raycast.GetVoxel()));
+            GameObject voxelObj = Instantiate(Engine.GetVoxelGameObject(raycast.GetVoxel()));
             if (voxelObj.GetComponent<VoxelEvents>() != null)
             {         // Calculate some basics by camera raycast
                 voxelObj.GetComponent<VoxelEvents>().OnLook(raycast);

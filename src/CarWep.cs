@@ -234,7 +234,7 @@ public class CarWep : MonoBehaviour
 	{
 		if(muzzleFlash && muzzle != null)
 		{
-			GameObject obj = Instantiate(muzzleFlash, muzzle.position, muzzle.rotation) as GameObject;
+			GameObject obj = Instantiate(muzzleFlash, muzzle.position, muzzle.rotation);
 			
 			// Parenting keeps the flash moving with the turret for its one second.
 			obj.transform.parent = transform;

@@ -53,7 +53,7 @@ public class NetDamage : MonoBehaviour
 			{
 				for (int i = 0; i <= collision.contacts.Length -1; i++) 
 				{
-					var obj = (GameObject)Instantiate(dirtHit, collision.contacts[i].point, Quaternion.identity);
+					var obj = Instantiate(dirtHit, collision.contacts[i].point, Quaternion.identity);
 					Destroy(obj, 2f);
 				}
 
@@ -67,7 +67,7 @@ public class NetDamage : MonoBehaviour
 		// on hit blood effect
 		if (bloodHit) for (int i = 0; i <= collision.contacts.Length -1; i++) 
 		{
-			var obj = (GameObject)Instantiate(bloodHit, collision.contacts[i].point, Quaternion.identity);
+			var obj = Instantiate(bloodHit, collision.contacts[i].point, Quaternion.identity);
 			Destroy(obj, 2f);
 		}
 
@@ -80,7 +80,7 @@ public class NetDamage : MonoBehaviour
 		{
 			if (bloodHit)
 			{
-				var obj = (GameObject)Instantiate(bloodHit, collision.contacts[0].point, Quaternion.identity);
+				var obj = Instantiate(bloodHit, collision.contacts[0].point, Quaternion.identity);
 				Destroy(obj, 2f);
 			}
 

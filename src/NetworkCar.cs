@@ -82,7 +82,7 @@ public class NetworkCar : Photon.PunBehaviour
 			{
 				if (muzzleFlash && muzzle != null)
 				{
-					GameObject Fmuz = (GameObject)Instantiate(muzzleFlash, muzzle.transform.position, muzzle.transform.rotation);
+					GameObject Fmuz = Instantiate(muzzleFlash, muzzle.transform.position, muzzle.transform.rotation);
 					Fmuz.transform.parent = transform;
 					Destroy(Fmuz, 1f);
 				}
@@ -107,13 +107,13 @@ public class NetworkCar : Photon.PunBehaviour
 				
 				if (blood != null)
 				{
-					var obj = (GameObject)Instantiate(blood, HitPos, Quaternion.identity);
+					var obj = Instantiate(blood, HitPos, Quaternion.identity);
 					Destroy(obj, 3f);
 				}
 			}
 			else if (muzzleFlash && muzzle != null)
 			{
-				GameObject Fmuz = (GameObject)Instantiate(muzzleFlash, muzzle.transform.position, muzzle.transform.rotation);
+				GameObject Fmuz = Instantiate(muzzleFlash, muzzle.transform.position, muzzle.transform.rotation);
 				Fmuz.transform.parent = transform;
 				Destroy(Fmuz, 1f);
 			}
@@ -222,7 +222,7 @@ public class NetworkCar : Photon.PunBehaviour
 	[PunRPC]
 	public void DeadAnim()
 	{
-		GameObject explot = (GameObject)Instantiate(ExplosionPrefab, transform.position, transform.rotation);
+		GameObject explot = Instantiate(ExplosionPrefab, transform.position, transform.rotation);
 		Destroy(explot, 3f);
 		explot.GetComponent<explosionDmg>().Owner = PhotonNetwork.playerName;
 

@@ -107,42 +107,42 @@ public class PlayerGUI : MonoBehaviour
     {
 		if (GetComponent<characterControls>())
         {
-            ((TouchableControl)TouchController.Instance.GetZone(9)).EnableGUI();
-            ((TouchableControl)TouchController.Instance.GetZone(2)).EnableGUI();
-            ((TouchableControl)TouchController.Instance.GetZone(3)).EnableGUI();
-            ((TouchableControl)TouchController.Instance.GetZone(1)).EnableGUI();
-            ((TouchableControl)TouchController.Instance.GetZone(6)).EnableGUI();
-            ((TouchableControl)TouchController.Instance.GetZone(7)).EnableGUI();
-            ((TouchableControl)TouchController.Instance.GetZone(8)).EnableGUI();
+            TouchController.Instance.GetZone(9).EnableGUI();
+            TouchController.Instance.GetZone(2).EnableGUI();
+            TouchController.Instance.GetZone(3).EnableGUI();
+            TouchController.Instance.GetZone(1).EnableGUI();
+            TouchController.Instance.GetZone(6).EnableGUI();
+            TouchController.Instance.GetZone(7).EnableGUI();
+            TouchController.Instance.GetZone(8).EnableGUI();
         }
         else
         {
-            ((TouchableControl)TouchController.Instance.GetZone(9)).DisableGUI();
-            ((TouchableControl)TouchController.Instance.GetZone(2)).DisableGUI();
-            ((TouchableControl)TouchController.Instance.GetZone(3)).DisableGUI();
-            ((TouchableControl)TouchController.Instance.GetZone(1)).DisableGUI();    
-            ((TouchableControl)TouchController.Instance.GetZone(6)).DisableGUI();
-            ((TouchableControl)TouchController.Instance.GetZone(7)).DisableGUI();
-            ((TouchableControl)TouchController.Instance.GetZone(8)).DisableGUI();
+            TouchController.Instance.GetZone(9).DisableGUI();
+            TouchController.Instance.GetZone(2).DisableGUI();
+            TouchController.Instance.GetZone(3).DisableGUI();
+            TouchController.Instance.GetZone(1).DisableGUI();    
+            TouchController.Instance.GetZone(6).DisableGUI();
+            TouchController.Instance.GetZone(7).DisableGUI();
+            TouchController.Instance.GetZone(8).DisableGUI();
         }
 	}
 
     public void DisableAllAddons()
     {
-        ((TouchableControl)TouchController.Instance.GetZone(13)).DisableGUI();
-        ((TouchableControl)TouchController.Instance.GetZone(12)).DisableGUI();
-        ((TouchableControl)TouchController.Instance.GetZone(11)).DisableGUI();
+        TouchController.Instance.GetZone(13).DisableGUI();
+        TouchController.Instance.GetZone(12).DisableGUI();
+        TouchController.Instance.GetZone(11).DisableGUI();
     }
 
     public void CheckAddAmmoBtn()
     {
         if (1 <= PlayerPrefs.GetInt("crystals") + PlayerPrefs.GetInt("addcrystals"))
         {
-            ((TouchableControl)TouchController.Instance.GetZone(11)).EnableGUI();
+            TouchController.Instance.GetZone(11).EnableGUI();
         }
         else
         {
-            ((TouchableControl)TouchController.Instance.GetZone(11)).DisableGUI();
+            TouchController.Instance.GetZone(11).DisableGUI();
         }
     }
 
@@ -152,22 +152,22 @@ public class PlayerGUI : MonoBehaviour
         {
             if (car.RepairCost <= PlayerPrefs.GetInt("cash") + PlayerPrefs.GetInt("addcash"))
             {
-                ((TouchableControl)TouchController.Instance.GetZone(12)).EnableGUI();
+                TouchController.Instance.GetZone(12).EnableGUI();
             }
             else
             {
-                ((TouchableControl)TouchController.Instance.GetZone(12)).DisableGUI();
+                TouchController.Instance.GetZone(12).DisableGUI();
             }
         }
         else
         {
             if (car.RepairCost <= PlayerPrefs.GetInt("crystals") + PlayerPrefs.GetInt("addcrystals"))
             {
-                ((TouchableControl)TouchController.Instance.GetZone(13)).EnableGUI();
+                TouchController.Instance.GetZone(13).EnableGUI();
             }
             else
             {
-                ((TouchableControl)TouchController.Instance.GetZone(13)).DisableGUI();
+                TouchController.Instance.GetZone(13).DisableGUI();
             }
         }
         
