@@ -54,14 +54,14 @@ public class CarInput : MonoBehaviour
 				GUI.skin = roomManager.Instance.skin;
 				GUI.color = Color.white;
 
-				GUIStyle newSkin = new GUIStyle(GUI.skin.box);
-				newSkin.fontSize = (int)(Screen.width * 0.03f);
+				GUIStyle style = new GUIStyle(GUI.skin.box);
+				style.fontSize = (int)(Screen.width * 0.03f);
 
 				if (myCar.Life < 0) myCar.Life = 0;
 
-				GUI.Box(new Rect(Screen.width * 0.03f, Screen.height - Screen.height * 0.06f, Screen.width * 0.15f, Screen.height * 0.1f), "HP | " + myCar.Life, newSkin);
+				GUI.Box(new Rect(Screen.width * 0.03f, Screen.height - Screen.height * 0.06f, Screen.width * 0.15f, Screen.height * 0.1f), "HP | " + myCar.Life, style);
 
-				GUI.Box(new Rect(Screen.width * 0.2f, Screen.height - Screen.height * 0.06f, Screen.width * 0.15f, Screen.height * 0.1f), "SH | " + myCar.Shield, newSkin);
+				GUI.Box(new Rect(Screen.width * 0.2f, Screen.height - Screen.height * 0.06f, Screen.width * 0.15f, Screen.height * 0.1f), "SH | " + myCar.Shield, style);
 			}
 		}
 	}

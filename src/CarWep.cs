@@ -192,9 +192,9 @@ public class CarWep : MonoBehaviour
 							
 							ShowMuzzle();
 							
-							foreach (GameObject bullet in ProjectileSpawnPoints)
+							foreach (GameObject spawnPoint in ProjectileSpawnPoints)
 							{
-								GameObject bulletSpawn =  PhotonNetwork.Instantiate(SpawnProjectile.name, bullet.transform.position, bullet.transform.rotation, 0);
+								GameObject bulletSpawn =  PhotonNetwork.Instantiate(SpawnProjectile.name, spawnPoint.transform.position, spawnPoint.transform.rotation, 0);
 								bulletSpawn.GetComponent<PhotonView>().RPC("moveFwd", PhotonTargets.All,shootSpeed,PhotonNetwork.playerName);
 								bulletSpawn.GetComponent<projectile>().Owner = PhotonNetwork.playerName;
 								

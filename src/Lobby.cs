@@ -284,17 +284,17 @@ public class Lobby : MonoBehaviour
             }
             else
             {
-                RoomOptions cust1 = GenerateRoomProps();
+                RoomOptions cust = GenerateRoomProps();
                 if (PhotonNetwork.connectedAndReady)
                 {       
                     // Random.Range with ints excludes the top value, so names run from "Room 0" to
                     // "Room 9999". JoinOrCreateRoom joins instead if the name is already taken.
                     string newName = "Room " + Random.Range(0, 10000);
-                    PhotonNetwork.JoinOrCreateRoom(newName, cust1, TypedLobby.Default);
+                    PhotonNetwork.JoinOrCreateRoom(newName, cust, TypedLobby.Default);
                 }
                 GameMode.Instance.ErrorText = string.Empty;
                 object MapN;
-                cust1.CustomRoomProperties.TryGetValue("MapN", out MapN);
+                cust.CustomRoomProperties.TryGetValue("MapN", out MapN);
                 Debug.Log("Load map " + (string)MapN);
                 PhotonNetwork.LoadLevel("Assault");
             }

@@ -82,9 +82,9 @@ public class NetworkCar : Photon.PunBehaviour
 			{
 				if (muzzleFlash && muzzle != null)
 				{
-					GameObject Fmuz = Instantiate(muzzleFlash, muzzle.transform.position, muzzle.transform.rotation);
-					Fmuz.transform.parent = transform;
-					Destroy(Fmuz, 1f);
+					GameObject flash = Instantiate(muzzleFlash, muzzle.transform.position, muzzle.transform.rotation);
+					flash.transform.parent = transform;
+					Destroy(flash, 1f);
 				}
 				
 				if (drawTracer)
@@ -113,9 +113,9 @@ public class NetworkCar : Photon.PunBehaviour
 			}
 			else if (muzzleFlash && muzzle != null)
 			{
-				GameObject Fmuz = Instantiate(muzzleFlash, muzzle.transform.position, muzzle.transform.rotation);
-				Fmuz.transform.parent = transform;
-				Destroy(Fmuz, 1f);
+				GameObject flash = Instantiate(muzzleFlash, muzzle.transform.position, muzzle.transform.rotation);
+				flash.transform.parent = transform;
+				Destroy(flash, 1f);
 			}
 		}
 	}
@@ -222,9 +222,9 @@ public class NetworkCar : Photon.PunBehaviour
 	[PunRPC]
 	public void DeadAnim()
 	{
-		GameObject explot = Instantiate(ExplosionPrefab, transform.position, transform.rotation);
-		Destroy(explot, 3f);
-		explot.GetComponent<explosionDmg>().Owner = PhotonNetwork.playerName;
+		GameObject explosion = Instantiate(ExplosionPrefab, transform.position, transform.rotation);
+		Destroy(explosion, 3f);
+		explosion.GetComponent<explosionDmg>().Owner = PhotonNetwork.playerName;
 
 		// disable collider
 		Collider col = GetComponent<Collider>();

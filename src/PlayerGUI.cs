@@ -17,7 +17,7 @@ public class PlayerGUI : MonoBehaviour
     public AudioClip gotKillSound;
 	public AudioClip[] killStreaksInOrder;
 	
-	int rew = 1;              
+	int xpReward = 1;              
 	int cashReward = 1;
 	public int cashRewardLow = 20;
 	public int cashRewardHigh = 50;
@@ -196,7 +196,7 @@ public class PlayerGUI : MonoBehaviour
     }
 
     [PunRPC]
-	public void gotKill(string vic)
+	public void gotKill(string killer)
 	{
         if (!pv)
         {
@@ -208,17 +208,17 @@ public class PlayerGUI : MonoBehaviour
 		}
 		if(pv.isMine)
 		{
-			if(vic == PhotonNetwork.playerName)
+			if(killer == PhotonNetwork.playerName)
 			{
 				PhotonNetwork.player.AddScore(1);
                 fragTime = 3.0f;
-				victim = vic;
+				victim = killer;
 				kills++;
 				checkPromo();
-				rew = UnityEngine.Random.Range(xpRewardLow, xpRewardHigh);
+				xpReward = UnityEngine.Random.Range(xpRewardLow, xpRewardHigh);
 				cashReward = UnityEngine.Random.Range(cashRewardLow, cashRewardHigh);
 				PlayerPrefs.SetInt("kills", PlayerPrefs.GetInt("kills") + 1); //кила - увеличим количество киллов в сессии
-				PlayerPrefs.SetInt("xp",PlayerPrefs.GetInt("xp") + rew); //дадим нашему бойцу XP
+				PlayerPrefs.SetInt("xp",PlayerPrefs.GetInt("xp") + xpReward); //дадим нашему бойцу XP
 				PlayerPrefs.SetInt("addcash",PlayerPrefs.GetInt("addcash") + cashReward); //дадим нашему бойцу кэша
 				if (colHit != null && head && colHit.name == head.name) 
 				{
@@ -268,9 +268,9 @@ public class PlayerGUI : MonoBehaviour
         {
             if (bloodTime > 0)
             {
-                Color curCol2 = Color.white;
-                curCol2.a = (bloodTime / 0.3f);
-                GUI.color = curCol2;
+                Color color = Color.white;
+                color.a = (bloodTime / 0.3f);
+                GUI.color = color;
                 GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), bloodyScreen);
             }
         }
@@ -290,32 +290,32 @@ public class PlayerGUI : MonoBehaviour
 
         if (fragTime > 0)
         {
-            Color curCol2 = Color.white;
-            curCol2.a = fragTime;
-			GUI.color = curCol2;
+            Color color = Color.white;
+            color.a = fragTime;
+			GUI.color = color;
 			if (Lang.Selected == Language.RU)
 			{
-				GUI.Label(new Rect(Screen.width / 2 - 375, Screen.height - 50, 750, 50), Lang.FraggedRU + "  +" + rew + " XP +$" + cashReward, style);
+				GUI.Label(new Rect(Screen.width / 2 - 375, Screen.height - 50, 750, 50), Lang.FraggedRU + "  +" + xpReward + " XP +$" + cashReward, style);
 			}
 			else
 			{
-				GUI.Label(new Rect(Screen.width / 2 - 375, Screen.height - 50, 750, 50), "Fragged" + "   +" + rew + " XP +$" + cashReward, style);
+				GUI.Label(new Rect(Screen.width / 2 - 375, Screen.height - 50, 750, 50), "Fragged" + "   +" + xpReward + " XP +$" + cashReward, style);
 			}
         }
 
         if (msgTime > 0)
         {
-            Color curCol2 = Color.white;
-            curCol2.a = msgTime;
-            GUI.color = curCol2;
+            Color color = Color.white;
+            color.a = msgTime;
+            GUI.color = color;
             GUI.Label(new Rect(Screen.width / 2 - 250, Screen.height - 100, 500, 50), msg, style);
         }
 
         if (promoTime > 0)
         {
-            Color curCol2 = Color.white;
-            curCol2.a = promoTime;
-            GUI.color = curCol2;
+            Color color = Color.white;
+            color.a = promoTime;
+            GUI.color = color;
             if (Lang.Selected == Language.RU)
 			{
 				GUI.Label(new Rect(Screen.width / 2 - 100, 50, 200, 50), Lang.PromotedRU, style);

@@ -20,8 +20,8 @@ public class UIInit : MonoBehaviour {
     {
         Debug.Log("Found Player");
 
-        GameObject[] GO = GameObject.FindGameObjectsWithTag("Player");
-        foreach (GameObject Go in GO)
+        GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+        foreach (GameObject player in players)
         {
         }
     }
