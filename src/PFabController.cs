@@ -298,9 +298,7 @@ public class PFab : MonoBehaviour
                 {
                     Busy = false;
 
-                    int GetInetKills = 0;
-
-                    GetInetKills = result.Statistics.Find(x => x.StatisticName == "KillsTotal").Value;
+                    int onlineKills = result.Statistics.Find(x => x.StatisticName == "KillsTotal").Value;
 
                 }
 
@@ -1716,7 +1714,7 @@ public class PFab : MonoBehaviour
 
     public void GenerateRandomNamePassw()
     {
-        Lobby.Instance.playerName = "PL" + UnityEngine.Random.Range(1000, 100000) + "AB" + UnityEngine.Random.Range(1, 900) + "C" + UnityEngine.Random.Range(10, 900); ;
+        Lobby.Instance.playerName = "PL" + UnityEngine.Random.Range(1000, 100000) + "AB" + UnityEngine.Random.Range(1, 900) + "C" + UnityEngine.Random.Range(10, 900);
         Lobby.Instance.playerPassw = "QR" + SecureRange(1000, 100000) + "NP" + SecureRange(1, 900) + "D" + SecureRange(10, 900);
     }
 
@@ -1756,9 +1754,7 @@ public class PFab : MonoBehaviour
         Lobby.Instance.HideLoadingWindow();
         Debug.Log("Store player stats to Prefs");
 
-        var PlayerStats = new CBPlayer();
-
-        PlayerStats = JsonUtility.FromJson<CBPlayer>(AllPrefs);
+        var savedPlayer = JsonUtility.FromJson<CBPlayer>(AllPrefs);
         int addcash = PlayerPrefs.GetInt("addcash");
         PlayerPrefs.DeleteAll();
 
@@ -1766,56 +1762,56 @@ public class PFab : MonoBehaviour
 
         PlayerPrefs.SetString("name", Lobby.Instance.playerName);
         PlayerPrefs.SetString("passw", Lobby.Instance.playerPassw);
-        PlayerPrefs.SetInt("xp", PlayerStats.XP);
-        PlayerPrefs.SetInt("kills", PlayerStats.Kills);
-        PlayerPrefs.SetInt("deaths", PlayerStats.Deaths);
-        PlayerPrefs.SetInt("headshots", PlayerStats.HeadSH);
-        PlayerPrefs.SetInt("won", PlayerStats.Rounds);
-        PlayerPrefs.SetInt("GFX", PlayerStats.GraphQual);
-        PlayerPrefs.SetFloat("mouse", PlayerStats.Sensetive);
-        PlayerPrefs.SetFloat("vol", PlayerStats.Volume);
-        PlayerPrefs.SetInt("music", PlayerStats.Sound);
-        PlayerPrefs.SetInt("Rec", PlayerStats.AD);
-        PlayerPrefs.SetInt("Feedback", PlayerStats.Feedback);
+        PlayerPrefs.SetInt("xp", savedPlayer.XP);
+        PlayerPrefs.SetInt("kills", savedPlayer.Kills);
+        PlayerPrefs.SetInt("deaths", savedPlayer.Deaths);
+        PlayerPrefs.SetInt("headshots", savedPlayer.HeadSH);
+        PlayerPrefs.SetInt("won", savedPlayer.Rounds);
+        PlayerPrefs.SetInt("GFX", savedPlayer.GraphQual);
+        PlayerPrefs.SetFloat("mouse", savedPlayer.Sensetive);
+        PlayerPrefs.SetFloat("vol", savedPlayer.Volume);
+        PlayerPrefs.SetInt("music", savedPlayer.Sound);
+        PlayerPrefs.SetInt("Rec", savedPlayer.AD);
+        PlayerPrefs.SetInt("Feedback", savedPlayer.Feedback);
         PlayerPrefs.SetInt("addcash", addcash);
 
         Lobby.Instance.LoadPlayerPrefs();
 
 
         //wep
-        if (PlayerStats.AllWeapItems.Length > 0)
+        if (savedPlayer.AllWeapItems.Length > 0)
         {
-            for (int i = 0; i <= PlayerStats.AllWeapItems.Length - 1; i++)
+            for (int i = 0; i <= savedPlayer.AllWeapItems.Length - 1; i++)
             {
-                PlayerPrefs.SetInt(PlayerStats.AllWeapItems[i], 1);
+                PlayerPrefs.SetInt(savedPlayer.AllWeapItems[i], 1);
             }
         }
 
         // this is a attachments
-        if (PlayerStats.AllItems.Length > 0)
+        if (savedPlayer.AllItems.Length > 0)
         {
-            for (int i = 0; i <= PlayerStats.AllItems.Length - 1; i++)
+            for (int i = 0; i <= savedPlayer.AllItems.Length - 1; i++)
             {
-                PlayerPrefs.SetString(PlayerStats.AllItems[i], PlayerStats.AllItemValues[i]);
+                PlayerPrefs.SetString(savedPlayer.AllItems[i], savedPlayer.AllItemValues[i]);
             }
         }
         Lobby.Instance.InitSound();
 
 
         //Car
-        if (PlayerStats.AllCars != null && PlayerStats.AllCars.Length > 0 && PlayerStats.AllCarsLife.Length > 0)
+        if (savedPlayer.AllCars != null && savedPlayer.AllCars.Length > 0 && savedPlayer.AllCarsLife.Length > 0)
         {
-            for (int i = 0; i <= PlayerStats.AllCars.Length - 1; i++)
+            for (int i = 0; i <= savedPlayer.AllCars.Length - 1; i++)
             {
-                PlayerPrefs.SetInt(PlayerStats.AllCars[i], PlayerStats.AllCarsLife[i]);
+                PlayerPrefs.SetInt(savedPlayer.AllCars[i], savedPlayer.AllCarsLife[i]);
             }
         }
         //Car Attachments
-        if (PlayerStats.AllCarItems != null && PlayerStats.AllCarItemsValues != null && PlayerStats.AllCarItems.Length > 0)
+        if (savedPlayer.AllCarItems != null && savedPlayer.AllCarItemsValues != null && savedPlayer.AllCarItems.Length > 0)
         {
-            for (int i = 0; i <= PlayerStats.AllCarItems.Length - 1; i++)
+            for (int i = 0; i <= savedPlayer.AllCarItems.Length - 1; i++)
             {
-                PlayerPrefs.SetString(PlayerStats.AllCarItems[i], PlayerStats.AllCarItemsValues[i]);
+                PlayerPrefs.SetString(savedPlayer.AllCarItems[i], savedPlayer.AllCarItemsValues[i]);
             }
         }
 
@@ -1827,11 +1823,11 @@ public class PFab : MonoBehaviour
 
 
         //Get All Awards
-        if (PlayerStats.AllGetAwards != null && PlayerStats.AllGetAwards.Length > 0)
+        if (savedPlayer.AllGetAwards != null && savedPlayer.AllGetAwards.Length > 0)
         {
             GameObject[] awards = Resources.LoadAll<GameObject>("Awards");
 
-            foreach (string name in PlayerStats.AllGetAwards)
+            foreach (string name in savedPlayer.AllGetAwards)
             {
                 PlayerPrefs.SetString(name, name);
 
@@ -1857,20 +1853,20 @@ public class PFab : MonoBehaviour
     {
 
         Debug.Log("Start save Prefs ");
-        var PlayerStats = new CBPlayer();
+        var savedPlayer = new CBPlayer();
 
 
-        PlayerStats.plName = Lobby.Instance.playerName;
+        savedPlayer.plName = Lobby.Instance.playerName;
 
-        PlayerStats.XP = PlayerPrefs.GetInt("xp");
+        savedPlayer.XP = PlayerPrefs.GetInt("xp");
 
 
         if (clrStats == 1)
         {
-            PlayerStats.Kills = 0;
-            PlayerStats.Deaths = 0;
-            PlayerStats.HeadSH = 0;
-            PlayerStats.Rounds = 0;
+            savedPlayer.Kills = 0;
+            savedPlayer.Deaths = 0;
+            savedPlayer.HeadSH = 0;
+            savedPlayer.Rounds = 0;
 
             PlayerPrefs.SetInt("kills", 0);
             PlayerPrefs.SetInt("deaths", 0);
@@ -1879,20 +1875,20 @@ public class PFab : MonoBehaviour
         }
         else
         {
-            PlayerStats.Kills = PlayerPrefs.GetInt("kills");
-            PlayerStats.Deaths = PlayerPrefs.GetInt("deaths");
-            PlayerStats.HeadSH = PlayerPrefs.GetInt("headshots");
-            PlayerStats.Rounds = PlayerPrefs.GetInt("won");
+            savedPlayer.Kills = PlayerPrefs.GetInt("kills");
+            savedPlayer.Deaths = PlayerPrefs.GetInt("deaths");
+            savedPlayer.HeadSH = PlayerPrefs.GetInt("headshots");
+            savedPlayer.Rounds = PlayerPrefs.GetInt("won");
         }
 
 
 
-        PlayerStats.GraphQual = PlayerPrefs.GetInt("GFX");
-        PlayerStats.Sound = PlayerPrefs.GetInt("music");
-        PlayerStats.Volume = PlayerPrefs.GetFloat("vol");
-        PlayerStats.Sensetive = PlayerPrefs.GetFloat("mouse");
-        PlayerStats.AD = PlayerPrefs.GetInt("Rec");
-        PlayerStats.Feedback = PlayerPrefs.GetInt("Feedback");
+        savedPlayer.GraphQual = PlayerPrefs.GetInt("GFX");
+        savedPlayer.Sound = PlayerPrefs.GetInt("music");
+        savedPlayer.Volume = PlayerPrefs.GetFloat("vol");
+        savedPlayer.Sensetive = PlayerPrefs.GetFloat("mouse");
+        savedPlayer.AD = PlayerPrefs.GetInt("Rec");
+        savedPlayer.Feedback = PlayerPrefs.GetInt("Feedback");
 
 
         //Аттачменты
@@ -1906,8 +1902,6 @@ public class PFab : MonoBehaviour
 
         List<string> AllCarItems = new List<string>();
         List<string> AllCarItemsValues = new List<string>();
-
-        Dictionary<string, string> All = new Dictionary<string, string>();
 
         List<string> AllGetAwards = new List<string>();
 
@@ -2215,56 +2209,56 @@ public class PFab : MonoBehaviour
 
 
         //Сохраняем в JSON
-        PlayerStats.AllItems = new string[AllItems.Count];
+        savedPlayer.AllItems = new string[AllItems.Count];
         for (int i = 0; i <= AllItems.Count - 1; i++)
         {
-            PlayerStats.AllItems[i] = AllItems[i];
+            savedPlayer.AllItems[i] = AllItems[i];
         }
 
-        PlayerStats.AllItemValues = new string[AllItemValues.Count];
+        savedPlayer.AllItemValues = new string[AllItemValues.Count];
         for (int i = 0; i <= AllItemValues.Count - 1; i++)
         {
-            PlayerStats.AllItemValues[i] = AllItemValues[i];
+            savedPlayer.AllItemValues[i] = AllItemValues[i];
         }
 
-        PlayerStats.AllWeapItems = new string[AllWeapItems.Count];
+        savedPlayer.AllWeapItems = new string[AllWeapItems.Count];
         for (int i = 0; i <= AllWeapItems.Count - 1; i++)
         {
-            PlayerStats.AllWeapItems[i] = AllWeapItems[i];
+            savedPlayer.AllWeapItems[i] = AllWeapItems[i];
         }
 
-        PlayerStats.AllCars = new string[AllCars.Count];
+        savedPlayer.AllCars = new string[AllCars.Count];
         for (int i = 0; i <= AllCars.Count - 1; i++)
         {
-            PlayerStats.AllCars[i] = AllCars[i];
+            savedPlayer.AllCars[i] = AllCars[i];
         }
 
-        PlayerStats.AllCarsLife = new int[AllCarsLife.Count];
+        savedPlayer.AllCarsLife = new int[AllCarsLife.Count];
         for (int i = 0; i <= AllCarsLife.Count - 1; i++)
         {
-            PlayerStats.AllCarsLife[i] = AllCarsLife[i];
+            savedPlayer.AllCarsLife[i] = AllCarsLife[i];
         }
 
-        PlayerStats.AllCarItems = new string[AllCarItems.Count];
+        savedPlayer.AllCarItems = new string[AllCarItems.Count];
         for (int i = 0; i <= AllCarItems.Count - 1; i++)
         {
-            PlayerStats.AllCarItems[i] = AllCarItems[i];
+            savedPlayer.AllCarItems[i] = AllCarItems[i];
         }
 
-        PlayerStats.AllCarItemsValues = new string[AllCarItemsValues.Count];
+        savedPlayer.AllCarItemsValues = new string[AllCarItemsValues.Count];
         for (int i = 0; i <= AllCarItemsValues.Count - 1; i++)
         {
-            PlayerStats.AllCarItemsValues[i] = AllCarItemsValues[i];
+            savedPlayer.AllCarItemsValues[i] = AllCarItemsValues[i];
         }
 
-        PlayerStats.AllGetAwards = new string[AllGetAwards.Count];
+        savedPlayer.AllGetAwards = new string[AllGetAwards.Count];
         for (int i = 0; i <= AllGetAwards.Count - 1; i++)
         {
-            PlayerStats.AllGetAwards[i] = AllGetAwards[i];
+            savedPlayer.AllGetAwards[i] = AllGetAwards[i];
         }
 
 
-        return JsonUtility.ToJson(PlayerStats);
+        return JsonUtility.ToJson(savedPlayer);
     }
 
 }

@@ -55,7 +55,6 @@ public class ServerPanel : UIElement
     {
         Instance = this;
         ClosePanel();
-        return;
     }
 
     public override void InitPanel()
@@ -93,7 +92,6 @@ public class ServerPanel : UIElement
         RoomName.text = roomName;
         Password.text = GameMode.Instance.Passw;
         RefreshRoomsList();
-        return;
     }
 
     public override void UpdateInfo()
@@ -104,7 +102,6 @@ public class ServerPanel : UIElement
     public override void ClosePanel()
     {
         ServPanel.SetActive(false);
-        return;
     }
 
     public void InitAllMaps()
@@ -136,7 +133,6 @@ public class ServerPanel : UIElement
         }
         SelectMap();
         AllMapScroll.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
-        return;
     }
 
     public void InitGameModes()
@@ -147,24 +143,23 @@ public class ServerPanel : UIElement
         {
             if (Lang.Selected == Language.RU)
             {
-                Dropdown.OptionData dataGM12 = new Dropdown.OptionData()
+                Dropdown.OptionData option = new Dropdown.OptionData()
                 {
                     text = GameMode.Instance.GetRuNameOfMode((GameModes)i)
                 };
-                Mode.options.Add(dataGM12);
+                Mode.options.Add(option);
             }
             else
             {
-                Dropdown.OptionData dataGM1 = new Dropdown.OptionData()
+                Dropdown.OptionData option = new Dropdown.OptionData()
                 {
                     text = gmodes[i]
                 };
-                Mode.options.Add(dataGM1);
+                Mode.options.Add(option);
             }
         }
         Mode.value = (int)GameMode.Instance.Mode;
         Mode.RefreshShownValue();
-        return;
     }
 
     public void ChangeGameMode()
@@ -180,7 +175,6 @@ public class ServerPanel : UIElement
         }
         InitAllMaps();
         InitDropdowns();
-        return;
     }
 
     public void SelectMap(mapItem SelectMap = null)
@@ -202,7 +196,6 @@ public class ServerPanel : UIElement
             }
         }
         mapToLoad = SelectMap;
-        return;
     }
 
     private void DeselectAllMaps()
@@ -212,7 +205,6 @@ public class ServerPanel : UIElement
         {
             mapit.selected = false;
         }
-        return;
     }
 
     public void CreateRoom()
@@ -230,10 +222,10 @@ public class ServerPanel : UIElement
         }
         else
         {
-            RoomOptions roomOptions1 = new RoomOptions();
+            RoomOptions roomOptions = new RoomOptions();
             StartCoroutine(PFab.Instance.SetPlayerStats(0));
             StartCoroutine(PFab.Instance.SetPfabStatisticData());
-            roomOptions1.MaxPlayers = maxPlayersInRoom;
+            roomOptions.MaxPlayers = maxPlayersInRoom;
             string[] lobbyProps = new string[5]
             {
                 "MapN",
@@ -242,14 +234,14 @@ public class ServerPanel : UIElement
                 "Mode",
                 "Passw"
             };
-            roomOptions1.CustomRoomPropertiesForLobby = lobbyProps;
-            roomOptions1.CustomRoomProperties = new Hashtable();
-            roomOptions1.CustomRoomProperties.Add("MapN", mapToLoad.levelToLoad);
-            roomOptions1.CustomRoomProperties.Add("ZombieC", PlayerPrefs.GetInt("zombies"));
-            roomOptions1.CustomRoomProperties.Add("BotC", PlayerPrefs.GetInt("bots"));
-            roomOptions1.CustomRoomProperties.Add("Mode", (int)GameMode.Instance.Mode);
-            roomOptions1.CustomRoomProperties.Add("Passw", GameMode.Instance.Passw);
-            PhotonNetwork.JoinOrCreateRoom(roomName, roomOptions1, null);
+            roomOptions.CustomRoomPropertiesForLobby = lobbyProps;
+            roomOptions.CustomRoomProperties = new Hashtable();
+            roomOptions.CustomRoomProperties.Add("MapN", mapToLoad.levelToLoad);
+            roomOptions.CustomRoomProperties.Add("ZombieC", PlayerPrefs.GetInt("zombies"));
+            roomOptions.CustomRoomProperties.Add("BotC", PlayerPrefs.GetInt("bots"));
+            roomOptions.CustomRoomProperties.Add("Mode", (int)GameMode.Instance.Mode);
+            roomOptions.CustomRoomProperties.Add("Passw", GameMode.Instance.Passw);
+            PhotonNetwork.JoinOrCreateRoom(roomName, roomOptions, null);
             PhotonNetwork.playerName = "[" + Lobby.Instance.curRank.abbreviation + "] " + Lobby.Instance.playerName;
             if (TappxManagerUnity.instance)
             {
@@ -258,7 +250,6 @@ public class ServerPanel : UIElement
             Lobby.Instance.BusyPanel.SetActive(true);
             PhotonNetwork.LoadLevel("Assault");
         }
-        return;
     }
 
     public void ChoosePasw()
@@ -276,7 +267,6 @@ public class ServerPanel : UIElement
         {
             maxPlayersInRoom = maxPlayerOptions[NumPlayers.value];
         }
-        return;
     }
 
     public void ChooseNumZombies()
@@ -292,7 +282,6 @@ public class ServerPanel : UIElement
     public void ChooseRoomName()
     {
         roomName = RoomName.text;
-        return;
     }
 
     private void InitDropdowns()
@@ -311,11 +300,11 @@ public class ServerPanel : UIElement
             NumZombies.options.Clear();
             for (int i = 0; i <= 5; i++)
             {
-                Dropdown.OptionData dataZ1 = new Dropdown.OptionData()
+                Dropdown.OptionData option = new Dropdown.OptionData()
                 {
                     text = (i * 2).ToString()
                 };
-                NumZombies.options.Add(dataZ1);
+                NumZombies.options.Add(option);
             }
             NumZombies.RefreshShownValue();
         }
@@ -351,11 +340,11 @@ public class ServerPanel : UIElement
             NumZombies.options.Clear();
             for (int j = 0; j <= 3; j++)
             {
-                Dropdown.OptionData dataZ = new Dropdown.OptionData()
+                Dropdown.OptionData option = new Dropdown.OptionData()
                 {
                     text = (j * 2).ToString()
                 };
-                NumZombies.options.Add(dataZ);
+                NumZombies.options.Add(option);
             }
             NumZombies.RefreshShownValue();
         }
@@ -382,7 +371,6 @@ public class ServerPanel : UIElement
         }
         NumPlayers.RefreshShownValue();
         NumZombies.value = PlayerPrefs.GetInt("zombies") / 2;
-        return;
     }
 
     public void ChooseNextList()
@@ -400,7 +388,6 @@ public class ServerPanel : UIElement
         {
             NumList = 0;
         }
-        return;
     }
 
     public void ChoosePrevList()
@@ -413,7 +400,6 @@ public class ServerPanel : UIElement
         {
             NumList = 0;
         }
-        return;
     }
 
     public void RefreshRoomsList()
@@ -442,6 +428,5 @@ public class ServerPanel : UIElement
                 }
             }
         }
-        return;
     }
 }

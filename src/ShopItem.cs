@@ -104,7 +104,6 @@ public class ShopItem : UIElement
                 }
             }
         }
-        return;
     }
 
     public void CheckBalance()
@@ -180,7 +179,6 @@ public class ShopItem : UIElement
         {
             WeaponShop.Instance.PreviewSkin(Upgrade, Wep);
         }
-        return;
     }
 
     public void SelectThisItem()
@@ -202,7 +200,6 @@ public class ShopItem : UIElement
                 WeaponShop.Instance.PreviewUpgrade(Upgrade, Wep);
             }
         }
-        return;
     }
 
     public void BuyThisItem()
