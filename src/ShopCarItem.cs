@@ -67,8 +67,8 @@ public class ShopCarItem : UIElement
         }
 
         // A non-empty Name marks an "empty upgrade" slot. It only takes this branch when a car is
-        // set, there is no upgrade and Name is empty; otherwise the slot shows Name with a "None"
-        // description.
+        // set, there is no upgrade and Name is empty; an upgrade item shows its upgrade, and any other
+        // slot shows Name with a "None" description.
         if (car != null && Upgrade == null && Name == string.Empty)
         {
             NameField.text = car.displayName;

@@ -86,7 +86,7 @@ public class handsAnim : MonoBehaviour
 
         RaycastHit hitInfo;
         // Casts from half a unit up for 0.6 units, so only ground within 0.1 below the pivot
-        // counts, on layer 1 only.
+        // counts, on layer 0 (Default) only: the mask is 1.
         if (Physics.Raycast(transform.position + (Vector3.up * 0.5f), Vector3.down, out hitInfo, 0.6f, 1)) {
             m_GroundNormal = hitInfo.normal;
         } else {
