@@ -22,7 +22,7 @@ namespace PlayFab
 			public Dictionary<string, int> Currency = new Dictionary<string, int> { { "US", 0 }, { "CR", 0 } };
 		}
 
-		static readonly JsonSerializerOptions fields = new JsonSerializerOptions { IncludeFields = true };
+		static readonly JsonSerializerOptions jsonOptions = new JsonSerializerOptions { IncludeFields = true };
 		static List<Account> accounts = new List<Account>();
 		static Account session;
 		static string loadedFrom;
@@ -45,14 +45,14 @@ namespace PlayFab
 			if (EngineHost.DataFolder != loadedFrom)
 			{
 				loadedFrom = EngineHost.DataFolder;
-				accounts = loadedFrom != null && File.Exists(TitleFile) ? JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(TitleFile), fields) : new List<Account>();
+				accounts = loadedFrom != null && File.Exists(TitleFile) ? JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(TitleFile), jsonOptions) : new List<Account>();
 			}
 			object r = !EngineHost.NetworkOn ? new PlayFabError(PlayFabErrorCode.ServiceUnavailable, "Cannot connect to the PlayFab service: no network")
 				: needsLogin && session == null ? new PlayFabError(PlayFabErrorCode.NotAuthenticated, "This API method does not allow anonymous callers.") : answer();
 			if (loadedFrom != null && !(r is PlayFabError))
 			{
 				Directory.CreateDirectory(loadedFrom);
-				File.WriteAllText(TitleFile, JsonSerializer.Serialize(accounts, fields));
+				File.WriteAllText(TitleFile, JsonSerializer.Serialize(accounts, jsonOptions));
 			}
 			EngineHost.Later(() =>
 			{
