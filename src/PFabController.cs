@@ -1825,8 +1825,6 @@ public class PFab : MonoBehaviour
         //Get All Awards
         if (savedPlayer.AllGetAwards != null && savedPlayer.AllGetAwards.Length > 0)
         {
-            GameObject[] awards = Resources.LoadAll<GameObject>("Awards");
-
             foreach (string name in savedPlayer.AllGetAwards)
             {
                 PlayerPrefs.SetString(name, name);

@@ -125,7 +125,6 @@ public class ServerPanel : UIElement
                     mapItem thisItem = mapPref.GetComponent<mapItem>();
                     thisItem.levelToLoad = Location.levelToLoad;
                     thisItem.Name.text = Location.levelToLoad;
-                    Texture2D texture = new Texture2D(256, 256);
                     mapPref.GetComponent<mapItem>().MapImage.texture = Location.icon;
                     mapPref.transform.SetParent(AllMapScroll.transform, false);
                 }
