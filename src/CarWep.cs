@@ -116,7 +116,7 @@ public class CarWep : MonoBehaviour
 				{
 					//Animation and Ammo 
 					anim.SetBool("IsShoot", true);
-					ammo += -1;
+					ammo -= 1;
 					
 					// Adding to coolDown instead of resetting it keeps leftover time, so the
 					// average rate holds. For example, coolDown at -0.02 plus 0.1 gives 0.08 until

@@ -438,7 +438,7 @@ public class Lobby : MonoBehaviour
 	void FixedUpdate()
 	{
 		if (msgTime > 0) {
-			msgTime+=-Time.fixedDeltaTime;
+			msgTime -= Time.fixedDeltaTime;
 		}
 	}
 

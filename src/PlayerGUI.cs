@@ -91,16 +91,16 @@ public class PlayerGUI : MonoBehaviour
     void FixedUpdate()
     {
         if (bloodTime > 0)
-            bloodTime += -Time.fixedDeltaTime;
+            bloodTime -= Time.fixedDeltaTime;
 
 		if (fragTime > 0)
-			fragTime += -Time.fixedDeltaTime;
+			fragTime -= Time.fixedDeltaTime;
 		
 		if (msgTime > 0)
-			msgTime += -Time.fixedDeltaTime;
+			msgTime -= Time.fixedDeltaTime;
 		
 		if (promoTime > 0)
-			promoTime += -Time.fixedDeltaTime;
+			promoTime -= Time.fixedDeltaTime;
     }
 
     void Init()
